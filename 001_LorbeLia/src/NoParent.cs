@@ -1,0 +1,23 @@
+using UnityEngine;
+
+/// <summary>
+/// Place this behaviour on any object you want to remain visible, regardless of
+/// changes to its parent's visibility.
+/// </summary>
+public class NoParent : MonoBehaviour
+{
+    [SerializeField] private Transform trans;
+
+    public void Awake()
+    {
+        // Detaches only when no transform was assigned in the inspector.
+        if (trans == null)
+        {
+            trans = GetComponent<Transform>();
+            if (trans.parent != null)
+            {
+                trans.parent = null;
+            }
+        }
+    }
+}

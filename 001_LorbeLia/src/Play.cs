@@ -1,0 +1,17 @@
+using System.Collections;
+using UnityEngine;
+
+public class Play : MonoBehaviour
+{
+	private void OnClick()
+	{
+		StartCoroutine(StopAndPlay());
+	}
+
+	private IEnumerator StopAndPlay()
+	{
+		// The current stage must finish stopping before the next one starts playing.
+		yield return StartCoroutine(PausableSingleton<Stage>.Instance.Stop());
+		PausableSingleton<Stage>.Instance.Play(false);
+	}
+}

@@ -1,0 +1,11 @@
+using System;
+using UnityEngine;
+
+[Serializable]
+public class ProtectUnitObjectiveDesc : ObjectiveDesc
+{
+	public override Type Logic
+	{
+		get { return typeof(ProtectUnitObjective); }
+	}
+}

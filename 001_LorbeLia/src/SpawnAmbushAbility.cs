@@ -1,0 +1,17 @@
+public class SpawnAmbushAbility : Ability
+{
+    public SpawnAmbushAbility() { }
+
+    public SpawnAmbushAbilityDesc Desc
+    {
+        get { return base.Desc as SpawnAmbushAbilityDesc; }
+    }
+
+    protected override void DoAction()
+    {
+        base.DoAction();
+
+        // The number of ambushes spawned comes from the desc.
+        Stage.Instance.SpawnAmbushes(count: this.Desc.Count);
+    }
+}

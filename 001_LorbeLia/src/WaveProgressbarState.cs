@@ -1,0 +1,133 @@
+using System;
+using System.Collections.Generic;
+using UnityEngine;
+
+[Serializable]
+public class WaveProgressbarState : ProgressbarState
+{
+	[SerializeField]
+	private GameObject background;
+
+	[SerializeField]
+	private UIProgressBar progressBar;
+
+	[SerializeField]
+	private GameObject waveMarkerPrefab;
+
+	[SerializeField]
+	private Vector2 waveMarkerOffset;
+
+	private List<WaveMarker> waveMarkers;
+
+	public override void Start()
+	{
+		base.Start();
+		Stage.LevelChangedEvent -= this.OnLevelChanged;
+		Stage.LevelChangedEvent += this.OnLevelChanged;
+	}
+
+	/// <summary>
+	/// Each marker event fires once, guarded by its flag; a wave only ends after it has started.
+	/// </summary>
+	public override void PausableUpdate()
+	{
+		this.progressBar.value = PausableSingleton<Stage>.Instance.WaveProgressPercent;
+		if (this.waveMarkers == null)
+		{
+			this.waveMarkers = new List<WaveMarker>();
+		}
+		float time = PausableSingleton<Stage>.Instance.Time;
+		for (int i = 0; i < this.waveMarkers.Count; i++)
+		{
+			WaveMarker waveMarker = this.waveMarkers[i];
+			if (waveMarker.PreStartTime <= time && !waveMarker.IsPreStarted)
+			{
+				waveMarker.IsPreStarted = true;
+				waveMarker.PreStarted();
+			}
+			if (waveMarker.StartTime <= time && !waveMarker.IsStarted)
+			{
+				waveMarker.IsStarted = true;
+				PausableSingleton<Stage>.Instance.WaveStart(waveMarker);
+			}
+			if (waveMarker.EndTime <= time && waveMarker.IsStarted && !waveMarker.IsEnded)
+			{
+				waveMarker.IsEnded = true;
+				PausableSingleton<Stage>.Instance.WaveEnd(waveMarker);
+			}
+		}
+	}
+
+	private void OnLevelChanged(LevelDesc levelDesc)
+	{
+		this.UpdateLayout();
+	}
+
+	/// <summary>
+	/// Returns markers to the pool and rebuilds them from the spawn blocks. Consecutive wave blocks
+	/// share one marker spanning only the first block, while the total time still counts every
+	/// block.
+	/// </summary>
+	protected override void UpdateLayout()
+	{
+		if (!PausableSingleton<Stage>.HasInstance())
+		{
+			return;
+		}
+		LevelDesc spawnLevel = PausableSingleton<Stage>.Instance.SpawnLevel;
+		if (spawnLevel == null)
+		{
+			return;
+		}
+		if (this.waveMarkers == null)
+		{
+			this.waveMarkers = new List<WaveMarker>();
+		}
+		for (int i = 0; i < this.waveMarkers.Count; i++)
+		{
+			WaveMarker waveMarker = this.waveMarkers[i];
+			if (waveMarker != null)
+			{
+				PoolService.Put(this.waveMarkerPrefab, waveMarker.gameObject);
+			}
+		}
+		this.waveMarkers.Clear();
+		float num = 0f;
+		// True while inside a run of wave blocks, so only the first block of a run gets a marker.
+		bool flag = false;
+		for (int j = 0; j < spawnLevel.SpawnBlocks.Length; j++)
+		{
+			SpawnBlockDesc spawnBlockDesc = spawnLevel.SpawnBlocks[j];
+			if (spawnBlockDesc.SpawnType == SpawnBlockType.Wave)
+			{
+				if (!flag)
+				{
+					WaveMarker waveMarker2 = PoolService.Get<WaveMarker>(this.waveMarkerPrefab, this.background.transform);
+					waveMarker2.DisableStartedSprite();
+					waveMarker2.StartTime = num;
+					waveMarker2.EndTime = num + spawnBlockDesc.TotalDuration;
+					this.waveMarkers.Add(waveMarker2);
+					// This handler is added on every rebuild and never removed here.
+					Stage.WaveEnded += waveMarker2.Ended;
+					flag = true;
+				}
+			}
+			else
+			{
+				flag = false;
+			}
+			num += spawnBlockDesc.TotalDuration;
+		}
+		float num2 = num;
+		for (int k = 0; k < this.waveMarkers.Count; k++)
+		{
+			WaveMarker waveMarker3 = this.waveMarkers[k];
+			UIWidget foregroundWidget = this.progressBar.foregroundWidget;
+			Vector2 vector = new Vector2((float)foregroundWidget.width, (float)foregroundWidget.height);
+			// Pixels per second. Example: a 400-wide bar over 100 s total gives 4, so a wave at 25
+			// s sits at 200 - 100 = 100 plus the offset.
+			float num3 = vector.x / num2;
+			waveMarker3.transform.localPosition = new Vector3((float)Mathf.RoundToInt(this.waveMarkerOffset.x + vector.x * 0.5f - waveMarker3.StartTime * num3), (float)Mathf.RoundToInt(this.waveMarkerOffset.y), 0f);
+		}
+	}
+}
