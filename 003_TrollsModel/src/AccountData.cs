@@ -41,6 +41,7 @@ namespace TrollsModel
         [ProtoMember(30)] public List<QuestData> QuestLog = new List<QuestData>();
         [ProtoMember(31)] public bool QuestUnlocked;
         [ProtoMember(32)] public List<string> ViewedCards = new List<string>();
+        [ProtoMember(33)] public string StageToCompleteName;
 
         /// <summary>
         /// Gold is never stored; it is derived as GoldGained minus GoldSpent, so both counters only
