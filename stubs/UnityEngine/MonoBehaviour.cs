@@ -1,0 +1,441 @@
+// Stand-in for the game engine's API: scripts, coroutines and the frame loop that a host drives.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace UnityEngine
+{
+	public class MonoBehaviour : Behaviour
+	{
+		internal bool awoken, started;
+		internal readonly List<Coroutine> coroutines = new List<Coroutine>();
+
+		public Coroutine StartCoroutine(IEnumerator routine)
+		{
+			var co = new Coroutine(this, routine);
+			coroutines.Add(co);
+			co.Resume();
+			return co;
+		}
+		public Coroutine StartCoroutine(string methodName) { return StartCoroutine(methodName, null); }
+		public Coroutine StartCoroutine(string methodName, object value)
+		{
+			object result = Engine.Invoke(this, methodName, value, out bool found);
+			if (!found) Debug.LogError("Coroutine '" + methodName + "' couldn't be started!");
+			return result is IEnumerator e ? StartCoroutine(e) : null;
+		}
+		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
+		public void StopCoroutine(IEnumerator routine)
+		{
+			foreach (Coroutine co in coroutines.ToArray()) if (co.Root == routine) co.Stop();
+		}
+		public void StopCoroutine(string methodName)
+		{
+			foreach (Coroutine co in coroutines.ToArray()) if (co.MethodName == methodName) co.Stop();
+		}
+		public void StopAllCoroutines() { foreach (Coroutine co in coroutines.ToArray()) co.Stop(); }
+
+		public static void print(object message) { Debug.Log(message); }
+	}
+
+	public class YieldInstruction { }
+
+	public sealed class WaitForSeconds : YieldInstruction
+	{
+		internal readonly float seconds;
+		public WaitForSeconds(float seconds) { this.seconds = seconds; }
+	}
+
+	public sealed class WaitForEndOfFrame : YieldInstruction { }
+
+	public class AsyncOperation : YieldInstruction
+	{
+		public bool isDone { get; internal set; }
+		public float progress { get { return isDone ? 1f : 0f; } }
+	}
+
+	public sealed class Coroutine : YieldInstruction
+	{
+		private readonly MonoBehaviour owner;
+		private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
+		private object waitingOn;
+		private float resumeAt;
+		internal bool endOfFrame;
+		internal bool done;
+		internal readonly IEnumerator Root;
+		internal string MethodName { get { return Root?.GetType().Name.Split('>')[0].TrimStart('<'); } }
+
+		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
+		{
+			this.owner = owner;
+			Root = routine;
+			if (routine != null) stack.Push(routine);
+		}
+
+		internal void Stop()
+		{
+			done = true;
+			owner.coroutines.Remove(this);
+		}
+
+		internal bool Ready()
+		{
+			if (done || endOfFrame) return false;
+			switch (waitingOn)
+			{
+				case null: return true;
+				case WaitForSeconds _: return Time.time >= resumeAt;
+				case Coroutine c: return c.done;
+				case AsyncOperation op: return op.isDone;
+				case WWW www: return www.isDone;
+				default: return true;
+			}
+		}
+
+		// Runs the routine up to its next yield.
+		internal void Resume()
+		{
+			waitingOn = null;
+			endOfFrame = false;
+			while (!done)
+			{
+				if (!owner || stack.Count == 0) { Stop(); return; }
+				IEnumerator top = stack.Peek();
+				bool more;
+				try { more = top.MoveNext(); }
+				catch (Exception e) { Debug.LogException(e); Stop(); return; }
+				if (!more) { stack.Pop(); continue; }
+				object y = top.Current;
+				if (y is IEnumerator nested) { stack.Push(nested); continue; }
+				waitingOn = y;
+				if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
+				else if (y is WaitForEndOfFrame) endOfFrame = true;
+				if (y is Coroutine c && c.done) continue;
+				return;
+			}
+		}
+	}
+
+	/// <summary>The engine's frame loop and object registry; the host and tests drive it.</summary>
+	public static class Engine
+	{
+		internal static readonly List<GameObject> scene = new List<GameObject>();
+		internal static readonly HashSet<GameObject> keep = new HashSet<GameObject>();
+		private static readonly List<Object> destroyQueue = new List<Object>();
+		private static readonly List<Action> endOfFrame = new List<Action>();
+		internal static readonly List<GameObject> built = new List<GameObject>();
+		internal static bool building;
+		internal static bool inFrame;
+
+		/// <summary>Runs one frame: time advances, scripts start and update, coroutines resume, destroyed objects go.</summary>
+		public static void Step(float deltaTime)
+		{
+			inFrame = true;
+			try
+			{
+				Time.Advance(deltaTime);
+				MonoBehaviour[] live = Behaviours();
+				foreach (MonoBehaviour mb in live)
+					if (Live(mb) && !mb.started) { mb.started = true; Start(mb); }
+				foreach (MonoBehaviour mb in live) if (Live(mb)) Call(mb, "FixedUpdate");
+				foreach (MonoBehaviour mb in live) if (Live(mb)) Call(mb, "Update");
+				foreach (MonoBehaviour mb in Behaviours())
+					foreach (Coroutine co in mb.coroutines.ToArray())
+						if (co.Ready()) co.Resume();
+				foreach (MonoBehaviour mb in live) if (Live(mb)) Call(mb, "LateUpdate");
+				foreach (MonoBehaviour mb in Behaviours())
+					foreach (Coroutine co in mb.coroutines.ToArray())
+						if (co.endOfFrame && !co.done) co.Resume();
+				EndOfFrame();
+				Input.EndFrame();
+			}
+			finally { inFrame = false; }
+		}
+
+		/// <summary>Destroys every object and clears scene state, time and input (for tests).</summary>
+		public static void Reset()
+		{
+			foreach (GameObject go in scene.ToArray())
+				if (go && go.transform.parent == null) DestroyNow(go);
+			scene.Clear();
+			keep.Clear();
+			destroyQueue.Clear();
+			endOfFrame.Clear();
+			built.Clear();
+			building = false;
+			inFrame = false;
+			Time.Reset();
+			Input.EndFrame();
+			Application.loadedLevelName = "";
+		}
+
+		/// <summary>Sends OnApplicationPause(paused) to every script, as the engine does when the app loses or regains focus.</summary>
+		public static void ApplicationPause(bool paused)
+		{
+			foreach (MonoBehaviour mb in Behaviours()) if (Live(mb)) Invoke(mb, "OnApplicationPause", paused, out _);
+		}
+
+		/// <summary>Sends OnApplicationQuit to every script.</summary>
+		public static void ApplicationQuit()
+		{
+			foreach (MonoBehaviour mb in Behaviours()) if (mb) Call(mb, "OnApplicationQuit");
+		}
+
+		/// <summary>Creates game objects without running their scripts (an asset or a scene being built).</summary>
+		public static void BeginBuild() { building = true; built.Clear(); }
+
+		/// <summary>Ends a build: as an asset the objects stay out of the scene; else they join it and wake.</summary>
+		public static void EndBuild(bool asAsset)
+		{
+			building = false;
+			GameObject[] objects = built.ToArray();
+			built.Clear();
+			if (asAsset) foreach (GameObject go in objects) { go.isAsset = true; scene.Remove(go); }
+			else Awaken(objects);
+		}
+
+		/// <summary>Runs code once the current frame ends (at once outside a frame).</summary>
+		internal static void AtEndOfFrame(Action action)
+		{
+			if (inFrame) endOfFrame.Add(action); else action();
+		}
+
+		internal static void Register(GameObject go)
+		{
+			scene.Add(go);
+			if (building) built.Add(go);
+		}
+
+		private static MonoBehaviour[] Behaviours()
+		{
+			return scene.ToArray().SelectMany(g => g.components.OfType<MonoBehaviour>()).ToArray();
+		}
+
+		private static bool Live(MonoBehaviour mb) { return mb && mb.enabled && mb.gameObject.activeInHierarchy; }
+
+		private static void Start(MonoBehaviour mb)
+		{
+			if (Invoke(mb, "Start", null, out _) is IEnumerator routine) mb.StartCoroutine(routine);
+		}
+
+		private static void EndOfFrame()
+		{
+			while (destroyQueue.Count > 0 || endOfFrame.Count > 0)
+			{
+				Object[] doomed = destroyQueue.ToArray();
+				destroyQueue.Clear();
+				foreach (Object o in doomed) DestroyNow(o);
+				Action[] actions = endOfFrame.ToArray();
+				endOfFrame.Clear();
+				foreach (Action a in actions) a();
+			}
+		}
+
+		internal static Type FindType(string name)
+		{
+			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+			{
+				Type t = asm.GetType(name) ?? asm.GetTypes().FirstOrDefault(x => x.Name == name);
+				if (t != null) return t;
+			}
+			throw new ArgumentException("No component type named " + name);
+		}
+
+		internal static Component AddComponent(GameObject go, Type type)
+		{
+			foreach (RequireComponent r in type.GetCustomAttributes(typeof(RequireComponent), true))
+				if (go.GetComponent(r.m_Type0) == null) AddComponent(go, r.m_Type0);
+			var c = (Component)Activator.CreateInstance(type, true);
+			c.gameObject = go;
+			go.components.Add(c);
+			if (c is MonoBehaviour mb && !building && go.activeInHierarchy)
+			{
+				mb.awoken = true;
+				Call(mb, "Awake");
+				if (mb.enabled && mb) Call(mb, "OnEnable");
+			}
+			return c;
+		}
+
+		// Wakes the scripts of newly built objects that are active: Awake and OnEnable.
+		internal static void Awaken(IEnumerable<GameObject> objects)
+		{
+			foreach (GameObject go in objects.ToArray())
+				if (go && go.activeInHierarchy)
+					foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
+						if (!mb.awoken && mb)
+						{
+							mb.awoken = true;
+							Call(mb, "Awake");
+							if (mb.enabled && mb) Call(mb, "OnEnable");
+						}
+		}
+
+		// Calls OnEnable/OnDisable (and a first Awake) on the objects whose activeInHierarchy changed.
+		internal static void ActivationChanged(GameObject go, bool before)
+		{
+			if (building || go.isAsset || go.activeInHierarchy == before) return;
+			bool now = !before;
+			foreach (Transform t in go.transform.SelfAndDescendants().ToArray())
+			{
+				if (t.gameObject != go && !t.gameObject.activeSelf) continue;
+				foreach (MonoBehaviour mb in t.gameObject.components.OfType<MonoBehaviour>().ToArray())
+				{
+					if (!mb) continue;
+					if (now)
+					{
+						if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
+						if (mb.enabled && mb) Call(mb, "OnEnable");
+					}
+					else
+					{
+						if (mb.enabled) Call(mb, "OnDisable");
+						mb.StopAllCoroutines();
+					}
+				}
+			}
+		}
+
+		internal static void Destroy(Object obj, bool immediate)
+		{
+			if (!obj) return;
+			if (immediate || !inFrame) DestroyNow(obj);
+			else if (!destroyQueue.Contains(obj)) destroyQueue.Add(obj);
+		}
+
+		private static void DestroyNow(Object obj)
+		{
+			if (!obj) return;
+			if (obj is GameObject go)
+			{
+				foreach (Transform t in go.transform.children.ToArray()) DestroyNow(t.gameObject);
+				foreach (Component c in go.components.ToArray()) DestroyNow(c);
+				go.transform.parent?.children.Remove(go.transform);
+				scene.Remove(go);
+				keep.Remove(go);
+				go.destroyed = true;
+			}
+			else if (obj is Component c)
+			{
+				if (c is Transform) { c.destroyed = !c.gameObject; return; }
+				if (c is MonoBehaviour mb)
+				{
+					if (mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable");
+					mb.StopAllCoroutines();
+					if (mb.awoken) Call(mb, "OnDestroy");
+				}
+				c.gameObject.components.Remove(c);
+				c.destroyed = true;
+			}
+			else
+			{
+				if (obj is ScriptableObject) Call(obj, "OnDestroy");
+				obj.destroyed = true;
+			}
+		}
+
+		// Destroys the scene's objects that are not kept across level loads.
+		internal static void UnloadScene()
+		{
+			foreach (GameObject go in scene.ToArray())
+				if (go && go.transform.parent == null && !keep.Contains(go)) DestroyNow(go);
+		}
+
+		internal static bool Send(GameObject go, string methodName, object value)
+		{
+			bool found = false;
+			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
+			{
+				if (!mb) continue;
+				Invoke(mb, methodName, value, out bool f);
+				found |= f;
+			}
+			return found;
+		}
+
+		internal static void Call(object target, string method) { Invoke(target, method, null, out _); }
+
+		private static readonly Dictionary<(Type, string), System.Reflection.MethodInfo[]> methods = new Dictionary<(Type, string), System.Reflection.MethodInfo[]>();
+
+		// Calls a script's method by name, private or public, with no argument or the one given.
+		internal static object Invoke(object target, string method, object value, out bool found)
+		{
+			Type type = target.GetType();
+			if (!methods.TryGetValue((type, method), out var candidates))
+			{
+				var list = new List<System.Reflection.MethodInfo>();
+				for (Type t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+					list.AddRange(t.GetMethods(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public
+						| System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.DeclaredOnly)
+						.Where(m => m.Name == method && m.GetParameters().Length <= 1 && !m.IsGenericMethodDefinition));
+				methods[(type, method)] = candidates = list.ToArray();
+			}
+			foreach (var m in candidates)
+			{
+				var ps = m.GetParameters();
+				object[] args;
+				if (ps.Length == 0) args = new object[0];
+				else if (value == null ? !ps[0].ParameterType.IsValueType : ps[0].ParameterType.IsInstanceOfType(value)) args = new[] { value };
+				else if (ps[0].IsOptional) args = new[] { ps[0].DefaultValue };
+				else continue;
+				found = true;
+				try { return m.Invoke(target, args); }
+				catch (System.Reflection.TargetInvocationException e) { Debug.LogException(e.InnerException); return null; }
+			}
+			found = false;
+			return null;
+		}
+
+		internal static Object Instantiate(Object original)
+		{
+			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
+			if (source == null)
+			{
+				Object copy = original is ScriptableObject ? (Object)Activator.CreateInstance(original.GetType(), true) : original.Clone();
+				if (copy is ScriptableObject) Serialization.CopyFields(original, copy, new Dictionary<object, object>());
+				copy.name = original.name + "(Clone)";
+				copy.destroyed = false;
+				return copy;
+			}
+			bool wasBuilding = building;
+			var before = built.ToList();
+			building = true;
+			built.Clear();
+			var map = new Dictionary<object, object>(ReferenceEqualityComparer.Instance);
+			GameObject clone = CloneTree(source, null, map);
+			foreach (var pair in map.ToArray())
+				if (pair.Key is Component from && !(from is Transform)) Serialization.CopyFields(from, pair.Value, map);
+			clone.name = source.name + "(Clone)";
+			GameObject[] made = built.ToArray();
+			building = wasBuilding;
+			built.Clear();
+			built.AddRange(before);
+			if (building) built.AddRange(made);
+			else Awaken(made);
+			return (Object)map[original];
+		}
+
+		private static GameObject CloneTree(GameObject source, Transform parent, Dictionary<object, object> map)
+		{
+			var go = new GameObject(source.name);
+			map[source] = go;
+			map[source.transform] = go.transform;
+			go.layer = source.layer;
+			if (!source.activeSelf) go.SetActive(false);
+			Transform s = source.transform, t = go.transform;
+			if (parent != null) t.SetParent(parent, false);
+			t.localPosition = s.localPosition;
+			t.localRotation = s.localRotation;
+			t.localScale = s.localScale;
+			foreach (Component c in source.components)
+				if (!(c is Transform) && c)
+				{
+					Component copy = AddComponent(go, c.GetType());
+					map[c] = copy;
+				}
+			foreach (Transform child in s.children.ToArray()) CloneTree(child.gameObject, t, map);
+			return go;
+		}
+	}
+}

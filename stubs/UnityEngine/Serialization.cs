@@ -1,0 +1,60 @@
+// Stand-in for the game engine's API: copies the serialized fields of a script, as the engine does when it instantiates.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+
+namespace UnityEngine
+{
+	internal static class Serialization
+	{
+		private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+
+		// The fields the engine keeps: public or [SerializeField], not static, readonly or [NonSerialized].
+		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+		{
+			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Fields))
+					if ((f.IsPublic || f.IsDefined(typeof(SerializeField), true)) && !f.IsInitOnly && !f.IsNotSerialized
+						&& !typeof(Delegate).IsAssignableFrom(f.FieldType))
+						yield return f;
+		}
+
+		// Copies the serialized fields of one object onto another; references found in the map point at the copies.
+		internal static void CopyFields(object from, object to, Dictionary<object, object> map)
+		{
+			if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
+			foreach (FieldInfo f in SerializedFields(from.GetType()))
+				f.SetValue(to, CopyValue(f.GetValue(from), map, 0));
+		}
+
+		private static object CopyValue(object value, Dictionary<object, object> map, int depth)
+		{
+			if (value == null) return null;
+			if (value is Object o) return map.TryGetValue(o, out object copy) ? copy : o;
+			Type type = value.GetType();
+			if (type.IsPrimitive || type.IsEnum || value is string || depth > 7) return value;
+			if (value is Array array)
+			{
+				Array result = Array.CreateInstance(type.GetElementType(), array.Length);
+				for (int i = 0; i < array.Length; i++) result.SetValue(CopyValue(array.GetValue(i), map, depth + 1), i);
+				return result;
+			}
+			if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>))
+			{
+				var list = (IList)Activator.CreateInstance(type);
+				foreach (object item in (IList)value) list.Add(CopyValue(item, map, depth + 1));
+				return list;
+			}
+			if (!type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace == "UnityEngine") return value;
+			object clone = type.IsValueType || type.GetConstructor(Type.EmptyTypes) == null
+				? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type)
+				: Activator.CreateInstance(type, true);
+			if (type.IsValueType) clone = value;
+			foreach (FieldInfo f in SerializedFields(type))
+				f.SetValue(clone, CopyValue(f.GetValue(value), map, depth + 1));
+			return clone;
+		}
+	}
+}
