@@ -61,6 +61,7 @@ namespace UnityEngine
 		private readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
 		private object waitingOn;
 		private float resumeAt;
+		private int frame = -1;
 		internal bool endOfFrame;
 		internal bool done;
 		internal readonly IEnumerator Root;
@@ -73,6 +74,8 @@ namespace UnityEngine
 			if (routine != null) stack.Push(routine);
 		}
 
+		private readonly List<Coroutine> waiters = new List<Coroutine>();
+
 		internal void Stop()
 		{
 			done = true;
@@ -81,7 +84,7 @@ namespace UnityEngine
 
 		internal bool Ready()
 		{
-			if (done || endOfFrame) return false;
+			if (done || endOfFrame || frame == Time.frameCount) return false;
 			switch (waitingOn)
 			{
 				case null: return true;
@@ -98,9 +101,16 @@ namespace UnityEngine
 		{
 			waitingOn = null;
 			endOfFrame = false;
+			frame = Time.frameCount;
 			while (!done)
 			{
-				if (!owner || stack.Count == 0) { Stop(); return; }
+				if (!owner || stack.Count == 0)
+				{
+					Stop();
+					// A coroutine waiting on this one goes on at once, as in the engine.
+					foreach (Coroutine waiter in waiters) if (!waiter.done && waiter.waitingOn == this) waiter.Resume();
+					return;
+				}
 				IEnumerator top = stack.Peek();
 				bool more;
 				try { more = top.MoveNext(); }
@@ -111,7 +121,7 @@ namespace UnityEngine
 				waitingOn = y;
 				if (y is WaitForSeconds w) resumeAt = Time.time + w.seconds;
 				else if (y is WaitForEndOfFrame) endOfFrame = true;
-				if (y is Coroutine c && c.done) continue;
+				if (y is Coroutine c) { if (c.done) continue; c.waiters.Add(this); }
 				return;
 			}
 		}
@@ -138,12 +148,12 @@ namespace UnityEngine
 				MonoBehaviour[] live = Behaviours();
 				foreach (MonoBehaviour mb in live)
 					if (Live(mb) && !mb.started) { mb.started = true; Start(mb); }
-				foreach (MonoBehaviour mb in live) if (Live(mb)) Call(mb, "FixedUpdate");
-				foreach (MonoBehaviour mb in live) if (Live(mb)) Call(mb, "Update");
+				foreach (MonoBehaviour mb in live) if (Live(mb) && mb.started) Call(mb, "FixedUpdate");
+				foreach (MonoBehaviour mb in live) if (Live(mb) && mb.started) Call(mb, "Update");
 				foreach (MonoBehaviour mb in Behaviours())
 					foreach (Coroutine co in mb.coroutines.ToArray())
 						if (co.Ready()) co.Resume();
-				foreach (MonoBehaviour mb in live) if (Live(mb)) Call(mb, "LateUpdate");
+				foreach (MonoBehaviour mb in live) if (Live(mb) && mb.started) Call(mb, "LateUpdate");
 				foreach (MonoBehaviour mb in Behaviours())
 					foreach (Coroutine co in mb.coroutines.ToArray())
 						if (co.endOfFrame && !co.done) co.Resume();
@@ -180,6 +190,7 @@ namespace UnityEngine
 		public static void ApplicationQuit()
 		{
 			foreach (MonoBehaviour mb in Behaviours()) if (mb) Call(mb, "OnApplicationQuit");
+			PlayerPrefs.Save();
 		}
 
 		/// <summary>Creates game objects without running their scripts (an asset or a scene being built).</summary>
@@ -249,7 +260,7 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = go;
 			go.components.Add(c);
-			if (c is MonoBehaviour mb && !building && go.activeInHierarchy)
+			if (c is MonoBehaviour mb && !building && !go.isAsset && go.activeInHierarchy)
 			{
 				mb.awoken = true;
 				Call(mb, "Awake");
@@ -276,31 +287,33 @@ namespace UnityEngine
 		internal static void ActivationChanged(GameObject go, bool before)
 		{
 			if (building || go.isAsset || go.activeInHierarchy == before) return;
-			bool now = !before;
-			foreach (Transform t in go.transform.SelfAndDescendants().ToArray())
+			Activate(go, !before);
+		}
+
+		private static void Activate(GameObject go, bool now)
+		{
+			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
 			{
-				if (t.gameObject != go && !t.gameObject.activeSelf) continue;
-				foreach (MonoBehaviour mb in t.gameObject.components.OfType<MonoBehaviour>().ToArray())
+				if (!mb) continue;
+				if (now)
 				{
-					if (!mb) continue;
-					if (now)
-					{
-						if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
-						if (mb.enabled && mb) Call(mb, "OnEnable");
-					}
-					else
-					{
-						if (mb.enabled) Call(mb, "OnDisable");
-						mb.StopAllCoroutines();
-					}
+					if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
+					if (mb.enabled && mb) Call(mb, "OnEnable");
+				}
+				else if (mb.awoken)
+				{
+					if (mb.enabled) Call(mb, "OnDisable");
+					mb.StopAllCoroutines();
 				}
 			}
+			foreach (Transform child in go.transform.children.ToArray())
+				if (child.gameObject.activeSelf) Activate(child.gameObject, now);
 		}
 
 		internal static void Destroy(Object obj, bool immediate)
 		{
 			if (!obj) return;
-			if (immediate || !inFrame) DestroyNow(obj);
+			if (immediate) DestroyNow(obj);
 			else if (!destroyQueue.Contains(obj)) destroyQueue.Add(obj);
 		}
 
@@ -314,11 +327,11 @@ namespace UnityEngine
 				go.transform.parent?.children.Remove(go.transform);
 				scene.Remove(go);
 				keep.Remove(go);
-				go.destroyed = true;
+				go.destroyed = go.transform.destroyed = true;
 			}
 			else if (obj is Component c)
 			{
-				if (c is Transform) { c.destroyed = !c.gameObject; return; }
+				if (c is Transform) return;
 				if (c is MonoBehaviour mb)
 				{
 					if (mb.awoken && mb.enabled && mb.gameObject.activeInHierarchy) Call(mb, "OnDisable");
@@ -348,7 +361,7 @@ namespace UnityEngine
 			foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
 			{
 				if (!mb) continue;
-				Invoke(mb, methodName, value, out bool f);
+				if (Invoke(mb, methodName, value, out bool f) is IEnumerator routine) mb.StartCoroutine(routine);
 				found |= f;
 			}
 			return found;
@@ -387,7 +400,7 @@ namespace UnityEngine
 			return null;
 		}
 
-		internal static Object Instantiate(Object original)
+		internal static Object Instantiate(Object original, Action<Transform> place)
 		{
 			GameObject source = original as GameObject ?? (original as Component)?.gameObject;
 			if (source == null)
@@ -407,6 +420,7 @@ namespace UnityEngine
 			foreach (var pair in map.ToArray())
 				if (pair.Key is Component from && !(from is Transform)) Serialization.CopyFields(from, pair.Value, map);
 			clone.name = source.name + "(Clone)";
+			place?.Invoke(clone.transform);
 			GameObject[] made = built.ToArray();
 			building = wasBuilding;
 			built.Clear();

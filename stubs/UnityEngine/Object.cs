@@ -30,15 +30,12 @@ namespace UnityEngine
 		public override bool Equals(object other) { return other is Object o ? this == o : other == null && destroyed; }
 		public override int GetHashCode() { return base.GetHashCode(); }
 
-		public static Object Instantiate(Object original) { return Engine.Instantiate(original); }
+		public static Object Instantiate(Object original) { return Engine.Instantiate(original, null); }
 		public static Object Instantiate(Object original, Vector3 position, Quaternion rotation)
 		{
-			Object copy = Engine.Instantiate(original);
-			Transform t = copy is GameObject g ? g.transform : (copy as Component)?.transform;
-			if (t != null) { t.position = position; t.rotation = rotation; }
-			return copy;
+			return Engine.Instantiate(original, t => { t.position = position; t.rotation = rotation; });
 		}
-		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original); }
+		public static T Instantiate<T>(T original) where T : Object { return (T)Engine.Instantiate(original, null); }
 
 		public static void Destroy(Object obj) { Engine.Destroy(obj, false); }
 		public static void Destroy(Object obj, float t) { Engine.Destroy(obj, false); }
@@ -89,7 +86,7 @@ namespace UnityEngine
 		public bool activeSelf { get { return active; } }
 		public bool activeInHierarchy
 		{
-			get { return active && !isAsset && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); }
+			get { return active && (trans.parent == null || trans.parent.gameObject.activeInHierarchy); }
 		}
 
 		public void SetActive(bool value)
@@ -204,7 +201,7 @@ namespace UnityEngine
 			{
 				if (isEnabled == value) return;
 				isEnabled = value;
-				if (this is MonoBehaviour mb && gameObject != null && gameObject.activeInHierarchy && !Engine.building)
+				if (this is MonoBehaviour mb && mb.awoken && gameObject.activeInHierarchy && !Engine.building)
 					Engine.Call(mb, value ? "OnEnable" : "OnDisable");
 			}
 		}
