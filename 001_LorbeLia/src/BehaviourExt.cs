@@ -5,6 +5,7 @@ public abstract class BehaviourExt : MonoBehaviour
 {
 	public GameObject GameObject { get; private set; }
 	public Transform Transform { get; private set; }
+	public string Name { get { return name; } }
 
 	protected BehaviourExt()
 	{

@@ -48,7 +48,7 @@ public class CampaignDesc : Desc
         if (stage == null)
         {
             // A null stage is logged and skipped, so the remaining stages still get linked.
-            Log.Error(Log.Channels.Game, ErrorCode.NullReference, this + " has a null stage in Stages.", "CampaignDesc.Stages");
+            Log.Error(Log.Category.Game, ErrorCode.NullReference, this + " has a null stage in Stages.", "CampaignDesc.Stages");
         }
         else
         {
@@ -61,7 +61,7 @@ public class CampaignDesc : Desc
                 }
                 else
                 {
-                    Log.Error(Log.Channels.Game, ErrorCode.NullReference, this + " has a null level in " + stage, "CampaignDesc.Stages");
+                    Log.Error(Log.Category.Game, ErrorCode.NullReference, this + " has a null level in " + stage, "CampaignDesc.Stages");
                 }
             }
         }

@@ -132,7 +132,7 @@ public class GUIComponentPanel<T> : Singleton<T> where T : class
         }
         else
         {
-            Log.WarnNullRef(LogType.GUI, "Could not find UIToggle on " + TogglePrefab, TogglePrefab);
+            Log.WarnNullRef(Log.Category.GUI, "Could not find UIToggle on " + TogglePrefab, TogglePrefab);
         }
     }
 
@@ -151,7 +151,7 @@ public class GUIComponentPanel<T> : Singleton<T> where T : class
         }
         else
         {
-            Log.WarnNullRef(LogType.GUI, "Could not find UIPopupList on " + PopupPrefab, PopupPrefab);
+            Log.WarnNullRef(Log.Category.GUI, "Could not find UIPopupList on " + PopupPrefab, PopupPrefab);
         }
     }
 

@@ -167,7 +167,7 @@ public class GridHighlight : MonoBehaviour
         }
         else
         {
-            Log.WarnNullRef(LogType.GUI, "myRenderer", this);
+            Log.WarnNullRef(Log.Category.GUI, "myRenderer", this);
         }
     }
 

@@ -6,7 +6,7 @@ public static class LocalizationExt
     /// <summary>
     /// An empty key gives the text "(null)" instead of a lookup.
     /// </summary>
-    public static string Get(string key)
+    public static string Get(this string key)
     {
         if (string.IsNullOrEmpty(key))
         {

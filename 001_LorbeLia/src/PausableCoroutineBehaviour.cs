@@ -14,7 +14,7 @@ public class PausableCoroutineBehaviour : BehaviourExt
     /// Shared by all instances; PausableCoroutine checks it directly, and PausableBehaviour also
     /// turns it into a pause count.
     /// </summary>
-    protected static bool PauseAll;
+    public static bool PauseAll;
     public static float GlobalTimeScale = 1f;
     public float TimeScale = 1f;
 

@@ -1,4 +1,5 @@
 using UnityEngine;
+using Category = Log.Category;
 
 public class TwitterDebugDataPanel : SocialDataPanel<TwitterService>
 {

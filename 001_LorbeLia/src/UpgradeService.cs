@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using TrollsModel;
 using UnityEngine;
+using Category = Log.Category;
 
 /// <summary>
 /// Tracks upgrade levels, timed upgrades, gem hurrying and currency harvesting from buildings.

@@ -184,7 +184,7 @@ public class ValueLabel<T> : MonoBehaviour
             }
             catch (FormatException ex)
             {
-                Log.Error(LogType.GUI, ErrorCode.FormatException, ex.Message + " (format: " + Format + " value: " + Value + ")", this);
+                Log.Error(Log.Category.GUI, ErrorCode.FormatException, ex.Message + " (format: " + Format + " value: " + Value + ")", this);
             }
 
 			// Any formatted result listed as illegal is blanked, e.g. hiding "0" when that entry

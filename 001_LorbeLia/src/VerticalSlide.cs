@@ -113,7 +113,7 @@ public class VerticalSlide : MonoBehaviour
         }
         else
         {
-            Log.Error(LogType.GUI, ErrorCode.None, "TweenPosition missing,", this.name, gameObject);
+            Log.Error(Log.Category.GUI, ErrorCode.None, "TweenPosition missing,", this.name, gameObject);
         }
 
         if (tweenPosition != null)

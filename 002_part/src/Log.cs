@@ -195,6 +195,13 @@ public class Log : Singleton<Log>
     [Serializable]
     public class Category
     {
+        // The categories that callers name through constants rather than string literals.
+        public const string Game = "Game";
+        public const string GUI = "GUI";
+        public const string Multiplayer = "Multiplayer";
+        public const string Twitter = "Twitter";
+        public const string Upgrade = "Upgrade";
+
         [SerializeField]
         private string key;
         [SerializeField]
@@ -267,6 +274,10 @@ public class Log : Singleton<Log>
 
         if (!Log.HasInstance())
             return;
+
+        string text = ToLine(category, message);
+        Debug.LogError(text, context);
+        AddText(text);
     }
     private static void AddText(string text)
     {

@@ -6,7 +6,7 @@ using UnityEngine;
 /// to the first available. Singletons have a public flag to respect scene loads. This is, singletons
 /// are not persistent by default.
 /// </summary>
-public class Singleton<T> : CoroutineBehaviour
+public class Singleton<T> : BehaviourExt
 where T : class
     // Unitys' we must be a mono behaviour
 {
