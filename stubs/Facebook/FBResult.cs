@@ -1,0 +1,15 @@
+// Stand-in for the Facebook SDK for Unity's call result.
+namespace Facebook
+{
+	public class FBResult
+	{
+		public FBResult(string text, string error = null)
+		{
+			Text = text;
+			Error = error;
+		}
+
+		public string Text { get; private set; }
+		public string Error { get; private set; }
+	}
+}
