@@ -145,12 +145,21 @@ public class LevelStats : ServiceSingleton<LevelStats>
 
 	#region callbacks
 
+	protected override void InitializeService()
+	{
+		Stage.LevelStartedEvent += LevelStartedEvent;
+		Stage.LevelGameplayEndedEvent += StageOnLevelGameplayEndedEvent;
+		Stage.LevelEndedEvent += LevelEndedEvent;
+		AchievementService.AchievementUnlocked += OnAchievementUnlocked;
+	}
+
 	private void StageOnLevelGameplayEndedEvent(LevelDesc levelDesc, LevelEndType levelEndType)
 	{
 		Round = Stage.Instance.Round;
-		// Goes through the setter only; it does not change the stored score.
-		Score = score;
+		Score = Stage.Instance.Score;
 		Difficulty = Stage.Instance.Difficulty;
+		Stage.Instance.Food.ChangedDelta -= FoodOnChanged;
+		GameProgress.Instance.Gold.ChangedDelta -= GoldOnChanged;
 	}
 
 	private void LevelEndedEvent(LevelDesc level, LevelEndType type)
@@ -210,6 +219,11 @@ public class LevelStats : ServiceSingleton<LevelStats>
 		// Clear sets Level to null, so Level must be assigned after it.
 		Clear();
 		Level = Stage.Instance.Level;
+		// Gold and food picked up count while the level is played.
+		Stage.Instance.Food.ChangedDelta -= FoodOnChanged;
+		Stage.Instance.Food.ChangedDelta += FoodOnChanged;
+		GameProgress.Instance.Gold.ChangedDelta -= GoldOnChanged;
+		GameProgress.Instance.Gold.ChangedDelta += GoldOnChanged;
 
 		if (levelDesc.HasLeaderboard)
 		{

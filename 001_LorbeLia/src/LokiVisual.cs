@@ -31,7 +31,7 @@ public class LokiVisual : Visual
 
 		// The field holds the spawned Loki model, while the local below holds the registry's Loki,
 		// which is only used for its grid.
-		loki = PoolService.Instantiate(LokiPrefab) as GameObject;
+		this.loki = PoolService.Instantiate(LokiPrefab) as GameObject;
 
 		// Default (1, -1)
 		var dest = new Grid(1, -1);

@@ -17,10 +17,6 @@ public class ProgressiveSpawnDesc {
 			public int FromIteration;
             public int Cap;
 
-			/// <summary>
-			/// Copies every field except Cap, so a cloned entry has Cap 0 and is never removed for
-			/// reaching a cap.
-			/// </summary>
 			public ProgressiveSpawnDesc.ProgressiveBlock.Entry Clone ()
 			{
 				return new ProgressiveSpawnDesc.ProgressiveBlock.Entry {
@@ -29,6 +25,7 @@ public class ProgressiveSpawnDesc {
 					Item = this.Item,
 					Cost = this.Cost,
 					FromIteration = this.FromIteration,
+					Cap = this.Cap,
 				};
 			}
 

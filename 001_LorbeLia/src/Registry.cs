@@ -187,11 +187,11 @@ public class Registry
   }
 
   /// <summary>
-  /// Unlike the projectile overload, this one does not clear result, so matches are appended to
-  /// what the caller already holds.
+  /// Result is cleared first so the caller's list can be reused each call.
   /// </summary>
   public void GetEntities<T>(List<T> result, Lightning lightning, Range range, System.Comparison<T> comparison) where T : Unit
   {
+    result.Clear();
     for (var i = 0; i < entities.Count; ++i)
     {
       var entity = entities[i] as T;

@@ -152,6 +152,21 @@ public class Stage : PausableSingleton<Stage>
 		get { return HordeStage.GemCount(Round); }
 	}
 
+	/// The level's score; a change raises ScoreChangedEvent.
+	int score;
+	public int Score
+	{
+		get { return score; }
+		set
+		{
+			score = value;
+			if (ScoreChangedEvent != null)
+			{
+				ScoreChangedEvent(score);
+			}
+		}
+	}
+
 	/// Returns the number of Vikings removed from the game, either by being killed or called back.
 	public int VikingsRemoved { get; private set; }
 
@@ -363,6 +378,7 @@ public class Stage : PausableSingleton<Stage>
 		// PvP resource.
 		Food.UpdateValueAndApparentImmediate(startingFood);
 		PvpResource = 0;
+		Score = 0;
 		KillTime = 0f;
 		DynamicTargetKillTime = 0f;
 		this.scriptedWin = false;
@@ -2243,10 +2259,10 @@ public class Stage : PausableSingleton<Stage>
 			if (unit is Troll)
 			{
 				TrollDesc trollDesc = (unit as Troll).Desc;
-				int count = DictionaryHelper.TryGetValue(trollCounts, trollDesc);
+				int trollCount = DictionaryHelper.TryGetValue(trollCounts, trollDesc);
 				// This mirrors the increment in CreateUnit. The count drives the escalating food
 				// cost that GetFoodCost receives.
-				trollCounts[trollDesc] = count - 1;
+				trollCounts[trollDesc] = trollCount - 1;
 			}
 
 			// When a boss is removed, every remaining viking is killed, either by lightning or by
@@ -2481,6 +2497,7 @@ public class Stage : PausableSingleton<Stage>
 
 	public void DebugCompleteCurrentLevel(int score)
 	{
+		Score = score;
 		foreach(Objective objective in Objectives)
 		{
 			objective.DebugComplete();

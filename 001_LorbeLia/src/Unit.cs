@@ -285,12 +285,13 @@ public abstract class Unit : Entity {
     protected virtual void DoHit(HitArgs hitArgs) {
         float attackFactor = (hitArgs.Attacker == null) ? 1 : hitArgs.Attacker.AttackFactor;
 
-        // Both branches hit the unit itself, so the item currently absorbs nothing here.
+        // An item that still has hit points and counters the hit's direction takes the hit
+        // instead of the unit.
         if (hitArgs.IgnoreItem || (ItemDesc == null) || (ItemHitPoints <= 0) || ((hitArgs.Direction & ItemDesc.CounterDirection) == 0)) {
             DoHitUnit(hitArgs, attackFactor);
         }
         else {
-            DoHitUnit(hitArgs, attackFactor);
+            DoHitItem(hitArgs, attackFactor);
         }
         // { Unit immunity
         if ((hitArgs.StatusEffect & Desc.StatusEffectImmunity) == 0) {
