@@ -74,16 +74,16 @@ public class CampaignMapPanel : MapTutorialButton<CampaignMapPanel>
 		UpdateLayout();
 	}
 
-	private void OnLevelEnded(LevelDesc desc, Stage.LevelEndType end)
+	private void OnLevelEnded(LevelDesc desc, LevelEndType end)
 	{
 		switch (end)
 		{
 		// Only a win refreshes the stage button. Losing or surrendering leaves it as it is.
-		case Stage.LevelEndType.Lost:
+		case LevelEndType.Defeat:
 			break;
-		case Stage.LevelEndType.Surrendered:
+		case LevelEndType.Surrender:
 			break;
-		case Stage.LevelEndType.Won:
+		case LevelEndType.Victory:
 			UpdateStage(desc.Stage);
 			break;
 		default:

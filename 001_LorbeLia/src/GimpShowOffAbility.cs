@@ -35,7 +35,7 @@ public class GimpShowOffAbility : Ability
             // second victim.
             Args.State = (int)State.Move;
             Unit.Position = Stage.Instance.Field.ToWorld(new Grid(Unit.Grid.x, Desc.IdleGrid.y));
-            victim = Stage.Instance.AddViking(Unit.Grid, Desc.Victim, true);
+            victim = Stage.Instance.AddViking(Unit.Grid, (VikingDesc)Desc.Victim, true);
             yield return WaitForSeconds(Desc.Delay);
         }
 

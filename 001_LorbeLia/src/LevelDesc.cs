@@ -282,15 +282,12 @@ public class LevelDesc : Desc
 		}
 	}
 
-	/// <summary>
-	/// The iteration argument is unused; spawns come from GetSpawns with no argument.
-	/// </summary>
 	public int TotalKnownVikings(int iteration) {
 		int totalNumberOfVikings = 0;
 		for (int i = 0; i < SpawnBlocks.Length; ++i) {
 			SpawnBlockDesc desc = SpawnBlocks[i];
 			if (desc.Enabled) {
-				foreach (SpawnDesc spawn in desc.GetSpawns()) {
+				foreach (SpawnDesc spawn in desc.GetSpawns(iteration)) {
 					FormationDesc formation = spawn.Formation;
 					if (formation) {
 						totalNumberOfVikings += CountFormationUnits(formation);

@@ -534,7 +534,7 @@ public class LevelStats : ServiceSingleton<LevelStats>
 			}
 		}
 
-		if (Level.Stage.StageType == StageDesc.Type.Default)
+		if (Level.Stage.StageType == StageDesc.Type.Normal)
 		{
 			// Holds only when the first viking to spawn was also the last one killed; -1 means
 			// none has been seen.

@@ -206,7 +206,8 @@ public class MultiplayerLevelView : Singleton<MultiplayerLevelView>
 
 	private IEnumerator PlayCoroutine()
 	{
-		yield return StartCoroutine(PausableSingleton<Stage>.Instance.Stop());
+		PausableSingleton<Stage>.Instance.Stop();
+		yield return null;
 		PausableSingleton<Stage>.Instance.Play(false);
 	}
 

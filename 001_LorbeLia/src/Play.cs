@@ -11,7 +11,8 @@ public class Play : MonoBehaviour
 	private IEnumerator StopAndPlay()
 	{
 		// The current stage must finish stopping before the next one starts playing.
-		yield return StartCoroutine(PausableSingleton<Stage>.Instance.Stop());
+		PausableSingleton<Stage>.Instance.Stop();
+		yield return null;
 		PausableSingleton<Stage>.Instance.Play(false);
 	}
 }

@@ -38,7 +38,7 @@ public class ScriptedLevelTutorialFighter : ScriptedLevel
         while (!IsTrollInLane(TrollRegistry.TrollFighter, 2))
         {
             // The marker points at Buster until he is picked up, then at the lane-2 target.
-            Singleton<TutorialTargetingMarker>.Instance.PointAt(MainGuiConnect.Instance.SelectedTroll == null ? busterStart : busterFirstMoveGrid);
+            Singleton<TutorialTargetingMarker>.Instance.PointAt(MainGuiConnect.Instance.SelectedTroll == null ? busterStart : busterFirstMoveGrid, true);
 
             PauseVikingIfAtColumn(viking1, 7, ref viking1Paused);
             yield return null;

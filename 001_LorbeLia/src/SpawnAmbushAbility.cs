@@ -12,6 +12,6 @@ public class SpawnAmbushAbility : Ability
         base.DoAction();
 
         // The number of ambushes spawned comes from the desc.
-        Stage.Instance.SpawnAmbushes(count: this.Desc.Count);
+        Stage.Instance.SpawnAmbushes(0f, this.Desc.Count);
     }
 }

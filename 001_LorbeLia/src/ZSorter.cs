@@ -22,7 +22,7 @@ public class ZSorter {
         return upper ? GetFrontLayerZ(gridY - 1) - Constants.Instance.UnitThickness : GetFrontLayerZ(gridY) - Constants.Instance.UnitThickness;
     }
 
-    public static float GetZ(int gridY, float layer, int unitIndex) {
+    public static float GetZ(int gridY, float layer = 0, int unitIndex = 0) {
         // Higher lanes get more negative z, so they draw in front; within a lane higher layers and
         // indices move backward.
         return -(gridY + 2)*LaneThickness + layer*LayerThickness + unitIndex%unitCount*Constants.Instance.UnitThickness;
