@@ -177,6 +177,7 @@ namespace UnityEngine
 			inFrame = false;
 			Time.Reset();
 			Input.EndFrame();
+			Resources.Clear();
 			Application.loadedLevelName = "";
 		}
 
@@ -439,8 +440,8 @@ namespace UnityEngine
 			if (!source.activeSelf) go.SetActive(false);
 			Transform s = source.transform, t = go.transform;
 			if (parent != null) t.SetParent(parent, false);
-			t.localPosition = s.localPosition;
-			t.localRotation = s.localRotation;
+			t.localPosition = parent == null ? s.position : s.localPosition;
+			t.localRotation = parent == null ? s.rotation : s.localRotation;
 			t.localScale = s.localScale;
 			foreach (Component c in source.components)
 				if (!(c is Transform) && c)

@@ -221,12 +221,21 @@ namespace UnityEngine
 		/// <summary>Start's hook: builds the asset at a path as the given type, or null when there is none.</summary>
 		public static Func<string, Type, Object> Loader;
 
+		private static readonly Dictionary<string, List<Object>> loaded = new Dictionary<string, List<Object>>();
+
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		// The same path gives the same asset each time, as the engine does.
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			Object asset = Loader?.Invoke(path, systemTypeInstance);
-			return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+			if (!loaded.TryGetValue(path, out List<Object> assets)) loaded[path] = assets = new List<Object>();
+			Object asset = assets.FirstOrDefault(a => a && systemTypeInstance.IsInstanceOfType(a));
+			if (asset != null) return asset;
+			asset = Loader?.Invoke(path, systemTypeInstance);
+			if (!systemTypeInstance.IsInstanceOfType(asset)) return null;
+			assets.Add(asset);
+			return asset;
 		}
+		internal static void Clear() { loaded.Clear(); }
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
@@ -234,7 +243,10 @@ namespace UnityEngine
 			Engine.AtEndOfFrame(() => { request.asset = Load(path, type); request.isDone = true; });
 			return request;
 		}
-		public static void UnloadAsset(Object assetToUnload) { }
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			foreach (List<Object> assets in loaded.Values) assets.Remove(assetToUnload);
+		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}
 
