@@ -35,8 +35,6 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray()) if (co.MethodName == methodName) co.Stop();
 		}
 		public void StopAllCoroutines() { foreach (Coroutine co in coroutines.ToArray()) co.Stop(); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }

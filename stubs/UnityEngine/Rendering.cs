@@ -33,14 +33,11 @@ namespace UnityEngine
 		public TextAsset() { }
 		public TextAsset(byte[] bytes) { this.bytes = bytes; }
 		public TextAsset(string text) : this(System.Text.Encoding.UTF8.GetBytes(text)) { }
-		public byte[] bytes { get; set; } = new byte[0];
+		public byte[] bytes { get; private set; } = new byte[0];
 		public string text { get { return System.Text.Encoding.UTF8.GetString(bytes); } }
 	}
 
-	public sealed class Shader : Object
-	{
-		public static Shader Find(string name) { return new Shader { name = name }; }
-	}
+	public sealed class Shader : Object { }
 
 	public class Material : Object
 	{
@@ -64,7 +61,6 @@ namespace UnityEngine
 		public Color color { get { return GetColor("_Color"); } set { SetColor("_Color", value); } }
 		public bool HasProperty(string propertyName) { return properties.ContainsKey(propertyName); }
 		public void SetFloat(string propertyName, float value) { properties[propertyName] = value; }
-		public float GetFloat(string propertyName) { return properties.TryGetValue(propertyName, out object v) ? (float)v : 0f; }
 		public void SetColor(string propertyName, Color value) { properties[propertyName] = value; }
 		public Color GetColor(string propertyName) { return properties.TryGetValue(propertyName, out object v) ? (Color)v : Color.white; }
 
@@ -338,7 +334,7 @@ namespace UnityEngine
 	}
 
 	[Serializable]
-	public sealed class Keyframe
+	public struct Keyframe
 	{
 		public float time, value;
 		public Keyframe(float time, float value) { this.time = time; this.value = value; }

@@ -18,7 +18,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
@@ -26,7 +25,6 @@ namespace UnityEngine
 
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += dt;
@@ -35,7 +33,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0;
+			deltaTime = time = realtimeSinceStartup = 0;
 			frameCount = 0;
 			timeScale = 1f;
 		}
@@ -90,7 +88,7 @@ namespace UnityEngine
 		private static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
-			Console.Out.WriteLine(type == LogType.Log ? text : type + ": " + text);
+			System.Console.Out.WriteLine(type == LogType.Log ? text : type + ": " + text);
 			Application.logCallback?.Invoke(text, type == LogType.Exception ? message.ToString() : "", type);
 		}
 	}
@@ -144,8 +142,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void Save()
 		{
