@@ -21,11 +21,19 @@ namespace UnityEngine
 						yield return f;
 		}
 
+		// The engine's own components keep their whole state.
+		private static IEnumerable<FieldInfo> AllFields(Type type)
+		{
+			for (Type t = type; t != typeof(Component) && t != typeof(object); t = t.BaseType)
+				foreach (FieldInfo f in t.GetFields(Fields)) yield return f;
+		}
+
 		// Copies the serialized fields of one object onto another; references found in the map point at the copies.
 		internal static void CopyFields(object from, object to, Dictionary<object, object> map)
 		{
 			if (from is Behaviour b) ((Behaviour)to).enabled = b.enabled;
-			foreach (FieldInfo f in SerializedFields(from.GetType()))
+			bool engine = from is Component && !(from is MonoBehaviour);
+			foreach (FieldInfo f in engine ? AllFields(from.GetType()) : SerializedFields(from.GetType()))
 				f.SetValue(to, CopyValue(f.GetValue(from), map, 0));
 		}
 
@@ -47,13 +55,18 @@ namespace UnityEngine
 				foreach (object item in (IList)value) list.Add(CopyValue(item, map, depth + 1));
 				return list;
 			}
-			if (!type.IsDefined(typeof(SerializableAttribute), false) || type.Namespace == "UnityEngine") return value;
-			object clone = type.IsValueType || type.GetConstructor(Type.EmptyTypes) == null
-				? System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type)
-				: Activator.CreateInstance(type, true);
-			if (type.IsValueType) clone = value;
-			foreach (FieldInfo f in SerializedFields(type))
+			bool engine = type.Namespace == "UnityEngine" && !type.IsGenericType;
+			if (!engine && !type.IsDefined(typeof(SerializableAttribute), false)) return value;
+			object clone = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			foreach (FieldInfo f in engine ? AllFields(type) : SerializedFields(type))
 				f.SetValue(clone, CopyValue(f.GetValue(value), map, depth + 1));
+			if (!engine && !type.IsValueType && type.GetConstructor(Type.EmptyTypes) != null)
+			{
+				// A serializable class runs its constructor first, so that fields the engine does not keep get their defaults.
+				object fresh = Activator.CreateInstance(type);
+				foreach (FieldInfo f in SerializedFields(type)) f.SetValue(fresh, f.GetValue(clone));
+				clone = fresh;
+			}
 			return clone;
 		}
 	}
