@@ -1,0 +1,281 @@
+// Stand-in for the game's server: a small HTTP server on 127.0.0.1 that keeps what the game sends in memory and answers from it.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Text;
+using System.Text.Json.Nodes;
+using System.Threading;
+
+namespace GameServer
+{
+	/// <summary>
+	/// Answers the paths of RestTools and its callers with the JSON of the game's own model classes:
+	/// verifyreceipt/googleplay, verifyreceipt/ios, ClaimCode, LogPurchase, UpdateScore, Scores, Map,
+	/// configuration, ClaimGoldReward, and the multiplayer paths (see LocalGameServer.Multiplayer.cs).
+	/// A receipt is never valid; promo codes, configurations and gold rewards exist only when a test adds them.
+	/// </summary>
+	public partial class LocalGameServer : IDisposable
+	{
+		private readonly object gate = new object();
+		private HttpListener listener;
+		private Thread thread;
+
+		private readonly Dictionary<string, string> promoCodes = new Dictionary<string, string>();
+		private readonly Dictionary<string, string> configurations = new Dictionary<string, string>();
+		private readonly Dictionary<string, int> goldRewards = new Dictionary<string, int>();
+		private readonly Dictionary<string, List<JsonObject>> leaderboards = new Dictionary<string, List<JsonObject>>();
+		private readonly List<KeyValuePair<string, string>> requests = new List<KeyValuePair<string, string>>();
+
+		/// <summary>"http://127.0.0.1:port/" while running.</summary>
+		public string BaseUrl { get; private set; }
+
+		/// <summary>Every request received, as (path with query, body), oldest first.</summary>
+		public List<KeyValuePair<string, string>> Requests
+		{
+			get { lock (gate) return new List<KeyValuePair<string, string>>(requests); }
+		}
+
+		/// <summary>The purchases logged through LogPurchase, as JSON.</summary>
+		public List<string> LoggedPurchases
+		{
+			get { lock (gate) return requests.Where(r => r.Key == "LogPurchase").Select(r => r.Value).ToList(); }
+		}
+
+		/// <summary>Test hook: ClaimCode?Code=code answers this PromoCodeResponse JSON.</summary>
+		public void AddPromoCode(string code, string promoCodeResponseJson)
+		{
+			lock (gate) promoCodes[code] = promoCodeResponseJson;
+		}
+
+		/// <summary>Test hook: configuration?Platform=platform answers this ConfigurationData JSON.</summary>
+		public void SetConfiguration(string platform, string configurationDataJson)
+		{
+			lock (gate) configurations[platform] = configurationDataJson;
+		}
+
+		/// <summary>Test hook: an ad network credits the player with gold, paid out at the next ClaimGoldReward.</summary>
+		public void AddGoldReward(string playerId, int gold)
+		{
+			lock (gate)
+			{
+				int owed;
+				goldRewards.TryGetValue(playerId, out owed);
+				goldRewards[playerId] = owed + gold;
+			}
+		}
+
+		public void Start()
+		{
+			if (listener != null) return;
+			for (int attempt = 0; ; attempt++)
+			{
+				var probe = new TcpListener(IPAddress.Loopback, 0);
+				probe.Start();
+				int port = ((IPEndPoint)probe.LocalEndpoint).Port;
+				probe.Stop();
+				var candidate = new HttpListener();
+				candidate.Prefixes.Add("http://127.0.0.1:" + port + "/");
+				try
+				{
+					candidate.Start();
+				}
+				catch (HttpListenerException)
+				{
+					candidate.Close();
+					if (attempt < 5) continue;
+					throw;
+				}
+				listener = candidate;
+				BaseUrl = "http://127.0.0.1:" + port + "/";
+				break;
+			}
+			thread = new Thread(Serve) { IsBackground = true, Name = "LocalGameServer" };
+			thread.Start();
+		}
+
+		public void Stop()
+		{
+			if (listener == null) return;
+			listener.Close();
+			thread.Join();
+			listener = null;
+			thread = null;
+			BaseUrl = null;
+		}
+
+		public void Dispose()
+		{
+			Stop();
+		}
+
+		private void Serve()
+		{
+			while (true)
+			{
+				HttpListenerContext context;
+				try
+				{
+					context = listener.GetContext();
+				}
+				catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException || e is InvalidOperationException)
+				{
+					return;
+				}
+				string body;
+				using (var reader = new StreamReader(context.Request.InputStream, Encoding.UTF8)) body = reader.ReadToEnd();
+				string path = context.Request.Url.AbsolutePath.Trim('/');
+				int status;
+				string answer;
+				lock (gate)
+				{
+					requests.Add(new KeyValuePair<string, string>(path + context.Request.Url.Query, body));
+					try
+					{
+						answer = Handle(context.Request.HttpMethod, path, context.Request.QueryString, string.IsNullOrEmpty(body) ? null : JsonNode.Parse(body) as JsonObject, out status);
+					}
+					catch (System.Text.Json.JsonException e)
+					{
+						status = 400;
+						answer = e.Message;
+					}
+				}
+				byte[] bytes = Encoding.UTF8.GetBytes(answer);
+				context.Response.StatusCode = status;
+				context.Response.ContentType = status == 200 ? "application/json" : "text/plain";
+				try
+				{
+					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
+					context.Response.Close();
+				}
+				catch (HttpListenerException)
+				{
+				}
+			}
+		}
+
+		private string Handle(string method, string path, System.Collections.Specialized.NameValueCollection query, JsonObject body, out int status)
+		{
+			status = 200;
+			string[] parts = path.Split('/');
+			if (method == "GET")
+			{
+				switch (path)
+				{
+					case "ClaimCode":
+						string promo;
+						if (promoCodes.TryGetValue(query["Code"] ?? string.Empty, out promo)) return promo;
+						return NotFound(out status, "Unknown promo code");
+					case "configuration":
+						string configuration;
+						if (configurations.TryGetValue(query["Platform"] ?? string.Empty, out configuration)) return configuration;
+						return NotFound(out status, "No configuration for this platform");
+					case "ClaimGoldReward":
+						string playerId = query["playerId"] ?? string.Empty;
+						int gold;
+						goldRewards.TryGetValue(playerId, out gold);
+						goldRewards.Remove(playerId);
+						return gold.ToString();
+				}
+				return HandleMultiplayerGet(path, query, out status);
+			}
+			if (method != "POST") return NotFound(out status, "Unknown method");
+			if (body == null) body = new JsonObject();
+			switch (path)
+			{
+				case "verifyreceipt/googleplay":
+				case "verifyreceipt/ios":
+					return new JsonObject { ["IsValid"] = false, ["Message"] = "Receipt not valid" }.ToJsonString();
+				case "LogPurchase":
+					return "{}";
+				case "UpdateScore":
+					UpdateScore(body);
+					return "{}";
+				case "Scores":
+					return Scores(body);
+				case "Map":
+					return Map(body);
+			}
+			return HandleMultiplayerPost(parts, body, out status);
+		}
+
+		private static string NotFound(out int status, string message)
+		{
+			status = 404;
+			return message;
+		}
+
+		private static string Text(JsonObject node, string name)
+		{
+			var value = node[name];
+			return value == null ? null : value.ToString();
+		}
+
+		private static HashSet<string> IdSet(JsonObject body, string name)
+		{
+			return new HashSet<string>((Text(body, name) ?? string.Empty).Split(',').Select(id => id.Trim()).Where(id => id.Length > 0));
+		}
+
+		private static bool Matches(JsonObject node, string name, HashSet<string> ids)
+		{
+			string id = Text(node, name);
+			return !string.IsNullOrEmpty(id) && ids.Contains(id);
+		}
+
+		private static string BoardKey(JsonObject body)
+		{
+			return Text(body, "LeaderboardName") + "|" + Text(body, "LevelName");
+		}
+
+		/// <summary>Keeps one entry per player and board, with the player's best score and latest names.</summary>
+		private void UpdateScore(JsonObject body)
+		{
+			List<JsonObject> board;
+			if (!leaderboards.TryGetValue(BoardKey(body), out board)) leaderboards[BoardKey(body)] = board = new List<JsonObject>();
+			string[] ids = { "PlayerId", "FacebookId", "GameCenterId", "GoogleId", "AmazonId" };
+			var old = board.Find(entry => ids.Any(id => !string.IsNullOrEmpty(Text(body, id)) && Text(body, id) == Text(entry, id)));
+			var score = (JsonObject)body.DeepClone();
+			score.Remove("LeaderboardName");
+			score.Remove("LevelName");
+			if (old != null)
+			{
+				board.Remove(old);
+				score["Score"] = Math.Max((int)old["Score"], (int)(score["Score"] ?? 0));
+			}
+			board.Add(score);
+		}
+
+		/// <summary>The board's scores of the players with one of the given ids, best first.</summary>
+		private string Scores(JsonObject body)
+		{
+			List<JsonObject> board;
+			var result = new JsonArray();
+			if (!leaderboards.TryGetValue(BoardKey(body), out board)) return result.ToJsonString();
+			var facebookIds = IdSet(body, "FacebookIds");
+			var googleIds = IdSet(body, "GoogleIds");
+			var gameCenterIds = IdSet(body, "GameCenterIds");
+			foreach (var score in board.OrderByDescending(entry => (int)(entry["Score"] ?? 0)))
+			{
+				if (Matches(score, "FacebookId", facebookIds) || Matches(score, "GoogleId", googleIds) || Matches(score, "GameCenterId", gameCenterIds))
+					result.Add(score.DeepClone());
+			}
+			return result.ToJsonString();
+		}
+
+		/// <summary>The known players with one of the given Facebook or Game Center ids.</summary>
+		private string Map(JsonObject body)
+		{
+			var facebookIds = IdSet(body, "FacebookIds");
+			var gameCenterIds = IdSet(body, "GameCenterIds");
+			var result = new JsonArray();
+			foreach (var player in players.Values)
+			{
+				if (Matches(player, "FacebookId", facebookIds) || Matches(player, "GameCenterId", gameCenterIds))
+					result.Add(player.DeepClone());
+			}
+			return result.ToJsonString();
+		}
+	}
+}
