@@ -35,8 +35,6 @@ namespace UnityEngine
 			foreach (Coroutine co in coroutines.ToArray()) if (co.MethodName == methodName) co.Stop();
 		}
 		public void StopAllCoroutines() { foreach (Coroutine co in coroutines.ToArray()) co.Stop(); }
-
-		public static void print(object message) { Debug.Log(message); }
 	}
 
 	public class YieldInstruction { }
@@ -177,6 +175,7 @@ namespace UnityEngine
 			inFrame = false;
 			Time.Reset();
 			Input.EndFrame();
+			Resources.Clear();
 			Application.loadedLevelName = "";
 		}
 
@@ -439,8 +438,8 @@ namespace UnityEngine
 			if (!source.activeSelf) go.SetActive(false);
 			Transform s = source.transform, t = go.transform;
 			if (parent != null) t.SetParent(parent, false);
-			t.localPosition = s.localPosition;
-			t.localRotation = s.localRotation;
+			t.localPosition = parent == null ? s.position : s.localPosition;
+			t.localRotation = parent == null ? s.rotation : s.localRotation;
 			t.localScale = s.localScale;
 			foreach (Component c in source.components)
 				if (!(c is Transform) && c)

@@ -18,7 +18,6 @@ namespace UnityEngine
 	public static class Time
 	{
 		public static float deltaTime { get; private set; }
-		public static float unscaledDeltaTime { get; private set; }
 		public static float time { get; private set; }
 		public static float realtimeSinceStartup { get; private set; }
 		public static int frameCount { get; private set; }
@@ -26,7 +25,6 @@ namespace UnityEngine
 
 		internal static void Advance(float dt)
 		{
-			unscaledDeltaTime = dt;
 			deltaTime = dt * timeScale;
 			time += deltaTime;
 			realtimeSinceStartup += dt;
@@ -35,7 +33,7 @@ namespace UnityEngine
 
 		internal static void Reset()
 		{
-			deltaTime = unscaledDeltaTime = time = realtimeSinceStartup = 0;
+			deltaTime = time = realtimeSinceStartup = 0;
 			frameCount = 0;
 			timeScale = 1f;
 		}
@@ -90,7 +88,7 @@ namespace UnityEngine
 		private static void Write(LogType type, object message)
 		{
 			string text = message == null ? "Null" : message.ToString();
-			Console.Out.WriteLine(type == LogType.Log ? text : type + ": " + text);
+			System.Console.Out.WriteLine(type == LogType.Log ? text : type + ": " + text);
 			Application.logCallback?.Invoke(text, type == LogType.Exception ? message.ToString() : "", type);
 		}
 	}
@@ -144,8 +142,6 @@ namespace UnityEngine
 		public static string GetString(string key) { return GetString(key, ""); }
 		public static string GetString(string key, string defaultValue) { return Values.TryGetValue(key, out string v) ? v : defaultValue; }
 		public static void SetString(string key, string value) { Values[key] = value; }
-		public static bool HasKey(string key) { return Values.ContainsKey(key); }
-		public static void DeleteAll() { Values.Clear(); Save(); }
 
 		public static void Save()
 		{
@@ -221,12 +217,21 @@ namespace UnityEngine
 		/// <summary>Start's hook: builds the asset at a path as the given type, or null when there is none.</summary>
 		public static Func<string, Type, Object> Loader;
 
+		private static readonly Dictionary<string, List<Object>> loaded = new Dictionary<string, List<Object>>();
+
 		public static Object Load(string path) { return Load(path, typeof(Object)); }
+		// The same path gives the same asset each time, as the engine does.
 		public static Object Load(string path, Type systemTypeInstance)
 		{
-			Object asset = Loader?.Invoke(path, systemTypeInstance);
-			return systemTypeInstance.IsInstanceOfType(asset) ? asset : null;
+			if (!loaded.TryGetValue(path, out List<Object> assets)) loaded[path] = assets = new List<Object>();
+			Object asset = assets.FirstOrDefault(a => a && systemTypeInstance.IsInstanceOfType(a));
+			if (asset != null) return asset;
+			asset = Loader?.Invoke(path, systemTypeInstance);
+			if (!systemTypeInstance.IsInstanceOfType(asset)) return null;
+			assets.Add(asset);
+			return asset;
 		}
+		internal static void Clear() { loaded.Clear(); }
 		public static ResourceRequest LoadAsync(string path) { return LoadAsync(path, typeof(Object)); }
 		public static ResourceRequest LoadAsync(string path, Type type)
 		{
@@ -234,7 +239,10 @@ namespace UnityEngine
 			Engine.AtEndOfFrame(() => { request.asset = Load(path, type); request.isDone = true; });
 			return request;
 		}
-		public static void UnloadAsset(Object assetToUnload) { }
+		public static void UnloadAsset(Object assetToUnload)
+		{
+			foreach (List<Object> assets in loaded.Values) assets.Remove(assetToUnload);
+		}
 		public static AsyncOperation UnloadUnusedAssets() { return new AsyncOperation { isDone = true }; }
 	}
 
