@@ -1,6 +1,6 @@
 using LorbeLia.Admob;
 using TrollsModel;
-using TrollsModel.ConfigurationData;
+using static TrollsModel.ConfigurationData;
 using UnityEngine;
 using WindowsEtcetera.Utility;
 

@@ -38,7 +38,7 @@ public class DefeatSpecificVikingQuest : QuestDesc
 		{
 			// Matches on the viking desc; when Item is set, the killed viking must carry that same
 			// item.
-			return viking == vik && (Item == null || Item == vik.ItemDesc);
+			return viking == vik.Desc && (Item == null || Item == vik.ItemDesc);
 		}
 	}
 

@@ -24,11 +24,11 @@ public class ShowOfferWallButton : MonoBehaviour
 
     public void ShowVideoAd()
     {
-        Singleton<AdService>.Instance.ShowVideoAd();
+        Singleton<AdService>.Instance.ShowVideoAd(name, true);
     }
 
     public void ShowOfferwall()
     {
-        Singleton<AdService>.Instance.ShowOfferwall();
+        Singleton<AdService>.Instance.ShowOfferwall(null, name);
     }
 }

@@ -1,7 +1,7 @@
 using System;
 using System.Timers;
 using TrollsModel;
-using TrollsSerializer;
+using static TrollsSerializer;
 using UnityEngine;
 
 /// <summary>
