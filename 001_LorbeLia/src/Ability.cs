@@ -417,7 +417,7 @@ public abstract class Ability : PausableCoroutineBehaviour
                 return Desc.TargetSide == TargetSide.Friend ? Unit.Side : Unit.EnemySide;
             }
             // With no unit the ability assumes the player side casts it.
-            return Desc.TargetSide == TargetSide.Friend ? UnitSide.Player : UnitSide.Enemy;
+            return Desc.TargetSide == TargetSide.Friend ? UnitSide.Trolls : UnitSide.Vikings;
         }
     }
 

@@ -12,11 +12,17 @@ public enum AbilityTarget
     Both = Ally | Enemy,
 }
 
+/// <summary>
+/// Flag values: hits carry one direction, and a unit's or item's CounterDirection ORs the ones it
+/// counters.
+/// </summary>
+[Flags]
 public enum DamageDirection
 {
-    Horizontal,
-    Column,
-    Tile
+    Horizontal = 0x01,
+    Vertical = 0x02,
+    Column = 0x04,
+    Tile = 0x08
 }
 
 [Serializable]

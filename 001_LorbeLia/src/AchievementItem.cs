@@ -77,7 +77,7 @@ public class AchievementItem : MonoBehaviour {
 			UpdateLayout(achievementData.State, achievementData.Progress);
 			
 		} else {
-			UpdateLayout(AchievementData.AchievementState.Unachieved, 0f);
+			UpdateLayout(AchievementData.AchievementState.Available, 0f);
 		}
     }
 
@@ -95,15 +95,15 @@ public class AchievementItem : MonoBehaviour {
         AchievementUIState newState = null;
 
         switch (achievementState) {
-            case AchievementData.AchievementState.Unachieved: {
+            case AchievementData.AchievementState.Available: {
                     newState = available;
                     break;
                 }
-            case AchievementData.AchievementState.Progressing: {
+            case AchievementData.AchievementState.InProgress: {
                     newState = inProgress;
                     break;
                 }
-            case AchievementData.AchievementState.Acheived: {
+            case AchievementData.AchievementState.Achieved: {
                     newState = achieved;
                     break;
                 }

@@ -181,7 +181,7 @@ public class DeathAnimation : PausableCoroutineBehaviour
 
     private IEnumerator DoBurnOut(DeathArgs args)
     {
-        Vector2 position = PausableSingleton<Stage>.Instance.Field.ToWorld((Vector2i) args.Grid);
+        Vector2 position = PausableSingleton<Stage>.Instance.Field.ToWorld(args.Grid);
         if (args.Unit)
         {
             position = args.Unit.Transform.position;
@@ -211,7 +211,7 @@ public class DeathAnimation : PausableCoroutineBehaviour
 	{
 		// Clipping 0.2 units below the cell hides the body as it sinks underground.
 		float clipBelow = Camera.main.WorldToViewportPoint(PausableSingleton<Stage>.Instance.Field.ToWorld(
-				(Vector2i) args.Grid) - Vector2.up*0.2f).y;
+				args.Grid) - Vector2.up*0.2f).y;
         foreach (Renderer rend in GetComponentsInChildren<Renderer>())
         {
             if (rend.material.HasProperty("_ClipBelow"))

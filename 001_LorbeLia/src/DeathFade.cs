@@ -6,7 +6,7 @@ public class DeathFade : MonoBehaviour {
 	public void OnDie (DeathArgs args)
 	{
 		// Only suffocation leaves a body; other deaths return it to the pool.
-		if (args.Death == DeathType.Asphyxia) {
+		if (args.Death == Death.Asphyxia) {
 			// Fades after FadeDelay seconds.
 			gameObject.AddComponent<FadeInOut>().Delay = FadeDelay;
 		} else {

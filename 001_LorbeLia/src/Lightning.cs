@@ -39,7 +39,7 @@ public class Lightning : Entity
 	public bool IsUnitMatch(Unit unit)
 	{
 		// Lightning on the viking side skips trolls; on any other side every unit matches.
-		return Side == UnitSide.Viking ? unit.Side != UnitSide.Trolls : true;
+		return Side == UnitSide.Vikings ? unit.Side != UnitSide.Trolls : true;
 	}
 
 	private IEnumerator DoStrikes()
@@ -58,7 +58,7 @@ public class Lightning : Entity
 			// Targets are refilled each strike, so a unit can be hit once per strike.
 			Stage.Instance.Registry.GetEntities(targets, this, new Range { Start = start, End = end }, null);
 
-			if (Side == UnitSide.Viking)
+			if (Side == UnitSide.Vikings)
 			{
 				Singleton<AchievementService>.Instance.ReportAchievement(AchievementRegistry.ZapMultikill, targets.Count);
 			}

@@ -223,7 +223,7 @@ public class MainGuiConnect : PausableSingleton<MainGuiConnect>
             {
                 if (SelectedTroll != null && IsTrollSelectable(SelectedTroll))
                 {
-                    if (SelectedTroll.GetComponent<TrollAI>().SpecialAbility.Desc.Target == TrollTarget.Self)
+                    if (SelectedTroll.GetComponent<TrollAI>().SpecialAbility.Desc.Target == AbilityTarget.Self)
                     {
                         FireAbility(grid);
                     }

@@ -32,7 +32,7 @@ public class Meteor : Entity
 
 	public bool IsUnitMatch(Unit unit)
 	{
-		return Side == UnitSide.Viking ? unit.Side != UnitSide.Trolls : true;
+		return Side == UnitSide.Vikings ? unit.Side != UnitSide.Trolls : true;
 	}
 
 	private IEnumerator DoStrikes()

@@ -43,11 +43,11 @@ public class PauseButton : MonoBehaviour
       {
         // Escape opens the pause scene when not already paused; while paused it closes the topmost
         // thing first.
-        if (Singleton<MainGUIFSM>.Instance.SplashFSM.CurrentStateName != "Pause" && PausableSingleton<Stage>.Instance.LevelState == LevelState.Play)
+        if (Singleton<MainGUIFSM>.Instance.SplashFSM.CurrentStateName != "Pause" && PausableSingleton<Stage>.Instance.LevelState == LevelState.Playing)
         {
           pause.Load(this, Done);
         }
-        else if (PausableSingleton<Stage>.Instance.LevelState == LevelState.Play)
+        else if (PausableSingleton<Stage>.Instance.LevelState == LevelState.Playing)
         {
           // An open dialog takes the back press before the pause screen is resumed.
           if (DialogPopup.TryClose())

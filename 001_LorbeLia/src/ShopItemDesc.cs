@@ -208,7 +208,7 @@ public class ShopItemDesc
     }
 
     /// <summary>
-    /// Bought items can never be bought again and permanent ones always can. Otherwise buying must
+    /// Bought items can never be bought again and non-consumable ones always can. Otherwise buying must
     /// still give something new: a card not in the deck with all dependencies bought, or a reward
     /// shop item that itself can be bought.
     /// </summary>
@@ -216,7 +216,7 @@ public class ShopItemDesc
         get {
             if (IsBought)
                 return false;
-            if (PurchaseType == PurchaseType.Permanent)
+            if (PurchaseType == PurchaseType.NonConsumable)
                 return true;
             for (int i = 0; i < Reward.Cards.Count; ++i)
             {

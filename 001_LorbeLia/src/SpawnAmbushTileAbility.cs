@@ -18,9 +18,9 @@ public class SpawnAmbushTileAbility : Ability
             GridDesc grid = this.Desc.Grids[i];
             Tile tile = Stage.Instance.Registry.GetTile((Grid)grid);
 
-            // Only Default tiles become Ambush; any other tile is left as it is and a warning is
+            // Only Normal tiles become Ambush; any other tile is left as it is and a warning is
             // logged.
-            if (tile.Property == TileProperty.Default)
+            if (tile.Property == TileProperty.Normal)
             {
                 tile.Property = TileProperty.Ambush;
             }

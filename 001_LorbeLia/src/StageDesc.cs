@@ -28,7 +28,7 @@ public class StageDesc: Desc
 
     public EndlessLevelDesc EndlessLevel;
     [SerializeField]
-    private Environment environment;
+    private LorbeLia.Environment environment;
 
     public BackgroundDesc BackgroundDesc;
     public GameObject GridPrefab;
@@ -53,7 +53,7 @@ public class StageDesc: Desc
     private List<LevelDesc> levels;
 
     // Environment
-    public Environment Environment
+    public LorbeLia.Environment Environment
     {
         get { return environment; }
         set { environment = value; }

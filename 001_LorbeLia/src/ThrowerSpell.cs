@@ -14,10 +14,10 @@ public class ThrowerSpell : Ability {
     protected override void DoAction() {
         base.DoAction();
 
-        // Spawns off-field on the clicked row: column -4 for Left, one past the last column
+        // Spawns off-field on the clicked row: column -4 for Backward (left), one past the last column
         // otherwise.
         Projectile p = PausableSingleton<Stage>.Instance.AddProjectile(
-            new Grid((Desc.Direction == ThrowerSpellDir.Left) ? -4 : PausableSingleton<Stage>.Instance.Field.Max.x + 1,
+            new Grid((Desc.Direction == AbilityDirection.Backward) ? -4 : PausableSingleton<Stage>.Instance.Field.Max.x + 1,
             Args.Grid.y),
             Desc.Projectile);
 
@@ -25,6 +25,6 @@ public class ThrowerSpell : Ability {
         p.EnemySide = UnitSide.Vikings;
         // The projectile faces the opposite way to the spawn side so it crosses the row toward the
         // field.
-        p.MoveFacing = (Desc.Direction == ThrowerSpellDir.Left ? Facing.Right : Facing.Left);
+        p.MoveFacing = (Desc.Direction == AbilityDirection.Backward ? Facing.Right : Facing.Left);
     }
 }

@@ -1,7 +1,23 @@
 using System;
 using UnityEngine;
-using XianXia;
-using DataTypes;
+
+/// <summary>
+/// What lies on a tile of the field; Normal is an empty tile.
+/// </summary>
+public enum TileProperty
+{
+	Normal,
+	FoodHotspot,
+	Boulder,
+	Spring,
+	Marsh,
+	Blocker,
+	Lava,
+	Ambush,
+	Flowers,
+	Poles,
+	Loki
+}
 
 [Serializable]
 public class TileArray

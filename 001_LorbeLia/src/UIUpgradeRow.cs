@@ -49,7 +49,7 @@ public class UIUpgradeRow : MonoBehaviour
             case Currency.Gold:
                 Singleton<UpgradeService>.Instance.StartUpgrade(Upgrade.UpgradeName);
                 break;
-            case Currency.Gems:
+            case Currency.Gem:
                 Singleton<UpgradeService>.Instance.HurryUpgrade(Upgrade.UpgradeName);
                 break;
         }

@@ -221,7 +221,7 @@ public class UpgradeService : Singleton<UpgradeService>
         int cost;
         GetCost(upgradeName, out cost, out currency);
         // Only a started upgrade costs gems, so this also rejects idle or maxed-out upgrades.
-        if (currency != Currency.Gems)
+        if (currency != Currency.Gem)
         {
             Log.Warn(Category.Upgrade, ErrorCode.InvalidArgument, upgradeName + " cannot be hurried.", null, this);
             return;
@@ -306,7 +306,7 @@ public class UpgradeService : Singleton<UpgradeService>
 
         if (upgradeLevelData.Started)
         {
-            currency = Currency.Gems;
+            currency = Currency.Gem;
             if (upgradeLevelRule.FreeSpeedup)
             {
                 cost = 0;

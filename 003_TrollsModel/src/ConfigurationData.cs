@@ -16,6 +16,7 @@ namespace TrollsModel
             SponsorPay    = 4,
             SuperSonicAds = 5,
             UnityEditor = 6,
+            AdMob = 7,
         };
 
         /// <summary>

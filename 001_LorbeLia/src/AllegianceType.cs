@@ -1,0 +1,7 @@
+/// <summary>
+/// Whose side a multiplayer unit is on.
+/// </summary>
+public enum AllegianceType
+{
+	Opponent
+}

@@ -1,0 +1,8 @@
+/// <summary>
+/// The way an entity looks along the field's rows.
+/// </summary>
+public enum Facing
+{
+	Right,
+	Left
+}

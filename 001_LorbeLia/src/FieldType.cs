@@ -1,0 +1,7 @@
+/// <summary>
+/// Kind of a multiplayer field.
+/// </summary>
+public enum FieldType
+{
+	Normal
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// A descriptor listed in the order of its SortOrder.
+/// </summary>
+public interface ISortedDesc
+{
+	int SortOrder { get; }
+}

@@ -1,0 +1,7 @@
+/// <summary>
+/// Something that picks among weighted entries; CalculateMaxWeight is the sum their weights span.
+/// </summary>
+public interface IWeightedEntries
+{
+	float CalculateMaxWeight();
+}

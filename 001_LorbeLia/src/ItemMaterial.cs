@@ -1,0 +1,9 @@
+/// <summary>
+/// What a unit or its item is made of; wood burns.
+/// </summary>
+public enum ItemMaterial
+{
+	Wood,
+	Rock,
+	Metal
+}

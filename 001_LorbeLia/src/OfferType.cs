@@ -1,0 +1,10 @@
+/// <summary>
+/// The kinds of offer the offer service shows.
+/// </summary>
+public enum OfferType
+{
+	ShopSpecial,
+	Facebook,
+	FacebookLike,
+	AskForReview
+}

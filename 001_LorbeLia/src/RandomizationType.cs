@@ -1,0 +1,9 @@
+/// <summary>
+/// How a spawn block randomizes its spawns.
+/// </summary>
+public enum RandomizationType
+{
+	None,
+	Block,
+	Interval
+}
