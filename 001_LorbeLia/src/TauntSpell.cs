@@ -1,3 +1,5 @@
+using System.Collections.Generic;
+
 /// <summary>
 /// Taunts the vikings: every viking on the field speeds up by the spell's UnitSpeedIncrease.
 /// </summary>
