@@ -1,10 +1,10 @@
+using Newtonsoft.Json;
 using TrollsModel;
 using UnityEngine;
 
 /// <summary>
 /// Holds the game rules (the upgrade and building tables). They are read on first use from the text
-/// asset "Rules" in Resources, in the base64 protobuf form the saves use; Root stays null while that
-/// asset is missing.
+/// asset "Rules" in Resources, a JSON GameRules; Root stays null while that asset is missing.
 /// </summary>
 public static class Rules
 {
@@ -21,7 +21,7 @@ public static class Rules
 				TextAsset asset = Resources.Load(ResourceName) as TextAsset;
 				if (asset != null)
 				{
-					root = Protobufs.StringToData<GameRules>(asset.text);
+					root = JsonConvert.DeserializeObject<GameRules>(asset.text);
 				}
 			}
 			return root;
