@@ -1,5 +1,4 @@
 using Facebook;
-using TrollsSerializer;
 using UnityEngine;
 
 public class FacebookThatWorks : Singleton<FacebookThatWorks>

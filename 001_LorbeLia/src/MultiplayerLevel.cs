@@ -143,78 +143,19 @@ public class MultiplayerLevel : PausableSingleton<MultiplayerLevel>
 
 	private IEnumerator FireBlackHole(MultiplayerGame.GameEvent gameEvent)
 	{
-		foreach (MultiplayerGame.GameEventData item in gameEvent.Data)
+		// The opponent's black hole or rift sends the vikings it took, with their items, out of
+		// the event's cell, one a frame.
+		Grid grid = new Grid(gameEvent.X, gameEvent.Y);
+		foreach (MultiplayerGame.GameEventData item in gameEvent.EventData)
 		{
-			ItemDesc itemDesc = ItemRegistry.Items.FindFirstOrDefault((ItemDesc desc) => desc.Name == item.ItemName);
-			string vikingFileName = item.Name.Replace(" ", "_");
-			VikingDesc vikingDesc = itemDesc as VikingDesc ?? VikingRegistry.Items.FindFirstOrDefault((VikingDesc viking) => viking.name == vikingFileName);
+			VikingDesc vikingDesc = VikingRegistry.FindByName(item.UnitName);
 			if (vikingDesc == null)
 			{
-				LogError(ErrorCode.FileNotFound, "Cannot find Viking desc: " + vikingFileName, vikingFileName, null);
+				LogError("Multiplayer", ErrorCode.FileNotFound, "Cannot find Viking desc: " + item.UnitName, item.UnitName, null);
+				continue;
 			}
-			Grid grid = new Grid(item.X, item.Y);
-			if (item.Slot > -1)
-			{
-				if (item.IsDefender)
-				{
-					// Waits a frame before looking up the defender, presumably so the field is
-					// populated first.
-					yield return null;
-					Viking viking = PausableSingleton<Stage>.Instance.Field.TryGetViking(item.Slot, item.Row, item.IsWeak);
-					if (viking != null)
-					{
-						for (int i = 0; i < item.Stickers.Length; i++)
-						{
-							viking.SetSticker(i, item.Stickers[i]);
-						}
-					}
-					else
-					{
-						LogError(ErrorCode.LogicFailed, "Defense not added (no support for this yet).", gameEvent.Name);
-					}
-					continue;
-				}
-				if (ItemIsValidInMultiplayer(vikingDesc))
-				{
-					// item.X doubles as the spawn count here; e.g. X = 3 spawns three vikings at
-					// the same grid cell, only the first with horde and stickers.
-					for (int j = 0; j < item.X; j++)
-					{
-						Viking spawnedViking = PausableSingleton<Stage>.Instance.Field.SpawnViking(vikingDesc.VikingType, 0, AllegianceType.Opponent, FieldType.Normal);
-						if (j == 0)
-						{
-							spawnedViking.AssignHorde(null);
-							for (int k = 0; k < item.Stickers.Length; k++)
-							{
-								spawnedViking.SetSticker(k, item.Stickers[k]);
-							}
-							PausableSingleton<Stage>.Instance.AddBlackHole(PausableSingleton<Stage>.Instance.Field.ToWorld(grid), spawnedViking);
-						}
-						else
-						{
-							PausableSingleton<Stage>.Instance.AddBlackHole(PausableSingleton<Stage>.Instance.Field.ToWorld(grid), null, vikingDesc);
-						}
-						yield return null;
-					}
-					continue;
-				}
-				LogError(ErrorCode.LogicFailed, "Invalid type for spell: " + vikingDesc.VikingType + " (" + itemDesc + ")", itemDesc);
-			}
-			else if (item.ItemType.Contains("Spell") || item.ItemType.Contains("Minion"))
-			{
-				foreach (AbilityDesc spell in SpellRegistry.Items)
-				{
-					if (spell.Name == item.ItemName)
-					{
-						vikingDesc = spell as VikingDesc;
-						break;
-					}
-				}
-				if (vikingDesc != null)
-				{
-					PausableSingleton<Stage>.Instance.AddBlackHole(PausableSingleton<Stage>.Instance.Field.ToWorld(grid), null, vikingDesc);
-				}
-			}
+			PausableSingleton<Stage>.Instance.AddViking(grid, vikingDesc, ItemRegistry.FindByName(item.ItemName), true);
+			yield return null;
 		}
 	}
 

@@ -103,6 +103,7 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 
 	protected override void InitializeService()
 	{
+		Reset();
 		Singleton<MultiplayerServer>.Instance.GameLoadedEvent += OnGameLoaded;
 		Singleton<MultiplayerServer>.Instance.GamesLoadedEvent += OnGamesLoaded;
 		Singleton<MultiplayerServer>.Instance.ChallengesLoadedEvent += OnChallengesLoaded;
@@ -118,6 +119,8 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 		Singleton<TwitterService>.Instance.AddMeUpdatedEvent(MeUpdated);
 		StartCoroutine(RefreshPlayerLoop());
 		StartCoroutine(LoginPlayerLoop());
+		StartCoroutine(RefreshGamesLoop());
+		StartCoroutine(RefreshChallengesLoop());
 	}
 
 	/// <summary>

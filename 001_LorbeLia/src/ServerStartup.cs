@@ -25,6 +25,8 @@ public class ServerStartup : ServiceSingleton<ServerStartup>
 
 	private void RefreshGamesAndChallenges()
 	{
+		Singleton<MultiplayerService>.Instance.RefreshGames();
+		Singleton<MultiplayerService>.Instance.RefreshChallenges();
 	}
 
 	/// <summary>

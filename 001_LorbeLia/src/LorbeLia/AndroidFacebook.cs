@@ -20,6 +20,11 @@ namespace LorbeLia
             get { return true; }
         }
 
+        public bool UseOfficialPlugin
+        {
+            get { return false; }
+        }
+
         private System.Action connectAction;
         private System.Action connectFailAction;
 
@@ -37,10 +42,8 @@ namespace LorbeLia
 
         public void Login(System.Action onConnect = null, System.Action onConnectFailed = null)
         {
-            // Both callbacks are cleared here, so onConnect and onConnectFailed are never stored
-            // or invoked by this class.
-            connectAction = null;
-            connectFailAction = null;
+            connectAction = onConnect;
+            connectFailAction = onConnectFailed;
            
             FacebookAndroid.login();
         }
