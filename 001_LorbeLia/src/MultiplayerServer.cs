@@ -24,13 +24,11 @@ public class MultiplayerServer : ServiceSingleton<MultiplayerServer>
 	public event Action<List<MultiplayerChallenge>> ChallengesLoadedEvent;
 
 	/// <summary>
-	/// Who is asking: the player and the ids by which challenges are addressed to them.
+	/// Who is asking.
 	/// </summary>
 	private class PlayerRequest
 	{
 		public string PlayerId;
-		public string FacebookId;
-		public string GameCenterId;
 	}
 
 	public static string DevicePlatform
@@ -59,7 +57,7 @@ public class MultiplayerServer : ServiceSingleton<MultiplayerServer>
 	public IEnumerator UpdatePlayer(List<GameLogUpdate> gameLogs)
 	{
 		PlayerUpdateRequest request = CreatePlayerUpdate(new List<GameLogUpdate>(gameLogs));
-		yield return StartCoroutine(RestTools.Post<ServerPlayer>("Player", request, (error, player) =>
+		yield return StartCoroutine(RestTools.Post<ServerPlayer>("UpdatePlayer", request, (error, player) =>
 		{
 			if (player != null && LocalPlayerUpdatedEvent != null) LocalPlayerUpdatedEvent(player, request);
 		}));
@@ -67,7 +65,7 @@ public class MultiplayerServer : ServiceSingleton<MultiplayerServer>
 
 	public IEnumerator FindGames()
 	{
-		yield return StartCoroutine(RestTools.Post<List<MultiplayerGame>>("Games", CreatePlayerRequest(), (error, games) =>
+		yield return StartCoroutine(RestTools.Get<List<MultiplayerGame>>("Games?playerId=" + MyPlayerId, (error, games) =>
 		{
 			if (games != null && GamesLoadedEvent != null) GamesLoadedEvent(games);
 		}));
@@ -75,7 +73,7 @@ public class MultiplayerServer : ServiceSingleton<MultiplayerServer>
 
 	public IEnumerator FindChallenges()
 	{
-		yield return StartCoroutine(RestTools.Post<List<MultiplayerChallenge>>("Challenges", CreatePlayerRequest(), (error, challenges) =>
+		yield return StartCoroutine(RestTools.Get<List<MultiplayerChallenge>>("Challenges?playerId=" + MyPlayerId, (error, challenges) =>
 		{
 			if (challenges != null && ChallengesLoadedEvent != null) ChallengesLoadedEvent(challenges);
 		}));
@@ -85,7 +83,7 @@ public class MultiplayerServer : ServiceSingleton<MultiplayerServer>
 	{
 		var request = new MultiplayerCreateChallengeRequest
 		{
-			PlayerId = Singleton<BrimedorUserService>.Instance.MyId,
+			PlayerId = MyPlayerId,
 			PlayerName = Singleton<BrimedorUserService>.Instance.MyName,
 			FacebookId = Singleton<FacebookService>.Instance.MyId,
 			FacebookName = Singleton<FacebookService>.Instance.MyName,
@@ -96,7 +94,7 @@ public class MultiplayerServer : ServiceSingleton<MultiplayerServer>
 			ToGameCenterId = user.GameCenterId,
 			ToGameCenterName = user.GameCenterUser != null ? user.GameCenterUser.Name : null
 		};
-		StartCoroutine(RestTools.Post<MultiplayerChallenge>("Challenge", request, OnChallengeLoaded));
+		StartCoroutine(RestTools.Post<MultiplayerChallenge>("CreateChallenge", request, OnChallengeLoaded));
 	}
 
 	/// <summary>
@@ -106,7 +104,7 @@ public class MultiplayerServer : ServiceSingleton<MultiplayerServer>
 	{
 		var request = new MultiplayerAcceptChallengeRequest
 		{
-			PlayerId = Singleton<BrimedorUserService>.Instance.MyId,
+			PlayerId = MyPlayerId,
 			ChallengeId = challenge._id,
 			Debug = true
 		};
@@ -115,12 +113,7 @@ public class MultiplayerServer : ServiceSingleton<MultiplayerServer>
 
 	public void RefuseChallenge(string challengeId)
 	{
-		var request = new MultiplayerAcceptChallengeRequest
-		{
-			PlayerId = Singleton<BrimedorUserService>.Instance.MyId,
-			ChallengeId = challengeId
-		};
-		StartCoroutine(RestTools.Post<MultiplayerChallenge>("RefuseChallenge", request));
+		StartCoroutine(RestTools.Post<object>("Challenge/" + challengeId + "/Refuse", CreatePlayerRequest()));
 	}
 
 	public void ForfeitGame(string gameId)
@@ -164,12 +157,12 @@ public class MultiplayerServer : ServiceSingleton<MultiplayerServer>
 
 	private static PlayerRequest CreatePlayerRequest()
 	{
-		return new PlayerRequest
-		{
-			PlayerId = Singleton<BrimedorUserService>.Instance.MyId,
-			FacebookId = Singleton<FacebookService>.Instance.MyId,
-			GameCenterId = Singleton<GameCenterService>.Instance.MyId
-		};
+		return new PlayerRequest { PlayerId = MyPlayerId };
+	}
+
+	private static string MyPlayerId
+	{
+		get { return Singleton<BrimedorUserService>.Instance.MyId; }
 	}
 
 	private static PlayerUpdateRequest CreatePlayerUpdate(List<GameLogUpdate> gameLogs)
@@ -177,7 +170,7 @@ public class MultiplayerServer : ServiceSingleton<MultiplayerServer>
 		GameProgress progress = Singleton<GameProgress>.Instance;
 		return new PlayerUpdateRequest
 		{
-			_id = Singleton<BrimedorUserService>.Instance.MyId,
+			_id = MyPlayerId,
 			PlayerName = progress.PlayerName,
 			FacebookId = Singleton<FacebookService>.Instance.MyId,
 			FacebookName = Singleton<FacebookService>.Instance.MyName,

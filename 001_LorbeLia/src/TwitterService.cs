@@ -210,7 +210,7 @@ public class TwitterService : SocialShareService<TwitterService>
 	/// <param name="user">User.</param>
 	private void AddUser(TwitterUser user)
 	{
-
+		users[user.id_str] = SocialUser.Create(user);
 	}
 
 	public class CursoredCollection

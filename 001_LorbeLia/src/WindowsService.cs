@@ -121,12 +121,12 @@ public class WindowsService : SocialService<WindowsService, SocialUser>
 	{
 		if (!string.IsNullOrEmpty (user.FirstName))
 		{
-			Singleton<GameProgress>.Instance.TwitterId = user.FirstName;
+			Singleton<GameProgress>.Instance.WindowsId = user.FirstName;
 		}
 		
 		if (!string.IsNullOrEmpty (user.DisplayName))
 		{
-			Singleton<GameProgress>.Instance.TwitterName = user.DisplayName;
+			Singleton<GameProgress>.Instance.WindowsName = user.DisplayName;
 		}
 
 		// Set before FireMeUpdated so listeners already see the service as connected.
