@@ -42,18 +42,11 @@ public class FacebookService : SocialFriendsService<FacebookService>
 	}
 
 	/// <summary>
-	/// The session's access token, from the plugin in use; empty when not logged in.
+	/// The session's access token for Graph calls; empty when not logged in.
 	/// </summary>
 	public static string AccessToken
 	{
-		get
-		{
-			if (!HasInstance() || Instance.current == null)
-			{
-				return null;
-			}
-			return Instance.current.UseOfficialPlugin ? FB.AccessToken : FacebookAndroid.getAccessToken();
-		}
+		get { return FB.AccessToken; }
 	}
 
 	public RewardOfferDesc ConnectReward

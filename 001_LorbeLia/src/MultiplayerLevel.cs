@@ -133,7 +133,7 @@ public class MultiplayerLevel : PausableSingleton<MultiplayerLevel>
 		if (lightningAbilityDesc != null)
 		{
 			Grid grid = new Grid(gameEvent.X, gameEvent.Y);
-			PausableSingleton<Stage>.Instance.AddLightning(PausableSingleton<Stage>.Instance.Field.ToWorld(grid), Constants.Instance.Lightning);
+			PausableSingleton<Stage>.Instance.AddLightning(PausableSingleton<Stage>.Instance.Field.ToWorld(grid), Constants.Instance.Lightning, null);
 		}
 		else
 		{
