@@ -33,7 +33,8 @@ public class GooglePlayGameService : SocialFriendsService<GooglePlayGameService>
 	}
 
 	/// <summary>
-	/// A player who has signed in before is signed in again at start.
+	/// A session the platform kept is taken as it is; a player who has signed in before is signed
+	/// in again at start.
 	/// </summary>
 	protected override void Begin()
 	{
@@ -42,7 +43,11 @@ public class GooglePlayGameService : SocialFriendsService<GooglePlayGameService>
 		GPGManager.authenticationFailedEvent -= OnSignInFailed;
 		GPGManager.authenticationFailedEvent += OnSignInFailed;
 
-		if (HasConnected)
+		if (IsConnected)
+		{
+			OnAuthenticated(null);
+		}
+		else if (HasConnected)
 		{
 			Connect();
 		}

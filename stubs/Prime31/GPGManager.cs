@@ -4,6 +4,18 @@ using System;
 public static class GPGManager
 {
 	public static event Action<string, bool> unlockAchievementSucceededEvent;
+	public static event Action<string> authenticationSucceededEvent;
+	public static event Action<string> authenticationFailedEvent;
+
+	internal static void FireAuthenticationSucceeded(string playerId)
+	{
+		if (authenticationSucceededEvent != null) authenticationSucceededEvent(playerId);
+	}
+
+	internal static void FireAuthenticationFailed(string error)
+	{
+		if (authenticationFailedEvent != null) authenticationFailedEvent(error);
+	}
 
 	internal static void FireUnlockAchievementSucceeded(string achievementId, bool newlyUnlocked)
 	{

@@ -7,10 +7,41 @@ public static class PlayGameServices
 
 	public static readonly List<string> UnlockedAchievements = new List<string>();
 
+	private static GPGPlayerInfo player = new GPGPlayerInfo();
+
 	/// <summary>Test hook: the player is signed in to Play Game Services.</summary>
 	public static void SignInForTest()
 	{
 		signedIn = true;
+	}
+
+	/// <summary>Test hook: the next authentication succeeds as this player.</summary>
+	public static void SignInForTest(string playerId, string name)
+	{
+		player = new GPGPlayerInfo { playerId = playerId, name = name };
+		SignInForTest();
+	}
+
+	/// <summary>Answers through GPGManager: succeeds when a test has signed the player in.</summary>
+	public static void authenticate()
+	{
+		if (signedIn) GPGManager.FireAuthenticationSucceeded(player.playerId);
+		else GPGManager.FireAuthenticationFailed("Not signed in");
+	}
+
+	public static bool isSignedIn()
+	{
+		return signedIn;
+	}
+
+	public static void signOut()
+	{
+		signedIn = false;
+	}
+
+	public static GPGPlayerInfo getLocalPlayerInfo()
+	{
+		return signedIn ? player : null;
 	}
 
 	/// <summary>Does nothing while not signed in, as the service refuses unsigned calls.</summary>
