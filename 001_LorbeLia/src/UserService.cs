@@ -515,7 +515,7 @@ public class UserService : ServiceSingleton<UserService>
 	public User FindUserByIds(string uuid, string fbId, string twitterId, string gcId)
 	{
 		User user = null;
-		if(uuid == Me.PlayerId)
+		if(!string.IsNullOrEmpty(uuid) && uuid == Me.PlayerId)
 		{
 			user = Me;
 		}
