@@ -125,17 +125,14 @@ public class FacebookService : SocialFriendsService<FacebookService>
 		};
 	}
 
-#pragma warning disable
+	/// <summary>
+	/// Facebook goes through the official SDK, whose Graph calls FacebookThatWorks makes.
+	/// </summary>
 	protected override void Begin()
 	{
-#if UNITY_ANDROID
-		current = new AndroidFacebook();
-#else
 		current = new OfficialFacebook();
-#endif
 		current.Initialize();
 	}
-#pragma warning restore
 
 	protected override void Login(Action onConnected = null, Action onConnectFail = null)
 	{
