@@ -1,0 +1,68 @@
+// Stand-in for the UI library: the camera that hands input to the interface; clicks and presses arrive through Click and Press.
+using UnityEngine;
+
+public class UICamera : MonoBehaviour
+{
+	public enum EventType
+	{
+		World_3D,
+		UI_3D,
+		World_2D,
+		UI_2D,
+	}
+
+	/// <summary>The state of the mouse or a finger while an event is handed on.</summary>
+	public class MouseOrTouch
+	{
+		public Vector2 pos;
+	}
+
+	public EventType eventType = EventType.UI_3D;
+	public float mouseDragThreshold = 4f;
+	public float mouseClickThreshold = 10f;
+	public float touchDragThreshold = 40f;
+	public float touchClickThreshold = 40f;
+
+	/// <summary>-1 for the left mouse button, else the finger's id.</summary>
+	public static int currentTouchID = -1;
+	public static MouseOrTouch currentTouch;
+
+	/// <summary>Clicks the object: sends it OnClick, with currentTouch set to the left mouse button over it.</summary>
+	public static void Click(GameObject go)
+	{
+		if (go == null) return;
+		Send(go, "OnClick", null);
+	}
+
+	/// <summary>Presses (true) or releases (false) the object: sends it OnPress.</summary>
+	public static void Press(GameObject go, bool pressed)
+	{
+		if (go == null) return;
+		Send(go, "OnPress", pressed);
+	}
+
+	private static void Send(GameObject go, string message, object value)
+	{
+		var touch = new MouseOrTouch { pos = ScreenPosition(go) };
+		currentTouchID = -1;
+		currentTouch = touch;
+		try
+		{
+			if (value == null) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
+			else go.SendMessage(message, value, SendMessageOptions.DontRequireReceiver);
+		}
+		finally
+		{
+			currentTouch = null;
+		}
+	}
+
+	/// <summary>Where the object is on the screen, seen by the camera that draws its layer.</summary>
+	private static Vector2 ScreenPosition(GameObject go)
+	{
+		Camera cam = NGUITools.FindCameraForLayer(go.layer);
+		if (cam == null) return Vector2.zero;
+		Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+		return new Vector2(p.x, p.y);
+	}
+}

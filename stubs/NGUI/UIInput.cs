@@ -1,0 +1,45 @@
+// Stand-in for the UI library: a text field; Submit runs onSubmit while current is set.
+using System.Collections.Generic;
+using UnityEngine;
+
+public class UIInput : MonoBehaviour
+{
+	/// <summary>The input whose onSubmit list is running.</summary>
+	public static UIInput current;
+
+	public List<EventDelegate> onSubmit = new List<EventDelegate>();
+	public int characterLimit;
+
+	[SerializeField] private string mValue = "";
+	[SerializeField] private string mDefaultText = "";
+
+	/// <summary>Whether the field has the keyboard focus.</summary>
+	public bool isSelected { get; set; }
+
+	public string value
+	{
+		get { return mValue; }
+		set
+		{
+			value = value ?? "";
+			if (characterLimit > 0 && value.Length > characterLimit) value = value.Substring(0, characterLimit);
+			mValue = value;
+		}
+	}
+
+	/// <summary>The text shown while the field is empty.</summary>
+	public string defaultText
+	{
+		get { return mDefaultText; }
+		set { mDefaultText = value; }
+	}
+
+	/// <summary>The player confirmed the text: runs onSubmit.</summary>
+	public void Submit()
+	{
+		UIInput previous = current;
+		current = this;
+		try { EventDelegate.Execute(onSubmit); }
+		finally { current = previous; }
+	}
+}
