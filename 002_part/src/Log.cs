@@ -276,7 +276,7 @@ public class Log : Singleton<Log>
             return;
 
         string text = ToLine(category, message);
-        Debug.LogError(text, context);
+        Debug.LogError(text);
         AddText(text);
     }
     private static void AddText(string text)
