@@ -83,7 +83,7 @@ public class CameraEffect : PausableSingleton<CameraEffect>
 		Vector3 to = new Vector3(position.x, position.y, from.z);
 		for (float t = 0f; t < time; t += deltaTime)
 		{
-			camera.position = Vector3.Lerp(from, to, Mathf.SmoothStep(0f, 1f, t / time));
+			camera.position = from + (to - from) * (t / time);
 			yield return null;
 		}
 		camera.position = to;

@@ -120,6 +120,6 @@ public class PickableService : Singleton<PickableService>
 	private void AddPickableOnField(PickableDesc pickableDesc)
 	{
 		GridField field = PausableSingleton<Stage>.Instance.Field;
-		AddFoodRandom(field.Min + new Grid(1, 0), field.Max, pickableDesc);
+		AddFoodRandom(new Grid(field.Min.x + 1, field.Min.y), field.Max, pickableDesc);
 	}
 }
