@@ -1,7 +1,0 @@
-/// <summary>
-/// Kind of a multiplayer field.
-/// </summary>
-public enum FieldType
-{
-	Normal
-}
