@@ -41,8 +41,12 @@ public class LevelCards : Singleton<LevelCards>
 
 	protected override void Initialize()
 	{
-		Stage.CardSelection -= OnCardSelection;
 		Stage.CardSelection += OnCardSelection;
+	}
+
+	protected override void Shutdown()
+	{
+		Stage.CardSelection -= OnCardSelection;
 	}
 
 	public Card GetCard(int slot)

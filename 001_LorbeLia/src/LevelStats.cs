@@ -153,6 +153,14 @@ public class LevelStats : ServiceSingleton<LevelStats>
 		AchievementService.AchievementUnlocked += OnAchievementUnlocked;
 	}
 
+	protected override void Shutdown()
+	{
+		Stage.LevelStartedEvent -= LevelStartedEvent;
+		Stage.LevelGameplayEndedEvent -= StageOnLevelGameplayEndedEvent;
+		Stage.LevelEndedEvent -= LevelEndedEvent;
+		AchievementService.AchievementUnlocked -= OnAchievementUnlocked;
+	}
+
 	private void StageOnLevelGameplayEndedEvent(LevelDesc levelDesc, LevelEndType levelEndType)
 	{
 		Round = Stage.Instance.Round;
