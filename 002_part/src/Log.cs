@@ -4,7 +4,7 @@ using UnityEngine;
 
 /// <summary>
 /// Scene-wide logger holding per-category levels; its static members keep working when no instance
-/// exists, and the first few errors are forwarded to ErrorLogged listeners.
+/// exists, and the first few errors are sent to analytics and forwarded to ErrorLogged listeners.
 /// </summary>
 public class Log : Singleton<Log>
 {
@@ -266,11 +266,19 @@ public class Log : Singleton<Log>
     }
     public static void Error(string category, ErrorCode errorCode, string message, string parameter, UnityEngine.Object context = null)
     {
-        // The counter increments on every error, so after five calls listeners never hear again
-        // until the domain reloads; a static counter lets errors raised before any Log instance
-        // still count.
-        if (errorsReported++ < MaxErrorsToReportToAnalytics && ErrorLogged != null) // using static var because instance might also be null 
-            ErrorLogged(errorCode, message);
+        // The counter increments on every error, so after five calls neither analytics nor the
+        // listeners hear again until the domain reloads; a static counter lets errors raised
+        // before any Log instance still count.
+        if (errorsReported++ < MaxErrorsToReportToAnalytics) // using static var because instance might also be null 
+        {
+            // A destroyed context counts as null and reports "Unknown".
+            if (parameter == null)
+                Analytics.LogEvent("Error", "ErrorCode", errorCode.ToString(), "Category", category, "Object", context ? context.name : "Unknown");
+            else
+                Analytics.LogEvent("Error", "ErrorCode", errorCode.ToString(), "Category", category, "Parameter", parameter, "Object", context ? context.name : "Unknown");
+            if (ErrorLogged != null)
+                ErrorLogged(errorCode, message);
+        }
 
         if (!Log.HasInstance())
             return;
