@@ -1,8 +1,7 @@
 using LorbeLia.Admob;
 using TrollsModel;
-using TrollsModel.ConfigurationData;
+using static TrollsModel.ConfigurationData;
 using UnityEngine;
-using WindowsEtcetera.Utility;
 
 public class AdMobService : IAd
 {
