@@ -125,7 +125,7 @@ public class AndroidGoogleShop : Shop {
     private void ShowAlert(string error) {
         string title = "SorryError".Get();
         string button = "Close".Get();
-        SystemDialogService.Instance.ShowAlert(title, error, buttons: new[] { button });
+        SystemDialogService.Instance.ShowAlert(title, error, null, buttons: new[] { button });
     }
 
     private List<Product> CreateProducts(List<GoogleSkuInfo> googleSkuInfo) {
