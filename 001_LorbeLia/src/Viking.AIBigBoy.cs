@@ -179,8 +179,8 @@ public class VikingBigBoyAI : VikingAI
 
     private int FindClosestLaneWithFriends()
     {
-        // Looks for other vikings from this column up to 10 columns ahead, across rows 0 to 5.
-        var vikings = PausableSingleton<Stage>.Instance.Registry.GetEntitiesMatchArea<Viking>(new Grid(Unit.Grid.x, 0), new Grid(Unit.Grid.x + 10, 5)).FindAll(viking => viking != Unit);
+        // Looks for vikings from this column up to 10 columns ahead, across rows 0 to 5.
+        var vikings = PausableSingleton<Stage>.Instance.Registry.GetEntities<Viking>(this, new Grid(Unit.Grid.x, 0), new Grid(Unit.Grid.x + 10, 5), null);
         if (vikings.Count > 0)
         {
             // Starting at int.MaxValue, the first viking always wins, and later ones replace it
