@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 [AddComponentMenu("NGUI/Interaction/Stretch Grid Layout")]
 [ExecuteInEditMode]
-public class StretchGridLayout : BehaviourExt
+public class StretchGridLayout : UILayout
 {
 	public enum Arrangement
 	{
@@ -70,7 +70,7 @@ public class StretchGridLayout : BehaviourExt
 	/// <summary>
 	/// The total size of the table.
 	/// </summary>
-	public Vector2 Size { 
+	public override Vector2 Size { 
 		// Uses the serialized cellSize, not the stretched size; the height is fractional for
 		// partial rows, and a maxPerLine of 0 makes it divide by zero.
 		get { return new Vector2(cellSize.x*maxPerLine, (items.Count/(float)maxPerLine)*cellSize.y); }
@@ -136,7 +136,7 @@ public class StretchGridLayout : BehaviourExt
 	/// <summary>
 	/// Position the activeElements.
 	/// </summary>
-	public void Reposition(){
+	public override void Reposition(){
 		var column = 0;
 		var row = 0;
 		// Inactive items are left out of centering when hideInactive is set, so the grid closes up
@@ -230,6 +230,14 @@ public class StretchGridLayout : BehaviourExt
 			}
 		}
 		items.Clear();
+	}
+
+	/// <summary>
+	/// The starting position for the items that Reposition places.
+	/// </summary>
+	public override Vector3 CalculateStartingPosition()
+	{
+		return CalculateStartingPosition(maxItems >= 0 ? maxItems : (hideInactive ? ItemCount : items.Count));
 	}
 
 	/// <summary>
