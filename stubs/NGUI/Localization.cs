@@ -43,7 +43,7 @@ public static class Localization
 		if (mDictionary != null) return;
 		mDictionary = new Dictionary<string, string[]>();
 		mLanguages = new string[0];
-		var asset = Resources.Load("Localization") as TextAsset;
+		var asset = Resources.Load("Localization", typeof(TextAsset)) as TextAsset;
 		if (asset == null || string.IsNullOrEmpty(asset.text)) return;
 		string[] lines = asset.text.Replace("\r", "").Split('\n');
 		string[] header = lines[0].Split(',');
