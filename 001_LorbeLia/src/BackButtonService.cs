@@ -20,9 +20,9 @@ public class BackButtonService : ServiceSingleton<BackButtonService> {
                 wasSettings = true;
                 Singleton<SettingsPanel>.Instance.Close();
             } else if (Singleton<MainGUIFSM>.Instance.OfferFSM.CurrentStateName == "SocialOffer") {
-                Singleton<SocialPanel>.Instance.Close();
+                Singleton<SocialOfferPanel>.Instance.Close();
             } else if (Singleton<MainGUIFSM>.Instance.OfferFSM.CurrentStateName == "SpecialOffer") {
-                Singleton<SpecialOfferPanel>.Instance.Close();
+                Singleton<SingleOfferPanel>.Instance.Close();
             } else if (Singleton<MainGUIFSM>.Instance.ShopFSM.CurrentStateName == "On") {
 
                 // While the shop tutorial overlay is active, back does nothing, so the tutorial

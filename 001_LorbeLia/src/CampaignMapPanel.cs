@@ -11,6 +11,12 @@ public class CampaignMapPanel : MapTutorialButton<CampaignMapPanel>
 	[SerializeField] [Audio] string unlockAudio;
 	private bool started;
 	[SerializeField] private List<StageButton> stages = new List<StageButton>();
+	[SerializeField] private Transform userParent;
+	public static event System.Action<StageDesc> StageHighligted;
+	public Transform UserParent
+	{
+		get { return userParent; }
+	}
 	[System.NonSerialized] private StageButton currentSelected;
 	public StageButton CurrentSelected
 	{
@@ -154,6 +160,18 @@ public class CampaignMapPanel : MapTutorialButton<CampaignMapPanel>
 	public void HighlightStage(StageButton button)
 	{
 		button.ParentTo(highlight);
+		if (StageHighligted != null)
+		{
+			StageHighligted(button.StageDesc);
+		}
+	}
+
+	/// <summary>
+	/// A click on the map away from every stage button clears the selection.
+	/// </summary>
+	public void OnWorldClick(Vector2 position)
+	{
+		CurrentSelected = null;
 	}
 	
 	public void ToggleUnlockEffect(StageButton button, bool toggle)

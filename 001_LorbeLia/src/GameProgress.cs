@@ -1119,8 +1119,8 @@ public class GameProgress : ProtobufSettings<GameProgress, GameProgressData> {
         // stage and campaign. This keeps the same starting point that OnLoaded would choose.
         ActiveAccountData.UnlockedStageNames.Clear();
 
-        if (Singleton<CampaignWorld>.HasInstance()) {
-            Singleton<CampaignWorld>.Instance.ResetAllStages();
+        if (Singleton<CampaignMapPanel>.HasInstance()) {
+            Singleton<CampaignMapPanel>.Instance.ResetAllStages();
         }
 
         CampaignDesc tutorialCampaignDesc = CampaignRegistry.Tutorial;

@@ -96,7 +96,7 @@ public class MapPanel : Singleton<MapPanel>
 
     public void OnWorldClick()
     {
-        Singleton<CampaignWorld>.Instance.OnWorldClick(UICamera.currentTouch.pos);
+        Singleton<CampaignMapPanel>.Instance.OnWorldClick(UICamera.currentTouch.pos);
     }
 
     public void OnWorldDrag()

@@ -32,7 +32,7 @@ public class NotificationPopupService : ServiceSingleton<NotificationPopupServic
 			Singleton<MainGUIFSM>.Instance.ShopFSM.StateChanged += OnShopFSMStateChanged;
 			OnShopFSMStateChanged(null, Singleton<MainGUIFSM>.Instance.ShopFSM.CurrentState);
 
-            CampaignWorld.StageHighligted += CampaignWorldOnStageHighligted;
+            CampaignMapPanel.StageHighligted += CampaignWorldOnStageHighligted;
 		}
 	}
 

@@ -349,11 +349,11 @@ public class OfferService : ServiceSingleton<OfferService>
 
     void OpenSocialofferPanel(GameScene go, RewardOfferDesc offerDesc)
     {
-        Singleton<SocialPanel>.Instance.Open(Vector3.zero);
+        Singleton<SocialOfferPanel>.Instance.UpdateLayout(offerDesc);
     }
 
     void OpenSpecialOfferPanel(GameScene obj, ShopOfferDesc shopOfferDesc)
     {
-        Singleton<SpecialOfferPanel>.Instance.Open(Vector3.zero, shopOfferDesc);
+        Singleton<SingleOfferPanel>.Instance.Open(Vector3.zero, shopOfferDesc);
     }
 }

@@ -52,7 +52,7 @@ public class SocialMapService : ServiceSingleton<SocialMapService>
 	{
 		// Checks once per frame until the map exists. Subscribing then replays the current users,
 		// so portraits placed before this point are not lost.
-		while(!CampaignWorld.HasInstance())
+		while(!CampaignMapPanel.HasInstance())
 		{
 			yield return null;	
 		}
@@ -83,7 +83,7 @@ public class SocialMapService : ServiceSingleton<SocialMapService>
 			return;
 		}
 		
-		StageButton sb = CampaignWorld.Instance.FindStageButtonForUser(user);
+		StageButton sb = CampaignMapPanel.Instance.FindStageButtonForUser(user);
 		if(sb == null)
 		{
 			Log.WarnNullRef("Social.Map.GUI", "button (" + user.MegaUser.LastSinglePlayerStageName + ")", this);
@@ -93,7 +93,7 @@ public class SocialMapService : ServiceSingleton<SocialMapService>
 			// Each user gets one pooled object, which is reused on every later update.
 			if(!userObjects.ContainsKey(user))
 			{
-				GameObject go = PoolService.Get(userPrefab, CampaignWorld.Instance.UserParent);
+				GameObject go = PoolService.Get(userPrefab, CampaignMapPanel.Instance.UserParent);
 				userObjects.Add(user, go);
 			}
 			
