@@ -2,7 +2,6 @@ using LorbeLia.Admob;
 using TrollsModel;
 using static TrollsModel.ConfigurationData;
 using UnityEngine;
-using WindowsEtcetera.Utility;
 
 public class AdMobService : IAd
 {

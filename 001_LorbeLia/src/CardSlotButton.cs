@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using Games.GoblinTD.Deckbuilding;
 using UnityEngine;
 
 public class CardSlotButton : BehaviourExt

@@ -1,6 +1,5 @@
 using System;
 using System.Linq;
-using Games.GoblinTD.Deckbuilding;
 using UnityEngine;
 
 public class CardSlotPanel : MonoBehaviour

@@ -1,8 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
 using System;
-using CoherentTools;
-using Logic;
 using TrollsModel;
 using UnityEngine;
 

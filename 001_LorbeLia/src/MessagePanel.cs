@@ -1,4 +1,3 @@
-using LorbeLia.Extensions;
 using System;
 using System.Collections.Generic;
 using UnityEngine;

@@ -1,4 +1,3 @@
-using Brimedor;
 using UnityEngine;
 
 public class PauseButton : MonoBehaviour

@@ -1,9 +1,7 @@
 // @generated
-using P31.ContentManagement;
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using P31.Programming;
 using UnityEngine;
 
 public class RewardOfferRegistry : Singleton<RewardOfferRegistry> {

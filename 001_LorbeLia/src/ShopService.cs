@@ -1,7 +1,6 @@
 using System;
 using System.Collections;
 using System.Collections.Generic;
-using Mobile;
 
 /// <summary>
 /// Main in app purchasing service. Calls the platform specific service and fires the C# events of the system.

@@ -1,4 +1,3 @@
-using Mobile;
 
 public class SmsService : Singleton<SmsService> {
     public bool IsAvailable {

@@ -1,4 +1,3 @@
-using Anims;
 using LorbeLia;
 using UnityEngine;
 
