@@ -42,18 +42,11 @@ public class FacebookService : SocialFriendsService<FacebookService>
 	}
 
 	/// <summary>
-	/// The session's access token, from the plugin in use; empty when not logged in.
+	/// The session's access token for Graph calls; empty when not logged in.
 	/// </summary>
 	public static string AccessToken
 	{
-		get
-		{
-			if (!HasInstance() || Instance.current == null)
-			{
-				return null;
-			}
-			return Instance.current.UseOfficialPlugin ? FB.AccessToken : FacebookAndroid.getAccessToken();
-		}
+		get { return FB.AccessToken; }
 	}
 
 	public RewardOfferDesc ConnectReward
@@ -132,17 +125,14 @@ public class FacebookService : SocialFriendsService<FacebookService>
 		};
 	}
 
-#pragma warning disable
+	/// <summary>
+	/// Facebook goes through the official SDK, whose Graph calls FacebookThatWorks makes.
+	/// </summary>
 	protected override void Begin()
 	{
-#if UNITY_ANDROID
-		current = new AndroidFacebook();
-#else
 		current = new OfficialFacebook();
-#endif
 		current.Initialize();
 	}
-#pragma warning restore
 
 	protected override void Login(Action onConnected = null, Action onConnectFail = null)
 	{
