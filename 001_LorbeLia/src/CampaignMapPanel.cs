@@ -153,7 +153,7 @@ public class CampaignMapPanel : MapTutorialButton<CampaignMapPanel>
 
 	public void UpdateLayout()
 	{
-		StageButton activeStageButton = FindStage(Singleton<GameProgress>.Instance.LastSinglePlayerStageName);
+		StageButton activeStageButton = FindStage(Singleton<GameProgress>.Instance.LastStageName);
 		centerOnLevel.centeredObject = activeStageButton != null ? activeStageButton.gameObject : null;
 	}
 

@@ -7,11 +7,11 @@ public class CardSplash : Singleton<CardSplash>
 	{
 		get
 		{
-			return cardPanel.card;
+			return Singleton<Deck>.Instance.Find(cardPanel.Current);
 		}
 		set
 		{
-			cardPanel.card = value;
+			cardPanel.Open(Vector3.zero, value.Desc);
 		}
 	}
 	/// <summary>

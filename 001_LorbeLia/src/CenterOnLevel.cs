@@ -120,7 +120,7 @@ public class CenterOnLevel : MonoBehaviour
 			if (Singleton<GameProgress>.HasInstance())
 			{
 				// Highlight the stage if it is the last played stage.
-				if (stageDesc.name == Singleton<GameProgress>.Instance.LastSinglePlayerStageName)
+				if (stageDesc.name == Singleton<GameProgress>.Instance.LastStageName)
 				{
 					Singleton<CampaignMapPanel>.Instance.HighlightStage(stageButton);
 				}

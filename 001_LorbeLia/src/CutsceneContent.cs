@@ -72,7 +72,7 @@ public class CutsceneContent : MonoBehaviour
 	{
 		if (currentPage != null)
 		{
-			currentPage.Deactivate(false);
+			currentPage.Deactivate(false, null);
 		}
 	}
 

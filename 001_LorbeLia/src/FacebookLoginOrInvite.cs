@@ -10,6 +10,11 @@ public class FacebookLoginOrInvite : ContentPanel
 	[SerializeField] private GameObject login;
 	[SerializeField] private GameObject invite;
 
+	public void UpdateLayout()
+	{
+		UpdateLayout(Singleton<FacebookService>.Instance.CurrentState);
+	}
+
 	public void UpdateLayout(SocialServiceState state)
 	{
 		bool connected = state == SocialServiceState.Connected;

@@ -977,7 +977,7 @@ public class GameProgress : ProtobufSettings<GameProgress, GameProgressData> {
         return count;
     }
 
-    public int CountSaleShopItems(ShopItemFlag flags) {
+    public int CountSaleShopItems(ShopItemFlag flags = ShopItemFlag.Undefined) {
         int count = 0;
         List<ShopItemDesc> items = ShopInventory.Instance.Items;
         for(int i = 0; i < items.Count; i++) {
@@ -1005,7 +1005,7 @@ public class GameProgress : ProtobufSettings<GameProgress, GameProgressData> {
         return isViewed;
     }
 
-    public int CountNewCards(CardFlag flags) {
+    public int CountNewCards(CardFlag flags = 0) {
         int count = 0;
         List<CardDesc> items = CardRegistry.Items;
         for (int i = 0; i < items.Count; i++) {

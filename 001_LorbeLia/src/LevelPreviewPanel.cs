@@ -149,7 +149,7 @@ public class LevelPreviewPanel : Singleton<LevelPreviewPanel>
 	{
 		Singleton<GameProgress>.Instance.ResetHorde(Stage.Instance.Current.EndlessLevel);
 		// After a reset, the current endless-mode score is set to 1 in the leaderboard.
-		LeaderboardService.Get(LeaderboardId.ValhallaCurrent, true).MyScore = 1;
+		LeaderboardService.Get(TrollsModel.LeaderboardId.ValhallaCurrent, true).MyScore = 1;
 		this.hordeLevel.UpdateLayout(Stage.Instance.Current.Name);
 		DialogPopup.CloseDialog();
 	}

@@ -26,7 +26,7 @@ public class MapPanel : Singleton<MapPanel>
     /// <summary>
     /// The instant flag is not used; tweens always play.
     /// </summary>
-    public void HideGUI(bool instant)
+    public void HideGUI(bool instant = false)
     {
         for (int i = 0; i < guiTweens.Count; i++)
         {

@@ -38,6 +38,9 @@ public class OfferRegistry : Singleton<OfferRegistry>
     [RequiredField]
     [SerializeField]
     private ShopOfferDesc shopoffer_gold1;
+    [RequiredField]
+    [SerializeField]
+    private RewardOfferDesc social_facebookshareoffer;
 
     #endregion
 
@@ -64,6 +67,11 @@ public class OfferRegistry : Singleton<OfferRegistry>
     public static ShopOfferDesc ShopOffer_Gold1
     {
         get { return Instance.shopoffer_gold1; }
+    }
+
+    public static RewardOfferDesc Social_FacebookShareOffer
+    {
+        get { return Instance.social_facebookshareoffer; }
     }
 
     #endregion

@@ -7,7 +7,7 @@ public class TagCardOnEnable : MonoBehaviour
 		// Both must be set before enabling; otherwise enabling does nothing.
 		if(Card != null && Tab != null)
 		{
-			Singleton<Deck>.Instance.MarkCardsAsViewed(new CardDesc[] { Card });
+			Singleton<GameProgress>.Instance.ViewCard(Card);
 			Tab.UpdateLayout();
 		}
 	}

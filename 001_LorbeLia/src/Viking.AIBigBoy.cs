@@ -180,7 +180,7 @@ public class VikingBigBoyAI : VikingAI
     private int FindClosestLaneWithFriends()
     {
         // Looks for vikings from this column up to 10 columns ahead, across rows 0 to 5.
-        var vikings = PausableSingleton<Stage>.Instance.Registry.GetEntities<Viking>(this, new Grid(Unit.Grid.x, 0), new Grid(Unit.Grid.x + 10, 5));
+        var vikings = PausableSingleton<Stage>.Instance.Registry.GetEntities<Viking>(this, new Grid(Unit.Grid.x, 0), new Grid(Unit.Grid.x + 10, 5), null);
         if (vikings.Count > 0)
         {
             // Starting at int.MaxValue, the first viking always wins, and later ones replace it
