@@ -38,6 +38,7 @@ namespace UnityEngine
 	///   root object (its name first); "component" is optional: a component field gets the component of its own type;
 	///   {"type": "SomeDesc", "fields": {...}} for a ScriptableObject made in place;
 	///   null for none.
+	/// A serialized string, array, list or [Serializable] class that a file leaves out is empty, not null, as in the engine.
 	/// </summary>
 	public static class ContentLoader
 	{
@@ -136,7 +137,11 @@ namespace UnityEngine
 				var ctx = new Context(path);
 				roots = create(ctx);
 				if (asAsset) inProgress[path] = roots[0];
-				foreach (var p in ctx.Pending) SetFields(ctx, p.Key, p.Value);
+				foreach (var p in ctx.Pending)
+				{
+					if (p.Value.ValueKind == JsonValueKind.Object) SetFields(ctx, p.Key, p.Value);
+					Fill(p.Key, 0);
+				}
 			}
 			finally
 			{
@@ -183,7 +188,7 @@ namespace UnityEngine
 					Component component = go.components.FirstOrDefault(x => x.GetType() == type && !listed.Contains(x)) ?? go.AddComponent(type);
 					listed.Add(component);
 					if (c.TryGetProperty("enabled", out JsonElement enabled) && component is Behaviour b) b.enabled = enabled.GetBoolean();
-					if (c.TryGetProperty("fields", out JsonElement fields)) ctx.Pending.Add(new KeyValuePair<object, JsonElement>(component, fields));
+					ctx.Pending.Add(new KeyValuePair<object, JsonElement>(component, c.TryGetProperty("fields", out JsonElement fields) ? fields : default));
 				}
 			if (e.TryGetProperty("children", out JsonElement children))
 				foreach (JsonElement child in children.EnumerateArray()) CreateObject(ctx, child, go.transform);
@@ -203,6 +208,7 @@ namespace UnityEngine
 				if (e.TryGetProperty("fields", out JsonElement fields)) SetFields(ctx, so, fields);
 			}
 			finally { if (path != null) inProgress.Remove(path); }
+			Fill(so, 0);
 			Engine.Call(so, "Awake");
 			Engine.Call(so, "OnEnable");
 			return so;
@@ -264,6 +270,42 @@ namespace UnityEngine
 			}
 		}
 
+		// As the engine's loader does, a serialized string, array, list or [Serializable] class left null gets an empty one.
+		private static void Fill(object target, int depth)
+		{
+			if (target == null || depth > 7 || target is Component && !(target is MonoBehaviour)) return;
+			foreach (FieldInfo f in Serialization.SerializedFields(target.GetType()))
+			{
+				Type type = f.FieldType;
+				object value = f.GetValue(target);
+				if (value == null)
+				{
+					if (type == typeof(string)) value = "";
+					else if (type.IsArray) value = Array.CreateInstance(type.GetElementType(), 0);
+					else if (type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>)) value = Activator.CreateInstance(type);
+					else if (Serializable(type)) value = New(type);
+					else continue;
+					f.SetValue(target, value);
+				}
+				if (value is IList list)
+					foreach (object item in list) { if (item != null && Serializable(item.GetType())) Fill(item, depth + 1); }
+				else if (Serializable(type) && !type.IsValueType) Fill(value, depth + 1);
+			}
+		}
+
+		private static bool Serializable(Type type)
+		{
+			return type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false)
+				&& type.Namespace != "System" && !type.IsGenericTypeDefinition;
+		}
+
+		private static object New(Type type)
+		{
+			return type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null || type.IsValueType
+				? Activator.CreateInstance(type, true)
+				: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+		}
+
 		private static object Convert(Context ctx, JsonElement v, Type type, object current)
 		{
 			if (v.ValueKind == JsonValueKind.Null) return type.IsValueType ? Activator.CreateInstance(type) : null;
@@ -300,9 +342,7 @@ namespace UnityEngine
 				if (ctor == null) throw new ArgumentException(ctx.File + ": " + type.Name + " is not made from " + numbers.Length + " numbers");
 				return ctor.Invoke(numbers.Cast<object>().ToArray());
 			}
-			object value = current ?? (type.GetConstructor(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic, null, Type.EmptyTypes, null) != null || type.IsValueType
-				? Activator.CreateInstance(type, true)
-				: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type));
+			object value = current ?? New(type);
 			if (type.Namespace == "UnityEngine")
 				foreach (JsonProperty p in v.EnumerateObject())
 				{
