@@ -295,8 +295,8 @@ namespace UnityEngine
 
 		private static bool Serializable(Type type)
 		{
-			return type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && type.IsDefined(typeof(SerializableAttribute), false)
-				&& type.Namespace != "System" && !type.IsGenericTypeDefinition;
+			return type.IsClass && !type.IsAbstract && !typeof(Object).IsAssignableFrom(type) && !type.IsGenericTypeDefinition
+				&& (type.IsDefined(typeof(SerializableAttribute), false) && type.Namespace != "System" || type == typeof(AnimationCurve) || type == typeof(Gradient));
 		}
 
 		private static object New(Type type)
