@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using TrollsModel;
 using UnityEngine;
+using Category = Log.Category;
 
 /// <summary>
 /// Tracks upgrade levels, timed upgrades, gem hurrying and currency harvesting from buildings.
@@ -220,7 +221,7 @@ public class UpgradeService : Singleton<UpgradeService>
         int cost;
         GetCost(upgradeName, out cost, out currency);
         // Only a started upgrade costs gems, so this also rejects idle or maxed-out upgrades.
-        if (currency != Currency.Gems)
+        if (currency != Currency.Gem)
         {
             Log.Warn(Category.Upgrade, ErrorCode.InvalidArgument, upgradeName + " cannot be hurried.", null, this);
             return;
@@ -305,7 +306,7 @@ public class UpgradeService : Singleton<UpgradeService>
 
         if (upgradeLevelData.Started)
         {
-            currency = Currency.Gems;
+            currency = Currency.Gem;
             if (upgradeLevelRule.FreeSpeedup)
             {
                 cost = 0;
