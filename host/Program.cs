@@ -46,7 +46,7 @@ internal static class Program
 					case "click":
 						GameObject target = GameObject.Find(argument);
 						if (target == null) Console.WriteLine("Host: no active object at " + argument);
-						else target.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+						else UICamera.Click(target);
 						Engine.Step(FrameTime);
 						break;
 					case "key":
