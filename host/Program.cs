@@ -29,13 +29,13 @@ internal static class Program
 			Assembly.Load(new AssemblyName("LorbeLia"));
 			string[] levels = ContentLoader.Install(Path.Combine(AppContext.BaseDirectory, "Resources"));
 			if (Array.IndexOf(levels, "Main") < 0)
-				Console.WriteLine("Host: Main can't be loaded as a screen: there is no Resources/Scenes/Main.json.");
+				System.Console.WriteLine("Host: Main can't be loaded as a screen: there is no Resources/Scenes/Main.json.");
 			else
 				Application.LoadLevel("Main");
 			Engine.Step(FrameTime);
 
 			string line;
-			while ((line = Console.ReadLine()) != null)
+			while ((line = System.Console.ReadLine()) != null)
 			{
 				string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0) continue;
@@ -45,21 +45,21 @@ internal static class Program
 				{
 					case "click":
 						GameObject target = GameObject.Find(argument);
-						if (target == null) Console.WriteLine("Host: no active object at " + argument);
+						if (target == null) System.Console.WriteLine("Host: no active object at " + argument);
 						else UICamera.Click(target);
 						Engine.Step(FrameTime);
 						break;
 					case "key":
 						if (Enum.TryParse(argument, out KeyCode key)) { Input.SetKeyDown(key); Engine.Step(FrameTime); }
-						else Console.WriteLine("Host: no key named " + argument);
+						else System.Console.WriteLine("Host: no key named " + argument);
 						break;
 					case "wait":
 						if (float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
 							for (float t = 0; t < seconds; t += FrameTime) Engine.Step(FrameTime);
-						else Console.WriteLine("Host: wait takes a number of seconds, not " + argument);
+						else System.Console.WriteLine("Host: wait takes a number of seconds, not " + argument);
 						break;
 					default:
-						Console.WriteLine("Host: commands are click <object path>, key <KeyCode>, wait <seconds>, quit");
+						System.Console.WriteLine("Host: commands are click <object path>, key <KeyCode>, wait <seconds>, quit");
 						break;
 				}
 			}

@@ -82,6 +82,15 @@ public abstract class BehaviourExt : MonoBehaviour
 		Log.Warn(category, errorCode, message, null, context);
 	}
 	
+	protected void LogWarn(string category, ErrorCode errorCode, string message, string parameter, Object context = null)
+	{
+		if(context == null)
+		{
+			context = this;
+		}
+		Log.Warn(category, errorCode, message, parameter, context);
+	}
+	
 	protected void LogError(string category, ErrorCode errorCode, string message, Object context = null)
 	{
 		if(context == null)

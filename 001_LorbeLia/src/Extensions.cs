@@ -26,6 +26,14 @@ public static class Extensions
     /// the atlas pixel size. If the atlas or the sprite entry is missing, the name changes but the
     /// size stays as it was.
     /// </summary>
+    /// <summary>
+    /// The colour as the hex code that the UI library's labels take inline, such as "[ff8000]".
+    /// </summary>
+    public static string ToNGUIHex(this Color color)
+    {
+        return "[" + ((int)(Mathf.Clamp01(color.r) * 255f)).ToString("x2") + ((int)(Mathf.Clamp01(color.g) * 255f)).ToString("x2") + ((int)(Mathf.Clamp01(color.b) * 255f)).ToString("x2") + "]";
+    }
+
     public static void UpdateSpriteName(this UISprite sprite, string spriteName)
     {
         if (sprite == null) return;

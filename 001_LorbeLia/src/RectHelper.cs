@@ -5,6 +5,11 @@ using UnityEngine;
 /// </summary>
 public static class RectHelper
 {
+    public static bool IntersectsWith(this Rect rect, Rect other)
+    {
+        return rect.xMin < other.xMax && other.xMin < rect.xMax && rect.yMin < other.yMax && other.yMin < rect.yMax;
+    }
+
     public static bool Linecast(Rect rect, Range line)
     {
         Vector2 point;
