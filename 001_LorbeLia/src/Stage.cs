@@ -243,7 +243,7 @@ public class Stage : PausableSingleton<Stage>
 	{
 		get
 		{
-			return this.field;
+			return field;
 		}
 	}
 
