@@ -1,0 +1,219 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// Playing a level through the game's own Stage, Campaign, LevelStats and end-of-level classes,
+/// with a campaign of two one-level stages and a troll set up in code as the content loader
+/// would set their serialized fields.
+/// </summary>
+[Collection("Engine")]
+public class LevelPlayTests : IDisposable
+{
+	private readonly string save = Path.GetTempFileName();
+	private readonly StageDesc first;
+	private readonly StageDesc second;
+	private readonly TrollDesc troll;
+	private readonly Stage stage;
+	private readonly List<LevelEndType> ends = new List<LevelEndType>();
+
+	public LevelPlayTests()
+	{
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
+		PlayerPrefs.Reload();
+		Engine.Reset();
+		new GameObject("Main Camera").AddComponent<Camera>();
+
+		Engine.BeginBuild();
+		var trollPrefab = new GameObject("Troll");
+		trollPrefab.AddComponent<Troll>();
+		trollPrefab.AddComponent<TrollAI>();
+		var background = ScriptableObject.CreateInstance<BackgroundDesc>();
+		background.Prefab = new GameObject("Background");
+		Engine.EndBuild(true);
+
+		troll = Asset<TrollDesc>("TrollFighter");
+		troll.Prefab = trollPrefab;
+		troll.FoodCosts = new[] { 50, 75 };
+		Set(troll, "Abilities", new List<AbilityDesc>());
+		Set(troll, "DisabledAbilities", new List<AbilityDesc>());
+		first = CreateStage("Forest1", background);
+		second = CreateStage("Forest2", background);
+		var campaign = Asset<CampaignDesc>("Forest");
+		campaign.Stages = new[] { first, second };
+		campaign.ChallengeStages = new StageDesc[0];
+
+		var startup = new GameObject("StartupScripts");
+		startup.SetActive(false);
+		startup.AddComponent<ConstantsService>().Constants = Asset<Constants>("Constants");
+		Set(startup.AddComponent<CampaignRegistry>(), "items", new List<CampaignDesc> { campaign }, "tutorial", campaign);
+		Set(startup.AddComponent<StageRegistry>(), "items", new List<StageDesc> { first, second });
+		Set(startup.AddComponent<TrollRegistry>(), "items", new List<TrollDesc> { troll });
+		Set(startup.AddComponent<CardRegistry>(), "items", new List<CardDesc>());
+		Set(startup.AddComponent<SpellRegistry>(), "items", new List<AbilityDesc>());
+		// The achievements, leaderboards, stories and bosses that a won level reports on.
+		Fill(startup.AddComponent<AchievementRegistry>());
+		Fill(startup.AddComponent<LeaderboardRegistry>());
+		Fill(startup.AddComponent<GraphStoryRegistry>());
+		Fill(startup.AddComponent<VikingRegistry>());
+		startup.AddComponent<Campaign>();
+		Set(startup.AddComponent<GameProgress>(), "key", "GameProgress");
+		foreach (Type service in new[] { typeof(Deck), typeof(LevelStats), typeof(LevelCards), typeof(Layout), typeof(DebugSettings),
+			typeof(MultiplayerLevel), typeof(LevelVictory), typeof(LevelDefeat), typeof(UserService), typeof(BrimedorUserService),
+			typeof(FacebookService), typeof(GooglePlayGameService), typeof(GameCenterService), typeof(LeaderboardServer),
+			typeof(AchievementService), typeof(VictoryPanel), typeof(DefeatPanel) })
+		{
+			startup.AddComponent(service);
+		}
+		startup.SetActive(true);
+		stage = new GameObject("Stage").AddComponent<Stage>();
+		for (int i = 0; i < 10 && !Campaign.Instance.Initialized; i++)
+		{
+			Engine.Step(0.1f);
+		}
+		Stage.LevelGameplayEndedEvent += OnLevelGameplayEnded;
+	}
+
+	public void Dispose()
+	{
+		Stage.LevelGameplayEndedEvent -= OnLevelGameplayEnded;
+		Engine.Reset();
+		File.Delete(save);
+	}
+
+	private void OnLevelGameplayEnded(LevelDesc level, LevelEndType end)
+	{
+		ends.Add(end);
+	}
+
+	private StageDesc CreateStage(string name, BackgroundDesc background)
+	{
+		var win = Asset<ScriptedWinObjectiveDesc>("ScriptedWin");
+		win.CompleteState = ObjectiveState.Success;
+		var protect = Asset<ProtectUnitObjectiveDesc>("ProtectUnit");
+		protect.CompleteState = ObjectiveState.Pending;
+		var level = Asset<LevelDesc>(name);
+		level.Objectives = new List<ObjectiveDesc> { win, protect };
+		level.Units = new List<PreSpawnedUnit> { new PreSpawnedUnit { Desc = troll, X = 1, Y = 1, Protected = true } };
+		level.Tiles = new List<TileProperty>(new TileProperty[60]);
+		level.InvisibleTiles = new List<bool>(new bool[60]);
+		level.Abilities = new List<AbilityDesc>();
+		level.Food = 100;
+		level.RepeatReward = new Reward { Gold = 10 };
+		level.Reward = new Reward { Gold = 100 };
+		level.PremiumRepeatReward = new Reward();
+		level.PremiumReward = new Reward();
+		var stageDesc = Asset<StageDesc>(name);
+		stageDesc.Levels = new[] { level };
+		stageDesc.BackgroundDesc = background;
+		stageDesc.IsUnlockNextStage = true;
+		return stageDesc;
+	}
+
+	private static T Asset<T>(string name) where T : ScriptableObject
+	{
+		T asset = ScriptableObject.CreateInstance<T>();
+		asset.name = name;
+		return asset;
+	}
+
+	private static void Set(object target, params object[] fieldsAndValues)
+	{
+		for (int i = 0; i < fieldsAndValues.Length; i += 2)
+		{
+			Field(target.GetType(), (string)fieldsAndValues[i]).SetValue(target, fieldsAndValues[i + 1]);
+		}
+	}
+
+	private static FieldInfo Field(Type type, string name)
+	{
+		FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
+		return field ?? Field(type.BaseType, name);
+	}
+
+	/// <summary>
+	/// Gives every data asset field of a registry an asset of its own.
+	/// </summary>
+	private static void Fill(Component registry)
+	{
+		foreach (FieldInfo field in registry.GetType().GetFields(BindingFlags.Instance | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+		{
+			if (typeof(ScriptableObject).IsAssignableFrom(field.FieldType) && !field.FieldType.IsAbstract)
+			{
+				ScriptableObject asset = ScriptableObject.CreateInstance(field.FieldType);
+				asset.name = field.Name;
+				field.SetValue(registry, asset);
+			}
+		}
+	}
+
+	private Stage Play(StageDesc stageDesc)
+	{
+		stage.Current = stageDesc;
+		stage.Play();
+		// The level sets itself up and places its units over the next frames.
+		Step(3);
+		return stage;
+	}
+
+	private static void Step(int frames)
+	{
+		for (int i = 0; i < frames; i++)
+		{
+			Engine.Step(0.1f);
+		}
+	}
+
+	[Fact]
+	public void PlacingATrollTakesItsFoodCostAndReservesItsTile()
+	{
+		Play(first);
+		stage.Food.UpdateValueAndApparentImmediate(1000);
+		var grid = new Grid(3, 2);
+
+		Assert.NotNull(stage.AddTroll(grid, troll));
+		// The level's protected troll was the first, so this one costs the second food cost.
+		Assert.Equal(1000 - 75, stage.Food.Value);
+		Assert.True(stage.Registry.IsReserved(grid, troll));
+		Assert.Null(stage.AddTroll(grid, troll, true));
+	}
+
+	[Fact]
+	public void TheLevelIsWonWhenItsObjectivesAreMetAndLostWhenOneFails()
+	{
+		Play(first).ScriptedWin = true;
+		Step(2);
+		Assert.Equal(new[] { LevelEndType.Victory }, ends);
+
+		Play(second);
+		Unit protectedTroll = stage.ProtectedUnits[0];
+		stage.DestroyUnit(protectedTroll);
+		Step(2);
+		Assert.Equal(new[] { LevelEndType.Victory, LevelEndType.Defeat }, ends);
+		Assert.Equal("ProtectUnit", Singleton<LevelStats>.Instance.FirstFailedObjectiveName);
+		Assert.False(Singleton<LevelStats>.Instance.IsWon);
+	}
+
+	[Fact]
+	public void AWinRecordsTheStarsAndTheRewardAndUnlocksTheNextStage()
+	{
+		Assert.False(Campaign.Instance.IsStageUnlocked(second));
+		int gold = GameProgress.Instance.Gold.Value;
+
+		Play(first);
+		stage.DebugCompleteCurrentLevel(5);
+		Step(2);
+
+		LevelStats stats = Singleton<LevelStats>.Instance;
+		Assert.True(stats.IsWon);
+		Assert.Equal(5, stats.Score);
+		Assert.Equal(0, GameProgress.Instance.GetDifficulty(first));
+		// The repeat reward and, on a first win, the level's reward.
+		Assert.Equal(gold + 110, GameProgress.Instance.Gold.Value);
+		Assert.Equal(110, stats.TotalGoldGained);
+		Assert.True(Campaign.Instance.IsStageUnlocked(second));
+	}
+}
