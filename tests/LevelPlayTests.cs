@@ -38,6 +38,7 @@ public class LevelPlayTests : IDisposable
 		troll = Asset<TrollDesc>("TrollFighter");
 		troll.Prefab = trollPrefab;
 		troll.FoodCosts = new[] { 50, 75 };
+		troll.HitPoints = 100;
 		Set(troll, "Abilities", new List<AbilityDesc>());
 		Set(troll, "DisabledAbilities", new List<AbilityDesc>());
 		first = CreateStage("Forest1", background);
@@ -215,5 +216,24 @@ public class LevelPlayTests : IDisposable
 		Assert.Equal(gold + 110, GameProgress.Instance.Gold.Value);
 		Assert.Equal(110, stats.TotalGoldGained);
 		Assert.True(Campaign.Instance.IsStageUnlocked(second));
+	}
+
+	[Fact]
+	public void AnItemThatCountersTheHitsDirectionTakesTheHitInsteadOfItsUnit()
+	{
+		Play(first);
+		Unit unit = stage.ProtectedUnits[0];
+		var shield = Asset<ItemDesc>("Shield");
+		Set(shield, "hitPoints", 100, "counterDirection", DamageDirection.Horizontal);
+		unit.Item = new GameObject("Shield");
+		unit.InitItem(shield);
+		int hitPoints = unit.HitPoints;
+
+		unit.Hit(new HitArgs(AttackType.Regular, false, 10, DamageMask.Physical, DamageDirection.Horizontal, Death.Regular, null, null));
+		Assert.Equal(hitPoints, unit.HitPoints);
+		Assert.True(unit.ItemHitPoints < 100);
+
+		unit.Hit(new HitArgs(AttackType.Regular, false, 10, DamageMask.Physical, DamageDirection.Vertical, Death.Regular, null, null));
+		Assert.True(unit.HitPoints < hitPoints);
 	}
 }
