@@ -236,4 +236,20 @@ public class LevelPlayTests : IDisposable
 		unit.Hit(new HitArgs(AttackType.Regular, false, 10, DamageMask.Physical, DamageDirection.Vertical, Death.Regular, null, null));
 		Assert.True(unit.HitPoints < hitPoints);
 	}
+
+	[Fact]
+	public void ALightningFindsEachUnitInItsBandOnceHoweverOftenItStrikes()
+	{
+		Play(first);
+		var lightningObject = new GameObject("Lightning");
+		lightningObject.SetActive(false);
+		Lightning lightning = lightningObject.AddComponent<Lightning>();
+		Vector2 row = stage.Field.ToWorld(new Grid(1, 1));
+		var band = new Range { Start = row - new Vector2(5f, 0f), End = row + new Vector2(5f, 0f) };
+		var targets = new List<Unit>();
+
+		stage.Registry.GetEntities(targets, lightning, band, null);
+		stage.Registry.GetEntities(targets, lightning, band, null);
+		Assert.Single(targets);
+	}
 }
