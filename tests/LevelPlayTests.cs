@@ -183,6 +183,17 @@ public class LevelPlayTests : IDisposable
 	}
 
 	[Fact]
+	public void ATrollTakenOffTheFieldNoLongerRaisesTheNextOnesCost()
+	{
+		Play(first);
+		stage.Food.UpdateValueAndApparentImmediate(1000);
+		stage.DestroyUnit(stage.ProtectedUnits[0]);
+
+		Assert.NotNull(stage.AddTroll(new Grid(3, 2), troll));
+		Assert.Equal(1000 - 50, stage.Food.Value);
+	}
+
+	[Fact]
 	public void TheLevelIsWonWhenItsObjectivesAreMetAndLostWhenOneFails()
 	{
 		Play(first).ScriptedWin = true;
