@@ -76,9 +76,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void AnInAppPurchaseWhoseReceiptTheServerRejectsGrantsNothing()
 	{
-		var item = ShopItem("Riches_Gold1", PurchaseType.Consumable, 0, 1.99f);
-		item.ProductId = new ProductId { Value = "gold1" };
-		item.Reward.Gold = 1000;
+		var item = GoldPack();
 		StartGame();
 		var failed = new List<string>();
 		Singleton<ShopService>.Instance.ProductPurchaseFailed += failed.Add;
@@ -96,9 +94,7 @@ public class ShopTests : IDisposable
 	[Fact]
 	public void RestoringAConsumableGrantsNothing()
 	{
-		var item = ShopItem("Riches_Gold1", PurchaseType.Consumable, 0, 1.99f);
-		item.ProductId = new ProductId { Value = "gold1" };
-		item.Reward.Gold = 1000;
+		var item = GoldPack();
 		StartGame();
 
 		Singleton<ShopInventory>.Instance.RestoreTransaction("gold1");
@@ -224,6 +220,17 @@ public class ShopTests : IDisposable
 		item.Dependencies = new List<ShopItemDesc>();
 		item.ShopItemsToUnlock = new List<ShopItemDesc>();
 		shopItems.Add(item);
+		return item;
+	}
+
+	/// <summary>
+	/// 1000 gold sold in the store as the product "gold1".
+	/// </summary>
+	private ShopItemDesc GoldPack()
+	{
+		var item = ShopItem("Riches_Gold1", PurchaseType.Consumable, 0, 1.99f);
+		item.ProductId = new ProductId { Value = "gold1" };
+		item.Reward.Gold = 1000;
 		return item;
 	}
 
