@@ -104,4 +104,22 @@ public class NGUIWidgetTests : IDisposable
         Assert.Equal(1f, go.transform.localScale.x);
         Assert.False(go.GetComponent<TweenScale>().enabled);
     }
+
+    [Fact]
+    public void ALabelCounterCountsOverFramesToItsTarget()
+    {
+        var go = new GameObject("Gold");
+        var uiLabel = go.AddComponent<UILabel>();
+        var label = go.AddComponent<IntLabel>();
+        label.Reset();
+        var counter = go.AddComponent<LabelCounter>();
+        counter.JumpToValue(10);
+
+        counter.TargetValue = 20;
+        Engine.Step(0.25f);
+        Assert.InRange(label.Value, 11, 19);
+        for (int i = 0; i < 10; i++) Engine.Step(0.05f);
+        Assert.Equal(20, label.Value);
+        Assert.Equal("20", uiLabel.text);
+    }
 }
