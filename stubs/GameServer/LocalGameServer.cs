@@ -150,7 +150,7 @@ namespace GameServer
 					context.Response.OutputStream.Write(bytes, 0, bytes.Length);
 					context.Response.Close();
 				}
-				catch (HttpListenerException)
+				catch (Exception e) when (e is HttpListenerException || e is ObjectDisposedException)
 				{
 				}
 			}
