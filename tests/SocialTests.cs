@@ -1,0 +1,195 @@
+// Tests of the users, leaderboards and challenges, run through the game's own services on the
+// engine stand-in, the SDK stand-ins and the game server stand-in.
+using System;
+using System.Collections.Generic;
+using System.Net.Http;
+using System.Reflection;
+using System.Text;
+using Facebook;
+using GameServer;
+using TrollsModel;
+using UnityEngine;
+using Xunit;
+
+[Collection("Engine")]
+public class SocialTests : IDisposable
+{
+	// One server for all the tests: a request still in flight must not meet a stopped server.
+	private static readonly LocalGameServer server = StartServer();
+	private const string GraphFields = "&fields=id,installed,name,first_name,picture.width(40).height(40)";
+	private readonly string run = Guid.NewGuid().ToString("N");
+
+	public SocialTests()
+	{
+		Engine.Reset();
+		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "game-server.example=" + server.BaseUrl.TrimEnd('/'));
+	}
+
+	public void Dispose()
+	{
+		Engine.Reset();
+		FB.Logout();
+	}
+
+	private static LocalGameServer StartServer()
+	{
+		var gameServer = new LocalGameServer();
+		gameServer.Start();
+		return gameServer;
+	}
+
+	[Fact]
+	public void FriendsOnTwoNetworksWhoAreOnePlayerBecomeOneUser()
+	{
+		string ann = "ann" + run;
+		PostToServer("Login", "{\"PlayerName\":\"Ann\",\"FacebookId\":\"fb-" + ann + "\",\"GameCenterId\":\"gc-" + ann + "\"}");
+		SignInToFacebook("fb-me" + run, "fb-" + ann, "Ann");
+		GameCenterBinding.SignInForTest(new GameCenterPlayer { playerId = "gc-me" + run, alias = "Me" },
+			new GameCenterPlayer { playerId = "gc-" + ann, alias = "Ann on Game Center" });
+		StartGame();
+
+		Singleton<FacebookService>.Instance.Connect();
+		Singleton<GameCenterService>.Instance.Connect();
+		RunUntil(() => Friend("fb-" + ann) != null && Friend("fb-" + ann).GameCenterUser != null);
+
+		User friend = Friend("fb-" + ann);
+		Assert.Same(friend, Singleton<UserService>.Instance.FindUserByGcId("gc-" + ann));
+		Assert.Equal("Ann", friend.NameLoc);
+		Assert.False(friend.IsMe);
+	}
+
+	[Fact]
+	public void AScoreSentToTheServerIsReadBackFromIt()
+	{
+		SignInToFacebook("fb-me" + run);
+		StartGame();
+		Singleton<FacebookService>.Instance.Connect();
+		RunUntil(() => Singleton<FacebookService>.Instance.MyId == "fb-me" + run);
+		var id = new LeaderboardId { LeaderboardName = "LevelScore", LevelName = run };
+
+		LeaderboardService.Get(id, true).MyScore = 120;
+		RunUntil(() => server.Requests.Exists(request => request.Key.Contains("UpdateScore")));
+		GameProgress.SetScore(id, 0);
+		Leaderboard board = LeaderboardService.Get(id, false);
+		bool updated = false;
+		board.UpdatedEvent += () => updated = true;
+		board.TryToLoad();
+		RunUntil(() => updated);
+
+		Assert.Equal(120, board.Entries[board.MyIndex].Score);
+	}
+
+	[Fact]
+	public void AChallengeFromAFriendIsFoundAndAccepted()
+	{
+		string ann = "ann" + run;
+		string annId = RestTools.JsonToObject<ServerPlayer>(PostToServer("Login", "{\"PlayerName\":\"Ann\",\"FacebookId\":\"fb-" + ann + "\"}"))._id;
+		SignInToFacebook("fb-me" + run, "fb-" + ann, "Ann");
+		StartGame();
+		Singleton<FacebookService>.Instance.Connect();
+		RunUntil(() => Friend("fb-" + ann) != null && Singleton<MultiplayerService>.Instance.ServerPlayer != null);
+		PostToServer("CreateChallenge", "{\"PlayerId\":\"" + annId + "\",\"PlayerName\":\"Ann\",\"FacebookId\":\"fb-" + ann + "\",\"ToFacebookId\":\"fb-me" + run + "\"}");
+
+		Singleton<MultiplayerService>.Instance.RefreshChallenges();
+		RunUntil(() => Singleton<MultiplayerService>.Instance.Challenges.Count == 1);
+		MultiplayerChallenge challenge = Singleton<MultiplayerService>.Instance.Challenges[0];
+		Assert.Same(Friend("fb-" + ann), challenge.Opponent);
+		Singleton<MultiplayerService>.Instance.AcceptChallenge(challenge);
+		RunUntil(() => Singleton<MultiplayerService>.Instance.FindGameByChallengeId(challenge._id) != null);
+
+		Assert.Empty(Singleton<MultiplayerService>.Instance.Challenges);
+		Assert.Same(Friend("fb-" + ann), Singleton<MultiplayerService>.Instance.FindGameByChallengeId(challenge._id).Opponent.User);
+	}
+
+	private static User Friend(string facebookId)
+	{
+		return Singleton<UserService>.Instance.FindUserByFbId(facebookId);
+	}
+
+	/// <summary>
+	/// The next Facebook login succeeds as me, and the Graph API knows me and my friends.
+	/// </summary>
+	private static void SignInToFacebook(string myId, params string[] friendIdsAndNames)
+	{
+		string token = "token-" + myId;
+		FB.SignInForTest(myId, token);
+		FB.SetGraphResponseForTest("me?access_token=" + token + GraphFields + ",birthday,gender", "{\"id\":\"" + myId + "\",\"name\":\"Me\"}");
+		var friends = new List<string>();
+		for (int i = 0; i + 1 < friendIdsAndNames.Length; i += 2)
+		{
+			friends.Add("{\"id\":\"" + friendIdsAndNames[i] + "\",\"name\":\"" + friendIdsAndNames[i + 1] + "\"}");
+		}
+		FB.SetGraphResponseForTest("me/friends?access_token=" + token + GraphFields, "{\"data\":[" + string.Join(",", friends) + "]}");
+	}
+
+	/// <summary>
+	/// What another player's game sends the server.
+	/// </summary>
+	private static string PostToServer(string path, string json)
+	{
+		using (var client = new HttpClient())
+		{
+			var answer = client.PostAsync(server.BaseUrl.TrimEnd('/') + "/" + path, new StringContent(json, Encoding.UTF8, "application/json")).Result;
+			return answer.Content.ReadAsStringAsync().Result;
+		}
+	}
+
+	private void StartGame()
+	{
+		var campaign = ScriptableObject.CreateInstance<CampaignDesc>();
+		campaign.Stages = new StageDesc[0];
+		campaign.ChallengeStages = new StageDesc[0];
+		var leaderboard = ScriptableObject.CreateInstance<LeaderboardDesc>();
+		leaderboard.name = "ValhallaCurrent";
+
+		Engine.BeginBuild();
+		var go = new GameObject("StartupScripts");
+		Set(go.AddComponent<CampaignRegistry>(), "tutorial", campaign, "items", new List<CampaignDesc> { campaign });
+		Set(go.AddComponent<LeaderboardRegistry>(), "valhallacurrent", leaderboard, "items", new List<LeaderboardDesc> { leaderboard });
+		go.AddComponent<MainGUIFSM>();
+		go.AddComponent<UserService>();
+		go.AddComponent<BrimedorUserService>();
+		go.AddComponent<FacebookThatWorks>();
+		go.AddComponent<FacebookService>();
+		go.AddComponent<TwitterService>();
+		go.AddComponent<GameCenterService>();
+		go.AddComponent<GooglePlayGameService>();
+		go.AddComponent<WindowsService>();
+		go.AddComponent<PlayerServer>();
+		go.AddComponent<LeaderboardServer>();
+		go.AddComponent<MultiplayerServer>();
+		go.AddComponent<MultiplayerService>();
+		go.AddComponent<ClientVersion>();
+		go.AddComponent<ServerStartup>();
+		Set(go.AddComponent<LocalSettings>(), "key", "SocialTestsSettings" + run);
+		Set(go.AddComponent<GameProgress>(), "key", "SocialTests" + run);
+		Engine.EndBuild(false);
+		RunUntil(() => Singleton<FacebookService>.Instance.Initialized && Singleton<MultiplayerService>.Instance.Initialized);
+	}
+
+	/// <summary>
+	/// Sets serialized fields by name, as the engine's loader does from a prefab or asset.
+	/// </summary>
+	private static void Set(object target, params object[] namesAndValues)
+	{
+		for (int i = 0; i < namesAndValues.Length; i += 2)
+		{
+			FieldInfo field = null;
+			for (Type type = target.GetType(); field == null && type != null; type = type.BaseType)
+			{
+				field = type.GetField((string)namesAndValues[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
+			}
+			field.SetValue(target, namesAndValues[i + 1]);
+		}
+	}
+
+	private static void RunUntil(Func<bool> done)
+	{
+		for (int frame = 0; frame < 600 && !done(); frame++)
+		{
+			Engine.Step(1f / 30f);
+			System.Threading.Thread.Sleep(1);
+		}
+		Assert.True(done());
+	}
+}
