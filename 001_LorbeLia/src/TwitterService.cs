@@ -74,7 +74,7 @@ public class TwitterService : SocialShareService<TwitterService>
 		current = new EditorTwitter();
 #elif UNITY_IOS
 		current = new IosTwitter();
-#elif UNITY_ANDROID
+#else
 		current = new AndroidTwitter();
 #endif
 		
