@@ -4,6 +4,7 @@ using System.Reflection;
 using TrollsModel;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 [Collection("Engine")]
 public class DataTypeTests : IDisposable
@@ -101,18 +102,6 @@ public class DataTypeTests : IDisposable
         List<EndlessSpecialUnitDesc.UnitEntry> round4 = endless.GetSpecialUnits(4);
         round4.Clear();
         Assert.Equal(new[] { archer }, endless.GetSpecialUnits(4));
-    }
-
-    private static T Asset<T>(string name) where T : ScriptableObject
-    {
-        T asset = ScriptableObject.CreateInstance<T>();
-        asset.name = name;
-        return asset;
-    }
-
-    private static void Set(object target, string field, object value)
-    {
-        target.GetType().GetField(field, BindingFlags.Instance | BindingFlags.NonPublic).SetValue(target, value);
     }
 
     // A registry as a scene holds it: its list is set before anything reads it.

@@ -6,12 +6,11 @@ using System.Reflection;
 using GameServer;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 [Collection("Engine")]
 public class ShopTests : IDisposable
 {
-	// One server for all the tests: a request still in flight must not meet a stopped server.
-	private static readonly LocalGameServer server = StartServer();
 	private readonly List<ShopItemDesc> shopItems = new List<ShopItemDesc>();
 	private readonly List<QuestDesc> quests = new List<QuestDesc>();
 	private readonly List<LocalPushDesc> pushes = new List<LocalPushDesc>();
@@ -22,7 +21,7 @@ public class ShopTests : IDisposable
 	public ShopTests()
 	{
 		Engine.Reset();
-		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "game-server.example=" + server.BaseUrl.TrimEnd('/'));
+		SendServerHostToTheLocalServer();
 		GoogleIAB.Inventory.Clear();
 		EtceteraAndroid.ScheduledNotifications.Clear();
 	}
@@ -30,13 +29,6 @@ public class ShopTests : IDisposable
 	public void Dispose()
 	{
 		Engine.Reset();
-	}
-
-	private static LocalGameServer StartServer()
-	{
-		var gameServer = new LocalGameServer();
-		gameServer.Start();
-		return gameServer;
 	}
 
 	[Fact]
@@ -88,7 +80,7 @@ public class ShopTests : IDisposable
 		RunUntil(() => failed.Count > 0);
 
 		Assert.Equal(0, Singleton<GameProgress>.Instance.Gold.Value);
-		Assert.Contains(server.Requests, r => r.Key == "verifyreceipt/googleplay");
+		Assert.Contains(Server.Requests, r => r.Key == "verifyreceipt/googleplay");
 	}
 
 	[Fact]
@@ -234,38 +226,4 @@ public class ShopTests : IDisposable
 		return item;
 	}
 
-	private static T Asset<T>(string name) where T : ScriptableObject
-	{
-		var asset = ScriptableObject.CreateInstance<T>();
-		asset.name = name;
-		return asset;
-	}
-
-	/// <summary>
-	/// Sets serialized fields by name, as the engine's loader does from a prefab or asset.
-	/// </summary>
-	private static void Set(object target, params object[] namesAndValues)
-	{
-		for (int i = 0; i < namesAndValues.Length; i += 2)
-		{
-			var type = target.GetType();
-			FieldInfo field = null;
-			while (field == null && type != null)
-			{
-				field = type.GetField((string)namesAndValues[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-				type = type.BaseType;
-			}
-			field.SetValue(target, namesAndValues[i + 1]);
-		}
-	}
-
-	private static void RunUntil(Func<bool> done)
-	{
-		for (int frame = 0; frame < 600 && !done(); frame++)
-		{
-			Engine.Step(1f / 30f);
-			System.Threading.Thread.Sleep(1);
-		}
-		Assert.True(done());
-	}
 }

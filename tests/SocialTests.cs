@@ -10,32 +10,24 @@ using GameServer;
 using TrollsModel;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 [Collection("Engine")]
 public class SocialTests : IDisposable
 {
-	// One server for all the tests: a request still in flight must not meet a stopped server.
-	private static readonly LocalGameServer server = StartServer();
 	private const string GraphFields = "&fields=id,installed,name,first_name,picture.width(40).height(40)";
 	private readonly string run = Guid.NewGuid().ToString("N");
 
 	public SocialTests()
 	{
 		Engine.Reset();
-		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "game-server.example=" + server.BaseUrl.TrimEnd('/'));
+		SendServerHostToTheLocalServer();
 	}
 
 	public void Dispose()
 	{
 		Engine.Reset();
 		FB.Logout();
-	}
-
-	private static LocalGameServer StartServer()
-	{
-		var gameServer = new LocalGameServer();
-		gameServer.Start();
-		return gameServer;
 	}
 
 	[Fact]
@@ -68,7 +60,7 @@ public class SocialTests : IDisposable
 		var id = new LeaderboardId { LeaderboardName = "LevelScore", LevelName = run };
 
 		LeaderboardService.Get(id, true).MyScore = 120;
-		RunUntil(() => server.Requests.Exists(request => request.Key.Contains("UpdateScore")));
+		RunUntil(() => Server.Requests.Exists(request => request.Key.Contains("UpdateScore")));
 		GameProgress.SetScore(id, 0);
 		Leaderboard board = LeaderboardService.Get(id, false);
 		bool updated = false;
@@ -123,13 +115,13 @@ public class SocialTests : IDisposable
 	}
 
 	/// <summary>
-	/// What another player's game sends the server.
+	/// What another player's game sends the Server.
 	/// </summary>
 	private static string PostToServer(string path, string json)
 	{
 		using (var client = new HttpClient())
 		{
-			var answer = client.PostAsync(server.BaseUrl.TrimEnd('/') + "/" + path, new StringContent(json, Encoding.UTF8, "application/json")).Result;
+			var answer = client.PostAsync(Server.BaseUrl.TrimEnd('/') + "/" + path, new StringContent(json, Encoding.UTF8, "application/json")).Result;
 			return answer.Content.ReadAsStringAsync().Result;
 		}
 	}
@@ -167,29 +159,4 @@ public class SocialTests : IDisposable
 		RunUntil(() => Singleton<FacebookService>.Instance.Initialized && Singleton<MultiplayerService>.Instance.Initialized);
 	}
 
-	/// <summary>
-	/// Sets serialized fields by name, as the engine's loader does from a prefab or asset.
-	/// </summary>
-	private static void Set(object target, params object[] namesAndValues)
-	{
-		for (int i = 0; i < namesAndValues.Length; i += 2)
-		{
-			FieldInfo field = null;
-			for (Type type = target.GetType(); field == null && type != null; type = type.BaseType)
-			{
-				field = type.GetField((string)namesAndValues[i], BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly);
-			}
-			field.SetValue(target, namesAndValues[i + 1]);
-		}
-	}
-
-	private static void RunUntil(Func<bool> done)
-	{
-		for (int frame = 0; frame < 600 && !done(); frame++)
-		{
-			Engine.Step(1f / 30f);
-			System.Threading.Thread.Sleep(1);
-		}
-		Assert.True(done());
-	}
 }
