@@ -1,3 +1,4 @@
+// Stand-in for the cloud copy of the save: this machine has no cloud storage, so it holds nothing and raises nothing.
 using System;
 
 /// <summary>

@@ -1,3 +1,4 @@
+// Stand-in for the analytics SDK behind Analytics: there is no such SDK here, so events go to the game's log.
 using System.Collections.Generic;
 using System.Text;
 using UnityEngine;
