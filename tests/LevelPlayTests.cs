@@ -25,6 +25,14 @@ public class LevelPlayTests : IDisposable
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
 		PlayerPrefs.Reload();
 		Engine.Reset();
+		// Objects of other tests may have left handlers on the stage's static events.
+		foreach (FieldInfo stageEvent in typeof(Stage).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
+		{
+			if (typeof(Delegate).IsAssignableFrom(stageEvent.FieldType))
+			{
+				stageEvent.SetValue(null, null);
+			}
+		}
 		new GameObject("Main Camera").AddComponent<Camera>();
 
 		Engine.BeginBuild();
@@ -35,33 +43,33 @@ public class LevelPlayTests : IDisposable
 		background.Prefab = new GameObject("Background");
 		Engine.EndBuild(true);
 
-		troll = Asset<TrollDesc>("TrollFighter");
+		troll = TestGame.Asset<TrollDesc>("TrollFighter");
 		troll.Prefab = trollPrefab;
 		troll.FoodCosts = new[] { 50, 75 };
 		troll.HitPoints = 100;
-		Set(troll, "Abilities", new List<AbilityDesc>());
-		Set(troll, "DisabledAbilities", new List<AbilityDesc>());
+		TestGame.Set(troll, "Abilities", new List<AbilityDesc>());
+		TestGame.Set(troll, "DisabledAbilities", new List<AbilityDesc>());
 		first = CreateStage("Forest1", background);
 		second = CreateStage("Forest2", background);
-		var campaign = Asset<CampaignDesc>("Forest");
+		var campaign = TestGame.Asset<CampaignDesc>("Forest");
 		campaign.Stages = new[] { first, second };
 		campaign.ChallengeStages = new StageDesc[0];
 
 		var startup = new GameObject("StartupScripts");
 		startup.SetActive(false);
-		startup.AddComponent<ConstantsService>().Constants = Asset<Constants>("Constants");
-		Set(startup.AddComponent<CampaignRegistry>(), "items", new List<CampaignDesc> { campaign }, "tutorial", campaign);
-		Set(startup.AddComponent<StageRegistry>(), "items", new List<StageDesc> { first, second });
-		Set(startup.AddComponent<TrollRegistry>(), "items", new List<TrollDesc> { troll });
-		Set(startup.AddComponent<CardRegistry>(), "items", new List<CardDesc>());
-		Set(startup.AddComponent<SpellRegistry>(), "items", new List<AbilityDesc>());
+		startup.AddComponent<ConstantsService>().Constants = TestGame.Asset<Constants>("Constants");
+		TestGame.Set(startup.AddComponent<CampaignRegistry>(), "items", new List<CampaignDesc> { campaign }, "tutorial", campaign);
+		TestGame.Set(startup.AddComponent<StageRegistry>(), "items", new List<StageDesc> { first, second });
+		TestGame.Set(startup.AddComponent<TrollRegistry>(), "items", new List<TrollDesc> { troll });
+		TestGame.Set(startup.AddComponent<CardRegistry>(), "items", new List<CardDesc>());
+		TestGame.Set(startup.AddComponent<SpellRegistry>(), "items", new List<AbilityDesc>());
 		// The achievements, leaderboards, stories and bosses that a won level reports on.
 		Fill(startup.AddComponent<AchievementRegistry>());
 		Fill(startup.AddComponent<LeaderboardRegistry>());
 		Fill(startup.AddComponent<GraphStoryRegistry>());
 		Fill(startup.AddComponent<VikingRegistry>());
 		startup.AddComponent<Campaign>();
-		Set(startup.AddComponent<GameProgress>(), "key", "GameProgress");
+		TestGame.Set(startup.AddComponent<GameProgress>(), "key", "GameProgress");
 		foreach (Type service in new[] { typeof(Deck), typeof(LevelStats), typeof(LevelCards), typeof(Layout), typeof(DebugSettings),
 			typeof(MultiplayerLevel), typeof(LevelVictory), typeof(LevelDefeat), typeof(UserService), typeof(BrimedorUserService),
 			typeof(FacebookService), typeof(GooglePlayGameService), typeof(GameCenterService), typeof(LeaderboardServer),
@@ -92,11 +100,11 @@ public class LevelPlayTests : IDisposable
 
 	private StageDesc CreateStage(string name, BackgroundDesc background)
 	{
-		var win = Asset<ScriptedWinObjectiveDesc>("ScriptedWin");
+		var win = TestGame.Asset<ScriptedWinObjectiveDesc>("ScriptedWin");
 		win.CompleteState = ObjectiveState.Success;
-		var protect = Asset<ProtectUnitObjectiveDesc>("ProtectUnit");
+		var protect = TestGame.Asset<ProtectUnitObjectiveDesc>("ProtectUnit");
 		protect.CompleteState = ObjectiveState.Pending;
-		var level = Asset<LevelDesc>(name);
+		var level = TestGame.Asset<LevelDesc>(name);
 		level.Objectives = new List<ObjectiveDesc> { win, protect };
 		level.Units = new List<PreSpawnedUnit> { new PreSpawnedUnit { Desc = troll, X = 1, Y = 1, Protected = true } };
 		level.Tiles = new List<TileProperty>(new TileProperty[60]);
@@ -107,32 +115,11 @@ public class LevelPlayTests : IDisposable
 		level.Reward = new Reward { Gold = 100 };
 		level.PremiumRepeatReward = new Reward();
 		level.PremiumReward = new Reward();
-		var stageDesc = Asset<StageDesc>(name);
+		var stageDesc = TestGame.Asset<StageDesc>(name);
 		stageDesc.Levels = new[] { level };
 		stageDesc.BackgroundDesc = background;
 		stageDesc.IsUnlockNextStage = true;
 		return stageDesc;
-	}
-
-	private static T Asset<T>(string name) where T : ScriptableObject
-	{
-		T asset = ScriptableObject.CreateInstance<T>();
-		asset.name = name;
-		return asset;
-	}
-
-	private static void Set(object target, params object[] fieldsAndValues)
-	{
-		for (int i = 0; i < fieldsAndValues.Length; i += 2)
-		{
-			Field(target.GetType(), (string)fieldsAndValues[i]).SetValue(target, fieldsAndValues[i + 1]);
-		}
-	}
-
-	private static FieldInfo Field(Type type, string name)
-	{
-		FieldInfo field = type.GetField(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic);
-		return field ?? Field(type.BaseType, name);
 	}
 
 	/// <summary>
@@ -234,8 +221,8 @@ public class LevelPlayTests : IDisposable
 	{
 		Play(first);
 		Unit unit = stage.ProtectedUnits[0];
-		var shield = Asset<ItemDesc>("Shield");
-		Set(shield, "hitPoints", 100, "counterDirection", DamageDirection.Horizontal);
+		var shield = TestGame.Asset<ItemDesc>("Shield");
+		TestGame.Set(shield, "hitPoints", 100, "counterDirection", DamageDirection.Horizontal);
 		unit.Item = new GameObject("Shield");
 		unit.InitItem(shield);
 		int hitPoints = unit.HitPoints;
