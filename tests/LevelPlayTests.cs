@@ -71,7 +71,7 @@ public class LevelPlayTests : IDisposable
 		startup.AddComponent<Campaign>();
 		TestGame.Set(startup.AddComponent<GameProgress>(), "key", "GameProgress");
 		foreach (Type service in new[] { typeof(Deck), typeof(LevelStats), typeof(LevelCards), typeof(Layout), typeof(DebugSettings),
-			typeof(MultiplayerLevel), typeof(LevelVictory), typeof(LevelDefeat), typeof(UserService), typeof(BrimedorUserService),
+			typeof(MultiplayerLevel), typeof(LevelVictory), typeof(LevelDefeat), typeof(LevelRetry), typeof(UserService), typeof(BrimedorUserService),
 			typeof(FacebookService), typeof(GooglePlayGameService), typeof(GameCenterService), typeof(LeaderboardServer),
 			typeof(AchievementService), typeof(VictoryPanel), typeof(DefeatPanel) })
 		{
@@ -249,5 +249,23 @@ public class LevelPlayTests : IDisposable
 		stage.Registry.GetEntities(targets, lightning, band, null);
 		stage.Registry.GetEntities(targets, lightning, band, null);
 		Assert.Single(targets);
+	}
+
+	[Fact]
+	public void ARetryPlaysTheLevelAgainFromItsStart()
+	{
+		Play(first).ScriptedWin = true;
+		Step(2);
+		stage.ScriptedWin = false;
+		// The victory panel's retry, then the pause panel's.
+		LevelEnd.HideAndRetry();
+		Step(3);
+		Assert.Equal(LevelState.Playing, stage.LevelState);
+		stage.Restart();
+		Step(3);
+
+		Assert.Equal(new[] { LevelEndType.Victory, LevelEndType.Retry }, ends);
+		Assert.Equal(LevelState.Playing, stage.LevelState);
+		Assert.Single(stage.Registry.GetEntities<Troll>());
 	}
 }
