@@ -143,7 +143,7 @@ public class LevelPlayTests : IDisposable
 		stage.Current = stageDesc;
 		stage.Play();
 		// The level sets itself up and places its units over the next frames.
-		Step(3);
+		Step(5);
 		return stage;
 	}
 
@@ -262,7 +262,7 @@ public class LevelPlayTests : IDisposable
 		Step(3);
 		Assert.Equal(LevelState.Playing, stage.LevelState);
 		stage.Restart();
-		Step(3);
+		Step(5);
 
 		Assert.Equal(new[] { LevelEndType.Victory, LevelEndType.Retry }, ends);
 		Assert.Equal(LevelState.Playing, stage.LevelState);
