@@ -268,4 +268,33 @@ public class LevelPlayTests : IDisposable
 		Assert.Equal(LevelState.Playing, stage.LevelState);
 		Assert.Single(stage.Registry.GetEntities<Troll>());
 	}
+
+	[Fact]
+	public void TappingAFoodPickableAddsItsFoodAndPoolsIt()
+	{
+		Play(first);
+		Engine.BeginBuild();
+		var prefab = new GameObject("Food");
+		var model = new GameObject("Model");
+		model.transform.parent = prefab.transform;
+		var pickable = prefab.AddComponent<Pickable>();
+		pickable.Model = model.transform;
+		TestGame.Set(pickable, "entity", prefab.AddComponent<PickableFood>(), "snapToGrid", true);
+		Engine.EndBuild(true);
+		var food = TestGame.Asset<PickableDesc>("PickableFood");
+		food.Prefab = prefab;
+		food.Amount = 20;
+		foreach (Type service in new[] { typeof(PickableService), typeof(PickupEffects), typeof(Sound), typeof(PickableRegistry) })
+		{
+			Fill(new GameObject(service.Name).AddComponent(service));
+		}
+		int before = stage.Food.Value;
+
+		Pickable added = PickableService.Instance.AddPickable(new Grid(4, 2), food);
+		Step(2);
+		Assert.True(PickableService.Instance.PickupOnPress(stage.Field.ToWorld(new Grid(4, 2))));
+		Assert.Equal(before + 20, stage.Food.Value);
+		Assert.Empty(stage.Registry.GetAllPickables());
+		Assert.Same(added, PickableService.Instance.AddPickable(new Grid(5, 3), food));
+	}
 }
