@@ -15,12 +15,12 @@ public class NotificationReceivedAtLaunch : ServiceSingleton<NotificationReceive
   }
 
   /// <summary>
-  /// Every games refresh retries navigation, which logs an error when no launch notification is
-  /// pending.
+  /// Every games refresh retries navigation while a launch notification is pending.
   /// </summary>
   private void OnGamesUpdated(List<MultiplayerGame> obj)
   {
-    NavigateToMultiplayerLevelView();
+    if (pushNotificationReceivedAtLaunch != null)
+      NavigateToMultiplayerLevelView();
   }
 
   private void OnNotificationReceived(PushService.PushNotification pushNotification)

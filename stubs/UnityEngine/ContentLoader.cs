@@ -36,7 +36,7 @@ namespace UnityEngine
 	///   {"asset": "Data/Cards/Shaman"} for an asset by its path (a component field gets that component of the prefab);
 	///   {"ref": "UI Root/Camera/Popup", "component": "UILabel"} for an object of the same file by its path from a
 	///   root object (its name first); "component" is optional: a component field gets the component of its own type;
-	///   {"type": "SomeDesc", "fields": {...}} for a ScriptableObject made in place;
+	///   {"type": "SomeDesc", "fields": {...}} for a ScriptableObject (or an engine asset such as a Mesh) made in place;
 	///   null for none.
 	/// A serialized string, array, list or [Serializable] class that a file leaves out is empty, not null, as in the engine.
 	/// </summary>
@@ -197,10 +197,11 @@ namespace UnityEngine
 
 		private static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
-		private static ScriptableObject MakeAsset(Context ctx, JsonElement e, string path, string name)
+		// A ScriptableObject, or an engine asset such as a blank Mesh, made from its type and fields.
+		private static Object MakeAsset(Context ctx, JsonElement e, string path, string name)
 		{
-			Type type = FindType(e.GetProperty("type").GetString(), typeof(ScriptableObject));
-			var so = (ScriptableObject)Activator.CreateInstance(type, true);
+			Type type = FindType(e.GetProperty("type").GetString(), typeof(Object));
+			var so = (Object)New(type);
 			so.name = name;
 			if (path != null) inProgress[path] = so;
 			try

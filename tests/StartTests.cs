@@ -1,5 +1,3 @@
-// Draft of tests/StartTests.cs (issue 10): it compiles once the game's start-up classes are in the build
-// (SceneService, MainGUIFSM, FSM, GameProgress, LocalSettings and the services of the StartupScripts prefab).
 using System;
 using System.IO;
 using System.Linq;
@@ -7,6 +5,7 @@ using GameServer;
 using UnityEngine;
 using Xunit;
 
+[Collection("Engine")]
 public class StartTests
 {
 	// Starts the game as the host does: the game server stand-in, a fresh save, the content loader, the Main screen.
