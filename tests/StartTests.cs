@@ -1,13 +1,24 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using GameServer;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class StartTests
+public class StartTests : IDisposable
 {
+	// The started game's services leave their handlers on the game's static events: they go with its objects.
+	public void Dispose()
+	{
+		Engine.Reset();
+		foreach (Type type in typeof(GameProgress).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
+					field.SetValue(null, null);
+	}
+
 	// Starts the game as the host does: the game server stand-in, a fresh save, the content loader, the Main screen.
 	private static void Boot(string save, LocalGameServer server, float seconds)
 	{
@@ -34,6 +45,7 @@ public class StartTests
 			foreach (MonoBehaviour service in services)
 				Assert.True((bool)service.GetType().GetProperty("Initialized").GetValue(service), service.name + " is not initialized");
 			Assert.True(GameProgress.IsLoaded);
+			Assert.Single(GameProgress.Instance.Data.Accounts);
 			Assert.True(SceneService.IsAllScenesLoaded);
 			Assert.Equal("Menu", MainGUIFSM.Instance.MainFSM.CurrentStateName);
 
