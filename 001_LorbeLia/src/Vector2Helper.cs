@@ -19,14 +19,14 @@ public static class Vector2Helper
         return pivot + Rotate(point - pivot, degrees);
     }
 
-    /// <summary>
-    /// The direction's angle clockwise from up: up gives 0, right 90, down 180 and left -90.
-    /// </summary>
     public static Vector3 ToVector3(this Vector2 vector)
     {
         return new Vector3(vector.x, vector.y, 0f);
     }
 
+    /// <summary>
+    /// The direction's angle clockwise from up: up gives 0, right 90, down 180 and left -90.
+    /// </summary>
     public static float GetRotation(Vector2 direction)
     {
         return (float) (Math.Atan2(direction.x, direction.y) * 180.0 / Math.PI);
