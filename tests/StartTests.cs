@@ -2,7 +2,6 @@ using System;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using GameServer;
 using UnityEngine;
 using Xunit;
 
@@ -19,10 +18,10 @@ public class StartTests : IDisposable
 					field.SetValue(null, null);
 	}
 
-	// Starts the game as the host does: the game server stand-in, a fresh save, the content loader, the Main screen.
-	private static void Boot(string save, LocalGameServer server, float seconds)
+	// Starts the game as the host does: the game server stand-in, the save, the content loader, the Main screen.
+	private static void Boot(string save, float seconds)
 	{
-		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "game-server.example=" + server.BaseUrl);
+		TestGame.SendServerHostToTheLocalServer();
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
 		PlayerPrefs.Reload();
 		Engine.Reset();
@@ -35,10 +34,10 @@ public class StartTests : IDisposable
 	public void TheStartInitializesEveryServiceAndEntersTheMenu()
 	{
 		string save = Path.GetTempFileName();
-		using (var server = new LocalGameServer())
+		File.Delete(save);
+		try
 		{
-			server.Start();
-			Boot(save, server, 5);
+			Boot(save, 5);
 
 			var services = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m is IService).ToArray();
 			Assert.NotEmpty(services);
@@ -53,9 +52,9 @@ public class StartTests : IDisposable
 			Engine.ApplicationQuit();
 			string saved = PlayerPrefs.GetString("GameProgress");
 			Assert.False(string.IsNullOrEmpty(saved));
-			Boot(save, server, 1);
+			Boot(save, 1);
 			Assert.Equal(saved, Protobufs.ToBase64String(GameProgress.Instance.Data));
 		}
-		File.Delete(save);
+		finally { File.Delete(save); }
 	}
 }
