@@ -1,18 +1,27 @@
-// Draft of tests/StartTests.cs (issue 10): it compiles once the game's start-up classes are in the build
-// (SceneService, MainGUIFSM, FSM, GameProgress, LocalSettings and the services of the StartupScripts prefab).
 using System;
 using System.IO;
 using System.Linq;
-using GameServer;
+using System.Reflection;
 using UnityEngine;
 using Xunit;
 
-public class StartTests
+[Collection("Engine")]
+public class StartTests : IDisposable
 {
-	// Starts the game as the host does: the game server stand-in, a fresh save, the content loader, the Main screen.
-	private static void Boot(string save, LocalGameServer server, float seconds)
+	// The started game's services leave their handlers on the game's static events: they go with its objects.
+	public void Dispose()
 	{
-		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "game-server.example=" + server.BaseUrl);
+		Engine.Reset();
+		foreach (Type type in typeof(GameProgress).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
+					field.SetValue(null, null);
+	}
+
+	// Starts the game as the host does: the game server stand-in, the save, the content loader, the Main screen.
+	private static void Boot(string save, float seconds)
+	{
+		TestGame.SendServerHostToTheLocalServer();
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
 		PlayerPrefs.Reload();
 		Engine.Reset();
@@ -25,16 +34,17 @@ public class StartTests
 	public void TheStartInitializesEveryServiceAndEntersTheMenu()
 	{
 		string save = Path.GetTempFileName();
-		using (var server = new LocalGameServer())
+		File.Delete(save);
+		try
 		{
-			server.Start();
-			Boot(save, server, 5);
+			Boot(save, 5);
 
 			var services = UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().Where(m => m is IService).ToArray();
 			Assert.NotEmpty(services);
 			foreach (MonoBehaviour service in services)
 				Assert.True((bool)service.GetType().GetProperty("Initialized").GetValue(service), service.name + " is not initialized");
 			Assert.True(GameProgress.IsLoaded);
+			Assert.Single(GameProgress.Instance.Data.Accounts);
 			Assert.True(SceneService.IsAllScenesLoaded);
 			Assert.Equal("Menu", MainGUIFSM.Instance.MainFSM.CurrentStateName);
 
@@ -42,9 +52,9 @@ public class StartTests
 			Engine.ApplicationQuit();
 			string saved = PlayerPrefs.GetString("GameProgress");
 			Assert.False(string.IsNullOrEmpty(saved));
-			Boot(save, server, 1);
+			Boot(save, 1);
 			Assert.Equal(saved, Protobufs.ToBase64String(GameProgress.Instance.Data));
 		}
-		File.Delete(save);
+		finally { File.Delete(save); }
 	}
 }
