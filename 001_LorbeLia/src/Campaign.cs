@@ -1,5 +1,4 @@
 using System;
-using UnityEngine;
 
 /// <summary>
 /// The campaigns' stages in order: links every stage and level to its campaign and stage, finds

@@ -1,6 +1,5 @@
 using System;
 using System.Collections.Generic;
-using UnityEngine;
 
 /// <summary>
 /// The cards taken into the current level, one a slot: slots 0 to 7 hold trolls and 8 to 10
