@@ -23,6 +23,8 @@ public class ShopInventory : ServiceSingleton<ShopInventory> {
     private StretchGridLayout grid;
     [SerializeField]
     private GameObject shopItemPrefab;
+    [SerializeField]
+    private SceneLoad shopScene = new SceneLoad();
 
     private readonly List<ShopItemDesc> items = new List<ShopItemDesc>();
 
@@ -172,7 +174,18 @@ public class ShopInventory : ServiceSingleton<ShopInventory> {
 
     public void ShowShopItemPanel(MonoBehaviour source) {
         Log.Info("Shop", "Shop opened from " + (source != null ? source.name : "?"), this);
-        Singleton<MainGUIFSM>.Instance.Go("ShopFSM", "On");
+        // The shop's screen is loaded on first use; loading goes to its state, and its grid then
+        // lists the items.
+        if (SceneService.HasInstance()) {
+            shopScene.Load(this, OnShopSceneLoaded);
+        }
+    }
+
+    private void OnShopSceneLoaded(GameScene gameScene) {
+        if (grid == null && gameScene.GameObject != null) {
+            grid = gameScene.GameObject.GetComponentInChildren<StretchGridLayout>();
+            UpdateLayout();
+        }
     }
 
     public void HighlightAndScroll(MonoBehaviour source, ShopItemDesc shopItemDesc) {

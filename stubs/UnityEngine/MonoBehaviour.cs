@@ -206,9 +206,9 @@ namespace UnityEngine
 		}
 
 		/// <summary>Runs code once the current frame ends (at once outside a frame).</summary>
-		internal static void AtEndOfFrame(Action action)
+		internal static void AtEndOfFrame(Action action, bool evenOutsideFrame = false)
 		{
-			if (inFrame) endOfFrame.Add(action); else action();
+			if (inFrame || evenOutsideFrame) endOfFrame.Add(action); else action();
 		}
 
 		internal static void Register(GameObject go)

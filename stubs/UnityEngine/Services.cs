@@ -193,7 +193,8 @@ namespace UnityEngine
 			return op;
 		}
 
-		// The level is built when the frame ends (at once outside a frame), as the engine does.
+		// The level is built when the frame ends (at once outside a frame, but an asynchronous load never
+		// before the next frame ends), as the engine does.
 		private static void Load(string name, bool additive, AsyncOperation op)
 		{
 			Action load = levels.FirstOrDefault(l => l.Key == name).Value;
@@ -207,7 +208,7 @@ namespace UnityEngine
 				if (!additive) { Engine.UnloadScene(); loadedLevelName = name; }
 				load();
 				if (op != null) op.isDone = true;
-			});
+			}, op != null);
 		}
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
