@@ -37,4 +37,43 @@ public class ScreenTests
 		var saved = Protobufs.StringToData<LocalSettingsData>(PlayerPrefs.GetString("LocalSettings"));
 		Assert.Equal(0, saved.MusicVolume);
 	}
+
+	[Fact]
+	public void TheMenuEntersTheMapAndTheShopOnceItIsUnlocked()
+	{
+		StartGame();
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/MainMenu/MainMenuPanel/Shop") == null);
+		ShopInventory.Instance.Unlock();
+		UICamera.Click(GameObject.Find("UI Root/Camera/MainMenu/MainMenuPanel/Shop"));
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Shop/Shop") != null);
+		Assert.Equal("On", MainGUIFSM.Instance.ShopFSM.CurrentStateName);
+
+		UICamera.Click(GameObject.Find("UI Root/Camera/Shop/Shop/Close"));
+		UICamera.Click(GameObject.Find("UI Root/Camera/MainMenu/MainMenuPanel/Play"));
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
+		Assert.Equal("Map", MainGUIFSM.Instance.MainFSM.CurrentStateName);
+		Assert.Null(GameObject.Find("UI Root/Camera/MainMenu"));
+		Assert.Null(GameObject.Find("UI Root/Camera/Shop/Shop"));
+	}
+
+	[Fact]
+	public void TheGateScreenOpensAGateOnlyForEnoughStars()
+	{
+		StartGame();
+		var gate = TestGame.Asset<GateDesc>("Gate");
+		gate.StarCost = 1;
+		gate.Rewards.Stages = new System.Collections.Generic.List<StageDesc> { StageRegistry.Tutorial_3 };
+		var gateScene = new SceneLoad { FiniteStateMachine = "SplashFSM", State = "Pause", Scene = "Gate" };
+		gateScene.Load(SceneService.Instance, scene => GatePanel.Instance.UpdateLayout(gate));
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Gate/Gate/StarButton") != null);
+
+		UICamera.Click(GameObject.Find("UI Root/Camera/Gate/Gate/StarButton"));
+		Assert.False(gate.IsOpen);
+		Assert.Equal("Pause", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
+
+		GameProgress.Instance.SetDifficulty(StageRegistry.Tutorial_1, 0);
+		UICamera.Click(GameObject.Find("UI Root/Camera/Gate/Gate/StarButton"));
+		Assert.True(gate.IsOpen);
+		Assert.Equal("Off", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
+	}
 }

@@ -13,13 +13,13 @@ public static class FlurryService
 
 	public static void LogEvent(string eventName, params string[] parametersAndValues)
 	{
-		Log.Info("Analytics", Describe(eventName, parametersAndValues));
+		Debug.Log("Analytics: " + Describe(eventName, parametersAndValues));
 	}
 
 	public static void LogTimedEvent(string eventName, params string[] parametersAndValues)
 	{
 		TimedEventStarts[eventName] = Time.realtimeSinceStartup;
-		Log.Info("Analytics", "Start " + Describe(eventName, parametersAndValues));
+		Debug.Log("Analytics: " + "Start " + Describe(eventName, parametersAndValues));
 	}
 
 	public static void EndTimedEvent(string eventName, params string[] parametersAndValues)
@@ -31,7 +31,7 @@ public static class FlurryService
 			return;
 		}
 		TimedEventStarts.Remove(eventName);
-		Log.Info("Analytics", "End " + Describe(eventName, parametersAndValues) + " after " + (Time.realtimeSinceStartup - start) + " s");
+		Debug.Log("Analytics: " + "End " + Describe(eventName, parametersAndValues) + " after " + (Time.realtimeSinceStartup - start) + " s");
 	}
 
 	private static string Describe(string eventName, string[] parametersAndValues)

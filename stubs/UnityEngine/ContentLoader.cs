@@ -77,7 +77,11 @@ namespace UnityEngine
 			{
 				if (doc == null) { Debug.LogError("Screen '" + name + "' can't be loaded: there is no " + path + ".json"); return; }
 				if (!CheckTypes(path, doc.RootElement)) return;
-				try { Build(path, false, ctx => doc.RootElement.EnumerateArray().Select(o => CreateObject(ctx, o, null)).ToList()); }
+				try
+				{
+					Build(path, false, ctx => doc.RootElement.EnumerateArray().Select(o => CreateObject(ctx, o, null)).ToList());
+					Debug.Log("Screen " + name + " loaded");
+				}
 				catch (Exception e) { Debug.LogError("Screen '" + name + "' can't be loaded: " + e.Message); }
 			}
 		}
