@@ -28,6 +28,9 @@ public class FacebookService : SocialFriendsService<FacebookService>
 	[SerializeField]
 	private RewardOfferDesc connectReward;
 
+	[SerializeField]
+	private SceneLoad wallPostPopup = new SceneLoad();
+
 	private IFacebook current;
 
 	/// <summary>
@@ -249,7 +252,7 @@ public class FacebookService : SocialFriendsService<FacebookService>
 	/// </summary>
 	public void ShowWallPostComposer(Action success, Action<string> failed)
 	{
-		Singleton<FacebookPopup>.Instance.Open(success, failed);
+		wallPostPopup.Load(this, scene => Singleton<FacebookPopup>.Instance.Open(success, failed));
 	}
 
 	/// <summary>
