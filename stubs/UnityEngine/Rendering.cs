@@ -292,7 +292,18 @@ namespace UnityEngine
 	{
 		private readonly List<AnimationState> states = new List<AnimationState>();
 
-		public AnimationClip clip { get; set; }
+		private AnimationClip defaultClip;
+
+		/// <summary>The default clip; it is one of the animation's states, under its name.</summary>
+		public AnimationClip clip
+		{
+			get { return defaultClip; }
+			set
+			{
+				defaultClip = value;
+				if (value != null && this[value.name] == null) states.Add(new AnimationState { clip = value, wrapMode = value.wrapMode });
+			}
+		}
 		public WrapMode wrapMode { get; set; }
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }
 
