@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using TrollsModel;
@@ -62,7 +63,7 @@ public class ScreenTests
 		StartGame();
 		var gate = TestGame.Asset<GateDesc>("Gate");
 		gate.StarCost = 1;
-		gate.Rewards.Stages = new System.Collections.Generic.List<StageDesc> { StageRegistry.Tutorial_3 };
+		gate.Rewards.Stages = new List<StageDesc> { StageRegistry.Tutorial_3 };
 		var gateScene = new SceneLoad { FiniteStateMachine = "SplashFSM", State = "Pause", Scene = "Gate" };
 		gateScene.Load(SceneService.Instance, scene => GatePanel.Instance.UpdateLayout(gate));
 		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Gate/Gate/StarButton") != null);
