@@ -203,7 +203,7 @@ public class Stage : PausableSingleton<Stage>
 	public bool LastSpawnPast { get; private set; }
 
 	/// List of the objectives that this level must win.
-	public List<Objective> Objectives { get; set; }
+	public List<Objective> Objectives { get; set; } = new List<Objective>();
 
 	/// List of the objectives that this level can tell us about
 	public List<ObjectiveDesc> ObjectiveDescs
