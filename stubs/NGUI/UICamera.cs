@@ -27,11 +27,20 @@ public class UICamera : MonoBehaviour
 	public static int currentTouchID = -1;
 	public static MouseOrTouch currentTouch;
 
-	/// <summary>Clicks the object: sends it OnClick, with currentTouch set to the left mouse button over it.</summary>
+	/// <summary>
+	/// Clicks the object as a tap on it does: the mouse moves over it, and the object, or, when it has no collider, the nearest
+	/// parent with one (the collider a ray through that point meets), gets OnPress(true), OnPress(false) and OnClick.
+	/// </summary>
 	public static void Click(GameObject go)
 	{
 		if (go == null) return;
-		Send(go, "OnClick", null);
+		Input.mousePosition = ScreenPosition(go);
+		GameObject target = go;
+		for (Transform t = go.transform; t != null && go.GetComponent<Collider>() == null; t = t.parent)
+			if (t.GetComponent<Collider>() != null) { target = t.gameObject; break; }
+		Send(target, "OnPress", true, go);
+		Send(target, "OnPress", false, go);
+		Send(target, "OnClick", null, go);
 	}
 
 	/// <summary>Presses (true) or releases (false) the object: sends it OnPress.</summary>
@@ -41,9 +50,9 @@ public class UICamera : MonoBehaviour
 		Send(go, "OnPress", pressed);
 	}
 
-	private static void Send(GameObject go, string message, object value)
+	private static void Send(GameObject go, string message, object value, GameObject over = null)
 	{
-		var touch = new MouseOrTouch { pos = ScreenPosition(go) };
+		var touch = new MouseOrTouch { pos = ScreenPosition(over ?? go) };
 		currentTouchID = -1;
 		currentTouch = touch;
 		try

@@ -144,8 +144,9 @@ namespace UnityEngine
 			{
 				Time.Advance(deltaTime);
 				MonoBehaviour[] live = Behaviours();
+				// A script destroyed before its first frame, as an input handler may do between frames, never starts.
 				foreach (MonoBehaviour mb in live)
-					if (Live(mb) && !mb.started) { mb.started = true; Start(mb); }
+					if (Live(mb) && !mb.started && !destroyQueue.Contains(mb)) { mb.started = true; Start(mb); }
 				foreach (MonoBehaviour mb in live) if (Live(mb) && mb.started) Call(mb, "FixedUpdate");
 				foreach (MonoBehaviour mb in live) if (Live(mb) && mb.started) Call(mb, "Update");
 				foreach (MonoBehaviour mb in Behaviours())
