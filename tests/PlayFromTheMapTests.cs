@@ -1,0 +1,92 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The player's way through the first level, as the host hands on the clicks: the menu's play button, the first stage
+/// on the map, the preview's play button, the troll card and a tile in the vikings' lane, then the victory panel.
+/// </summary>
+[Collection("Engine")]
+public class PlayFromTheMapTests : IDisposable
+{
+	private readonly string save = Path.GetTempFileName();
+
+	public PlayFromTheMapTests()
+	{
+		File.Delete(save);
+		TestGame.SendServerHostToTheLocalServer();
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
+		PlayerPrefs.Reload();
+		Engine.Reset();
+		// The game's scripts, as the engine loads them before the first screen.
+		Assembly.Load(new AssemblyName("LorbeLia"));
+		ContentLoader.Install(Path.Combine(AppContext.BaseDirectory, "Resources"));
+		Application.LoadLevel("Main");
+		// The account comes from the game server: the start waits for its answer.
+		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
+	}
+
+	// The started game's services leave their handlers on the game's static events: they go with its objects.
+	public void Dispose()
+	{
+		Engine.Reset();
+		foreach (Type type in typeof(GameProgress).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
+					field.SetValue(null, null);
+		File.Delete(save);
+	}
+
+	private static void Wait(float seconds)
+	{
+		for (float t = 0; t < seconds; t += 1f / 30) Engine.Step(1f / 30);
+	}
+
+	private static void Click(string path)
+	{
+		GameObject target = GameObject.Find(path);
+		Assert.True(target != null, "no active object at " + path);
+		UICamera.Click(target);
+		Engine.Step(1f / 30);
+	}
+
+	[Fact]
+	public void TheFirstLevelIsWonFromTheMapAndUnlocksTheNextStage()
+	{
+		StageDesc first = StageRegistry.Tutorial_1, second = StageRegistry.Tutorial_2;
+		int gold = GameProgress.Instance.Gold.Value;
+		Assert.False(Campaign.Instance.IsStageUnlocked(second));
+
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		Wait(2);
+		Click("Campaign/Stages/Stage1");
+		Wait(1);
+		Assert.Equal("Level", MainGUIFSM.Instance.MainFSM.CurrentStateName);
+		Click("UI Root/Camera/Level/LevelPreview/Dialog/Play");
+		Wait(9);
+		Assert.Equal("Play", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
+
+		Stage stage = Stage.Instance;
+		Click("UI Root/Camera/Game/Hud/Trolls/Slot1");
+		Click("Grid(Clone)/3,2");
+		Troll troll = Assert.Single(stage.Registry.GetEntities<Troll>());
+		Assert.Equal(new Grid(3, 2), troll.Grid);
+		Assert.Equal(stage.Level.Food - 50, stage.Food.Value);
+
+		Wait(20);
+		Assert.Equal("Victory", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
+		Assert.True(Singleton<LevelStats>.Instance.IsWon);
+		Assert.True(GameProgress.Instance.IsStageCompleted(first));
+		Assert.Equal(gold + 110, GameProgress.Instance.Gold.Value);
+		Assert.True(Campaign.Instance.IsStageUnlocked(second));
+
+		Click("UI Root/Camera/Level/LevelVictory/Panel/Continue");
+		Wait(2);
+		Assert.Equal("Map", MainGUIFSM.Instance.MainFSM.CurrentStateName);
+		Assert.Same(second, stage.Current);
+		Assert.NotNull(GameObject.Find("Campaign/Stages/Stage2/Unlocked"));
+	}
+}
