@@ -65,7 +65,7 @@ public class PlayFromTheMapTests : IDisposable
 		Click("Campaign/Stages/Stage1");
 		Wait(1);
 		Assert.Equal("Level", MainGUIFSM.Instance.MainFSM.CurrentStateName);
-		Click("UI Root/Camera/Level/LevelPreview/Dialog/Play");
+		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
 		Wait(9);
 		Assert.Equal("Play", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
 
@@ -75,6 +75,7 @@ public class PlayFromTheMapTests : IDisposable
 		Troll troll = Assert.Single(stage.Registry.GetEntities<Troll>());
 		Assert.Equal(new Grid(3, 2), troll.Grid);
 		Assert.Equal(stage.Level.Food - 50, stage.Food.Value);
+		Assert.Null(GameObject.Find("UI Root/Camera/Level/LevelVictory/LevelVictory"));
 
 		Wait(20);
 		Assert.Equal("Victory", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
@@ -83,7 +84,7 @@ public class PlayFromTheMapTests : IDisposable
 		Assert.Equal(gold + 110, GameProgress.Instance.Gold.Value);
 		Assert.True(Campaign.Instance.IsStageUnlocked(second));
 
-		Click("UI Root/Camera/Level/LevelVictory/Panel/Continue");
+		Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue");
 		Wait(2);
 		Assert.Equal("Map", MainGUIFSM.Instance.MainFSM.CurrentStateName);
 		Assert.Same(second, stage.Current);
