@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using System.Linq;
+using LorbeLia.CardPreview;
 using UnityEngine;
 
 /// <summary>
@@ -10,6 +11,13 @@ public class TrollopediaPanel : Singleton<TrollopediaPanel>
 	[SerializeField] private TabController tabController;
 	[SerializeField] private List<TrollopediaTab> tabs;
 	[SerializeField] private SceneLoad cardPanel;
+	[SerializeField] private CardPreviewPanel cardPreview;
+
+	protected override void Initialize()
+	{
+		// The preview shows its info icon only in the Trollopedia.
+		cardPreview.IsTrollopedia = true;
+	}
 
 	public void OpenDetailedView(CardDesc card)
 	{
