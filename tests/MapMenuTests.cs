@@ -1,0 +1,80 @@
+using System;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using TrollsModel;
+using UnityEngine;
+using Xunit;
+
+/// <summary>
+/// The screens of the menu and the map, reached with the clicks the host hands on.
+/// </summary>
+[Collection("Engine")]
+public class MapMenuTests : IDisposable
+{
+	private readonly string save = Path.GetTempFileName();
+
+	public MapMenuTests()
+	{
+		File.Delete(save);
+		TestGame.SendServerHostToTheLocalServer();
+		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
+		PlayerPrefs.Reload();
+		Engine.Reset();
+		ContentLoader.Install(Path.Combine(AppContext.BaseDirectory, "Resources"));
+		Application.LoadLevel("Main");
+		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && LocalSettings.Instance.Loaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
+	}
+
+	// The started game's services leave their handlers on the game's static events: they go with its objects.
+	public void Dispose()
+	{
+		Engine.Reset();
+		foreach (Type type in typeof(GameProgress).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
+			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
+				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
+					field.SetValue(null, null);
+		File.Delete(save);
+	}
+
+	private static void Click(string path)
+	{
+		GameObject target = GameObject.Find(path);
+		Assert.True(target != null, "no active object at " + path);
+		UICamera.Click(target);
+		Engine.Step(1f / 30f);
+	}
+
+	[Fact]
+	public void TheTrollopediaOpensTheDetailedViewOfACardInTheDeck()
+	{
+		Deck.Instance.AddCard(CardRegistry.CardTroll_Miner);
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map/Menu/Trollopedia") != null);
+		Click("UI Root/Camera/Map/Map/Menu/Trollopedia");
+		const string trollopedia = "UI Root/Camera/Trollopedia/Trollopedia";
+		TestGame.RunUntil(() => GameObject.Find(trollopedia + "/Trolls/Grid/CardTroll_Miner") != null);
+
+		Click(trollopedia + "/Trolls/Grid/CardTroll_Miner");
+		Click(trollopedia + "/Selection/Preview/Content/Front/InfoIcon");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/CardPanel/CardPanel/Dialog/Detail") != null);
+		Assert.Equal("Pause", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
+		Assert.Same(CardRegistry.CardTroll_Miner, CardPanel.Instance.Current);
+		Assert.True(GameProgress.Instance.IsCardViewed(CardRegistry.CardTroll_Miner, true));
+	}
+
+	[Fact]
+	public void TheSettingsLanguageListOffersTheLanguagesAndKeepsTheChosenOne()
+	{
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Settings");
+		TestGame.RunUntil(() => SettingsPanel.HasInstance() && SettingsPanel.Instance.Grid.Items.Count > 0);
+		UIPopupList languages = SettingsPanel.Instance.Grid.Items.Select(item => item.GetComponent<UIPopupList>()).Single(popup => popup != null);
+		Assert.Contains("German", languages.items);
+
+		languages.value = "German";
+		Engine.Step(1f / 30f);
+
+		Assert.Equal("German", Localization.language);
+		Assert.Equal("German", Protobufs.StringToData<LocalSettingsData>(PlayerPrefs.GetString("LocalSettings")).Language);
+	}
+}
