@@ -21,6 +21,8 @@ public class MapMenuTests : IDisposable
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
 		PlayerPrefs.Reload();
 		Engine.Reset();
+		// The game's scripts, as the engine loads them before the first screen.
+		Assembly.Load(new AssemblyName("LorbeLia"));
 		ContentLoader.Install(Path.Combine(AppContext.BaseDirectory, "Resources"));
 		Application.LoadLevel("Main");
 		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && LocalSettings.Instance.Loaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
@@ -76,5 +78,20 @@ public class MapMenuTests : IDisposable
 
 		Assert.Equal("German", Localization.language);
 		Assert.Equal("German", Protobufs.StringToData<LocalSettingsData>(PlayerPrefs.GetString("LocalSettings")).Language);
+	}
+
+	[Fact]
+	public void TheLevelPreviewClosesBackToTheMap()
+	{
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
+		Click("Campaign/Stages/Stage1");
+		const string close = "UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Close";
+		TestGame.RunUntil(() => GameObject.Find(close) != null);
+
+		Click(close);
+		TestGame.RunUntil(() => GameObject.Find(close) == null);
+		Assert.Equal("Map", MainGUIFSM.Instance.MainFSM.CurrentStateName);
+		Assert.Equal("Off", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
 	}
 }

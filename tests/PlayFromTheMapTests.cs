@@ -64,7 +64,7 @@ public class PlayFromTheMapTests : IDisposable
 		Wait(2);
 		Click("Campaign/Stages/Stage1");
 		Wait(1);
-		Assert.Equal("Level", MainGUIFSM.Instance.MainFSM.CurrentStateName);
+		Assert.Equal("Pause", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
 		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
 		Wait(9);
 		Assert.Equal("Play", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
