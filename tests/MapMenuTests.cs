@@ -94,4 +94,23 @@ public class MapMenuTests : IDisposable
 		Assert.Equal("Map", MainGUIFSM.Instance.MainFSM.CurrentStateName);
 		Assert.Equal("Off", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
 	}
+
+	[Fact]
+	public void TheVictoryPanelsMapButtonLeavesTheLevelForTheMap()
+	{
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
+		Click("Campaign/Stages/Stage1");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
+		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		TestGame.RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == "Play");
+		Stage.Instance.ScriptedWin = true;
+		const string map = "UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Map";
+		TestGame.RunUntil(() => GameObject.Find(map) != null);
+
+		Click(map);
+		TestGame.RunUntil(() => MainGUIFSM.Instance.MainFSM.CurrentStateName == "Map");
+		Assert.Equal("Off", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
+		Assert.Null(GameObject.Find(map));
+	}
 }

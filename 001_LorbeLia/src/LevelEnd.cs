@@ -22,6 +22,8 @@ public static class LevelEnd
 		Stage stage = PausableSingleton<Stage>.Instance;
 		stage.StartCoroutine(Hide(() =>
 		{
+			// The level's screens (victory, play) close with it.
+			Singleton<MainGUIFSM>.Instance.Go("PlayFSM", "Off");
 			Singleton<MainGUIFSM>.Instance.Go("MainFSM", stage.Current.Campaign.HasMap ? "Map" : "Menu");
 		}));
 	}
