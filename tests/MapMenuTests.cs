@@ -113,4 +113,20 @@ public class MapMenuTests : IDisposable
 		Assert.Equal("Off", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
 		Assert.Null(GameObject.Find(map));
 	}
+
+	[Fact]
+	public void AnUnknownPromoCodeFromTheSettingsIsRefused()
+	{
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Settings");
+		TestGame.RunUntil(() => SettingsPanel.HasInstance() && SettingsPanel.Instance.Grid.Items.Count > 0);
+		UICamera.Click(SettingsPanel.Instance.Grid.Items.Single(item => item.GetComponentInChildren<UILocalize>().key == "Settings.PromoCode"));
+		const string popup = "UI Root/Camera/Popup/PromoCodePopup/PromoCodePopup";
+		TestGame.RunUntil(() => GameObject.Find(popup + "/Ok") != null);
+
+		GameObject.Find(popup + "/Input").GetComponent<UIInput>().value = "NO-SUCH-CODE";
+		Click(popup + "/Ok");
+		UILocalize description = GameObject.Find(popup + "/Description").GetComponent<UILocalize>();
+		TestGame.RunUntil(() => description.key == "PromoCode.Error");
+		Assert.True(GameObject.Find(popup + "/Ok").GetComponent<UIButton>().isEnabled);
+	}
 }
