@@ -129,4 +129,25 @@ public class MapMenuTests : IDisposable
 		TestGame.RunUntil(() => description.key == "PromoCode.Error");
 		Assert.True(GameObject.Find(popup + "/Ok").GetComponent<UIButton>().isEnabled);
 	}
+
+	[Fact]
+	public void EscapeOnTheMenuAsksBeforeQuitting()
+	{
+		const string prompt = "UI Root/Camera/Popup/DialogPopup/DialogPopup";
+		Input.SetKeyDown(KeyCode.Escape);
+		TestGame.RunUntil(() => GameObject.Find(prompt + "/Cancel") != null);
+		Assert.Equal("Quit.ExitPrompt", GameObject.Find(prompt + "/Message").GetComponent<UILabel>().text);
+		Click(prompt + "/Cancel");
+		Assert.Equal("Off", MainGUIFSM.Instance.DialogPopupFSM.CurrentStateName);
+		Assert.Equal("Menu", MainGUIFSM.Instance.MainFSM.CurrentStateName);
+
+		Input.SetKeyDown(KeyCode.Escape);
+		TestGame.RunUntil(() => GameObject.Find(prompt + "/Ok") != null);
+		var output = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetOut(output);
+		try { Click(prompt + "/Ok"); }
+		finally { System.Console.SetOut(console); }
+		Assert.Contains("Application.Quit", output.ToString());
+	}
 }
