@@ -150,4 +150,20 @@ public class MapMenuTests : IDisposable
 		finally { System.Console.SetOut(console); }
 		Assert.Contains("Application.Quit", output.ToString());
 	}
+
+	[Fact]
+	public void EscapeDuringALevelsIntroLeavesTheLevelForTheMap()
+	{
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
+		Click("Campaign/Stages/Stage1");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
+		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		TestGame.RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == "Intro");
+
+		Input.SetKeyDown(KeyCode.Escape);
+		Engine.Step(1f / 30f);
+		Assert.Equal("Map", MainGUIFSM.Instance.MainFSM.CurrentStateName);
+		Assert.Equal("Off", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
+	}
 }

@@ -85,6 +85,7 @@ public class BackButtonService : ServiceSingleton<BackButtonService> {
                 PausableSingleton<Stage>.Instance.Stop();
                 PausableSingleton<Stage>.Instance.DestroyAll();
 
+                Singleton<MainGUIFSM>.Instance.Go("PlayFSM", "Off");
                 Singleton<MainGUIFSM>.Instance.Go("MainFSM", "Map");
             } else if (Singleton<MainGUIFSM>.Instance.MainFSM.CurrentStateName == "Cutscene01") {
                 Singleton<MainGUIFSM>.Instance.Go("MainFSM", "Menu");
