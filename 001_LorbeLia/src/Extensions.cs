@@ -22,11 +22,6 @@ public static class Extensions
     }
 
     /// <summary>
-    /// Sets the sprite name and then resizes the widget to the atlas sprite's padded size scaled by
-    /// the atlas pixel size. If the atlas or the sprite entry is missing, the name changes but the
-    /// size stays as it was.
-    /// </summary>
-    /// <summary>
     /// The colour as the hex code that the UI library's labels take inline, such as "[ff8000]".
     /// </summary>
     public static string ToNGUIHex(this Color color)
@@ -34,6 +29,11 @@ public static class Extensions
         return "[" + ((int)(Mathf.Clamp01(color.r) * 255f)).ToString("x2") + ((int)(Mathf.Clamp01(color.g) * 255f)).ToString("x2") + ((int)(Mathf.Clamp01(color.b) * 255f)).ToString("x2") + "]";
     }
 
+    /// <summary>
+    /// Sets the sprite name and then resizes the widget to the atlas sprite's padded size scaled by
+    /// the atlas pixel size. If the atlas or the sprite entry is missing, the name changes but the
+    /// size stays as it was.
+    /// </summary>
     public static void UpdateSpriteName(this UISprite sprite, string spriteName)
     {
         if (sprite == null) return;
