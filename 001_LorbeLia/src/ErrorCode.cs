@@ -45,7 +45,6 @@ public enum ErrorCode
     FiniteStateMachineNotFound,
     InvalidOperation,
     FileNotFound,
-    LogicFailed,
     ChallengeMyself,
     Null,
     offerResetNotImplementedInLiveBuilds,
