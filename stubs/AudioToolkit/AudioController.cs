@@ -1,4 +1,4 @@
-// Stand-in for the ClockStone Audio Toolkit's AudioController: holds the music, playlist, sounds and volumes; plays nothing.
+// Stand-in for the Audio Toolkit's AudioController: holds the music, playlist, sounds and volumes; plays nothing.
 using System.Collections.Generic;
 
 public static class AudioController

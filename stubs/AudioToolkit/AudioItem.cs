@@ -1,4 +1,4 @@
-// Stand-in for the ClockStone Audio Toolkit's AudioItem: a named sound with its volume.
+// Stand-in for the Audio Toolkit's AudioItem: a named sound with its volume.
 public class AudioItem
 {
 	public AudioItem(string name)

@@ -1,4 +1,4 @@
-// Stand-in for the ClockStone Audio Toolkit's AudioObject: one playing instance of an AudioItem, holding its volume and pause state.
+// Stand-in for the Audio Toolkit's AudioObject: one playing instance of an AudioItem, holding its volume and pause state.
 public class AudioObject
 {
 	private bool paused;
