@@ -1,12 +1,6 @@
-using System.Collections.Generic;
-
 /// <summary>
-/// The Graph API's answer to whether the player likes a page: the liked pages found, none when
-/// the page is not liked.
+/// The Graph API's answer to whether the player likes a page.
 /// </summary>
 public class FacebookPageResult
 {
-	public List<FacebookUser> data;
-
-	public FacebookResultsPaging paging;
 }

@@ -1,9 +1,6 @@
 /// <summary>
-/// Links to the neighbouring pages of a Graph API result; empty on the last page.
+/// The links to the neighbouring pages of a Graph API result.
 /// </summary>
 public class FacebookResultsPaging
 {
-	public string previous;
-
-	public string next;
 }

@@ -9,10 +9,6 @@ public class FacebookUser
 
 	public string name;
 
-	public string first_name;
-
-	public bool installed;
-
 	public string birthday;
 
 	public string gender;

@@ -6,6 +6,4 @@ using System.Collections.Generic;
 public class FacebookUsersResult
 {
 	public List<FacebookUser> data;
-
-	public FacebookResultsPaging paging;
 }
