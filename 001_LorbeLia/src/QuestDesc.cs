@@ -53,17 +53,8 @@ public class QuestDesc : Desc
 	{
 	}
 
-	/// <summary>
-	/// Plays the quest's first stage.
-	/// </summary>
 	public virtual void Play()
 	{
-		var stages = Stages;
-		if (stages != null && stages.Count > 0)
-		{
-			PausableSingleton<Stage>.Instance.Current = stages[0];
-			PausableSingleton<Stage>.Instance.Play(false);
-		}
 	}
 
 	protected void Complete()
