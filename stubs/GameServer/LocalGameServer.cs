@@ -15,7 +15,7 @@ namespace GameServer
 	/// Answers the paths of RestTools and its callers with the JSON of the game's own model classes:
 	/// verifyreceipt/googleplay, verifyreceipt/ios, ClaimCode, LogPurchase, UpdateScore, Scores, Map,
 	/// configuration, ClaimGoldReward, and the multiplayer paths (see LocalGameServer.Multiplayer.cs).
-	/// A receipt is never valid; promo codes, configurations and gold rewards exist only when a test adds them.
+	/// A receipt is never valid; there is no promo code, configuration or gold reward.
 	/// </summary>
 	public partial class LocalGameServer : IDisposable
 	{
@@ -23,9 +23,6 @@ namespace GameServer
 		private HttpListener listener;
 		private Thread thread;
 
-		private readonly Dictionary<string, string> promoCodes = new Dictionary<string, string>();
-		private readonly Dictionary<string, string> configurations = new Dictionary<string, string>();
-		private readonly Dictionary<string, int> goldRewards = new Dictionary<string, int>();
 		private readonly Dictionary<string, List<JsonObject>> leaderboards = new Dictionary<string, List<JsonObject>>();
 		private readonly List<KeyValuePair<string, string>> requests = new List<KeyValuePair<string, string>>();
 
@@ -36,35 +33,6 @@ namespace GameServer
 		public List<KeyValuePair<string, string>> Requests
 		{
 			get { lock (gate) return new List<KeyValuePair<string, string>>(requests); }
-		}
-
-		/// <summary>The purchases logged through LogPurchase, as JSON.</summary>
-		public List<string> LoggedPurchases
-		{
-			get { lock (gate) return requests.Where(r => r.Key == "LogPurchase").Select(r => r.Value).ToList(); }
-		}
-
-		/// <summary>Test hook: ClaimCode?Code=code answers this PromoCodeResponse JSON.</summary>
-		public void AddPromoCode(string code, string promoCodeResponseJson)
-		{
-			lock (gate) promoCodes[code] = promoCodeResponseJson;
-		}
-
-		/// <summary>Test hook: configuration?Platform=platform answers this ConfigurationData JSON.</summary>
-		public void SetConfiguration(string platform, string configurationDataJson)
-		{
-			lock (gate) configurations[platform] = configurationDataJson;
-		}
-
-		/// <summary>Test hook: an ad network credits the player with gold, paid out at the next ClaimGoldReward.</summary>
-		public void AddGoldReward(string playerId, int gold)
-		{
-			lock (gate)
-			{
-				int owed;
-				goldRewards.TryGetValue(playerId, out owed);
-				goldRewards[playerId] = owed + gold;
-			}
 		}
 
 		public void Start()
@@ -165,19 +133,11 @@ namespace GameServer
 				switch (path)
 				{
 					case "ClaimCode":
-						string promo;
-						if (promoCodes.TryGetValue(query["Code"] ?? string.Empty, out promo)) return promo;
 						return NotFound(out status, "Unknown promo code");
 					case "configuration":
-						string configuration;
-						if (configurations.TryGetValue(query["Platform"] ?? string.Empty, out configuration)) return configuration;
 						return NotFound(out status, "No configuration for this platform");
 					case "ClaimGoldReward":
-						string playerId = query["playerId"] ?? string.Empty;
-						int gold;
-						goldRewards.TryGetValue(playerId, out gold);
-						goldRewards.Remove(playerId);
-						return gold.ToString();
+						return "0";
 				}
 				return HandleMultiplayerGet(path, query, out status);
 			}
