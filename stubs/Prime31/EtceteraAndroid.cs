@@ -26,7 +26,7 @@ public static class EtceteraAndroid
 	/// <summary>The notifications scheduled on the device and not cancelled.</summary>
 	public static readonly List<Notification> ScheduledNotifications = new List<Notification>();
 
-	/// <summary>The alert on screen, or null; EtceteraAndroidManager.PressAlertButtonForTest answers it.</summary>
+	/// <summary>The alert on screen, or null.</summary>
 	public static Alert CurrentAlert { get; private set; }
 
 	/// <summary>How many times the review prompt was shown.</summary>
@@ -83,10 +83,5 @@ public static class EtceteraAndroid
 	public static void showAlert(string title, string message, string positiveButton, string negativeButton)
 	{
 		CurrentAlert = new Alert { Title = title, Message = message, Buttons = new[] { positiveButton, negativeButton } };
-	}
-
-	internal static void CloseAlert()
-	{
-		CurrentAlert = null;
 	}
 }

@@ -7,11 +7,6 @@ public static class FacebookManager
 	public static event Action sessionOpenedEvent;
 	public static event Action<P31Error> loginFailedEvent;
 
-	internal static void FireSessionOpened()
-	{
-		if (sessionOpenedEvent != null) sessionOpenedEvent();
-	}
-
 	internal static void FireLoginFailed(P31Error error)
 	{
 		if (loginFailedEvent != null) loginFailedEvent(error);

@@ -7,18 +7,8 @@ public static class GPGManager
 	public static event Action<string> authenticationSucceededEvent;
 	public static event Action<string> authenticationFailedEvent;
 
-	internal static void FireAuthenticationSucceeded(string playerId)
-	{
-		if (authenticationSucceededEvent != null) authenticationSucceededEvent(playerId);
-	}
-
 	internal static void FireAuthenticationFailed(string error)
 	{
 		if (authenticationFailedEvent != null) authenticationFailedEvent(error);
-	}
-
-	internal static void FireUnlockAchievementSucceeded(string achievementId, bool newlyUnlocked)
-	{
-		if (unlockAchievementSucceededEvent != null) unlockAchievementSucceededEvent(achievementId, newlyUnlocked);
 	}
 }

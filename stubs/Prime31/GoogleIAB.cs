@@ -7,20 +7,12 @@ public static class GoogleIAB
 	private const int UserCancelled = -1005;
 	private const int ItemAlreadyOwned = 7;
 
-	private static readonly List<GoogleSkuInfo> listings = new List<GoogleSkuInfo>();
 	private static readonly Dictionary<string, GooglePurchase> purchaseResults = new Dictionary<string, GooglePurchase>();
 
 	/// <summary>The purchases the player owns and has not consumed.</summary>
 	public static readonly List<GooglePurchase> Inventory = new List<GooglePurchase>();
 
 	public static string PublicKey { get; private set; }
-
-	/// <summary>Test hook: the store lists this product.</summary>
-	public static void AddSkuForTest(GoogleSkuInfo sku)
-	{
-		listings.RemoveAll(s => s.productId == sku.productId);
-		listings.Add(sku);
-	}
 
 	/// <summary>Test hook: the next purchase of purchase.productId is paid and gives this purchase.</summary>
 	public static void SetPurchaseResultForTest(GooglePurchase purchase)
@@ -36,8 +28,7 @@ public static class GoogleIAB
 	public static void queryInventory(string[] skus)
 	{
 		var owned = Inventory.FindAll(p => System.Array.IndexOf(skus, p.productId) >= 0);
-		var found = listings.FindAll(s => System.Array.IndexOf(skus, s.productId) >= 0);
-		GoogleIABManager.FireQueryInventorySucceeded(owned, found);
+		GoogleIABManager.FireQueryInventorySucceeded(owned, new List<GoogleSkuInfo>());
 	}
 
 	public static void purchaseProduct(string sku)
