@@ -13,11 +13,6 @@ public static class AudioController
 
 	public static bool MusicEnabled = true;
 
-	public static string[] MusicPlaylist
-	{
-		get { return (string[])musicPlaylist.Clone(); }
-	}
-
 	public static AudioObject Play(string audioId)
 	{
 		var audio = new AudioObject(GetAudioItem(audioId));
@@ -76,13 +71,6 @@ public static class AudioController
 	public static void SetCategoryVolume(string name, float volume)
 	{
 		categoryVolumes[name] = volume;
-	}
-
-	/// <summary>1 for a category whose volume was never set.</summary>
-	public static float GetCategoryVolume(string name)
-	{
-		float volume;
-		return categoryVolumes.TryGetValue(name, out volume) ? volume : 1f;
 	}
 
 	/// <summary>The item of that name; with no audio asset loaded here, each name gets its own item on first use.</summary>

@@ -1,4 +1,4 @@
-// Stand-in for the UI library: the camera that hands input to the interface; clicks and presses arrive through Click and Press.
+// Stand-in for the UI library: the camera that hands input to the interface; clicks arrive through Click.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -41,13 +41,6 @@ public class UICamera : MonoBehaviour
 		Send(target, "OnPress", true, go);
 		Send(target, "OnPress", false, go);
 		Send(target, "OnClick", null, go);
-	}
-
-	/// <summary>Presses (true) or releases (false) the object: sends it OnPress.</summary>
-	public static void Press(GameObject go, bool pressed)
-	{
-		if (go == null) return;
-		Send(go, "OnPress", pressed);
 	}
 
 	private static void Send(GameObject go, string message, object value, GameObject over = null)

@@ -1,4 +1,4 @@
-// Stand-in for the UI library: a text field; Submit runs onSubmit while current is set.
+// Stand-in for the UI library: a text field holding its value, its default text and its onSubmit list.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -32,14 +32,5 @@ public class UIInput : MonoBehaviour
 	{
 		get { return mDefaultText; }
 		set { mDefaultText = value; }
-	}
-
-	/// <summary>The player confirmed the text: runs onSubmit.</summary>
-	public void Submit()
-	{
-		UIInput previous = current;
-		current = this;
-		try { EventDelegate.Execute(onSubmit); }
-		finally { current = previous; }
 	}
 }

@@ -52,11 +52,6 @@ public class UIWidget : UIRect
 		}
 	}
 
-	public Bounds CalculateBounds()
-	{
-		return CalculateBounds(null);
-	}
-
 	/// <summary>The widget's bounds in the space of relativeParent (its own space when null).</summary>
 	public Bounds CalculateBounds(Transform relativeParent)
 	{

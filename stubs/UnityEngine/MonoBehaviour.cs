@@ -26,14 +26,6 @@ namespace UnityEngine
 			return result is IEnumerator e ? StartCoroutine(e) : null;
 		}
 		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in coroutines.ToArray()) if (co.Root == routine) co.Stop();
-		}
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine co in coroutines.ToArray()) if (co.MethodName == methodName) co.Stop();
-		}
 		public void StopAllCoroutines() { foreach (Coroutine co in coroutines.ToArray()) co.Stop(); }
 	}
 

@@ -174,13 +174,10 @@ namespace UnityEngine
 
 	public class Collider : Component
 	{
-		public bool enabled { get; set; } = true;
 	}
 
 	public sealed class BoxCollider : Collider
 	{
-		public Vector3 center { get; set; }
-		public Vector3 size { get; set; } = Vector3.one;
 	}
 
 	public sealed class BoxCollider2D : Behaviour { }
@@ -248,13 +245,11 @@ namespace UnityEngine
 		public float time { get; set; }
 		public float startSize { get; set; } = 1f;
 		public int particleCount { get { return particles.Length; } }
-		public bool isPlaying { get { return playing; } }
 		public void Play() { playing = true; }
 		public void Play(bool withChildren) { playing = true; }
 		public void Stop() { playing = false; }
 		public void Stop(bool withChildren) { playing = false; }
 		public bool IsAlive() { return playing || particles.Length > 0; }
-		public bool IsAlive(bool withChildren) { return IsAlive(); }
 		public int GetParticles(Particle[] buffer)
 		{
 			int n = Math.Min(buffer.Length, particles.Length);
@@ -304,17 +299,11 @@ namespace UnityEngine
 				if (value != null && this[value.name] == null) states.Add(new AnimationState { clip = value, wrapMode = value.wrapMode });
 			}
 		}
-		public WrapMode wrapMode { get; set; }
 		public bool isPlaying { get { return states.Any(s => s.enabled); } }
 
 		public AnimationState this[string name] { get { return states.FirstOrDefault(s => s.name == name); } }
 		public IEnumerator GetEnumerator() { return states.ToList().GetEnumerator(); }
 
-		public void AddClip(AnimationClip clip, string newName)
-		{
-			states.RemoveAll(s => s.name == newName);
-			states.Add(new AnimationState { clip = clip, wrapMode = clip.wrapMode });
-		}
 		public AnimationClip GetClip(string name) { return this[name]?.clip; }
 
 		public bool Play() { return clip != null && Play(clip.name); }
@@ -330,7 +319,6 @@ namespace UnityEngine
 		}
 		public void CrossFade(string animation) { Play(animation); }
 		public void Stop() { foreach (AnimationState s in states) { s.enabled = false; s.time = 0; } }
-		public void Stop(string name) { AnimationState s = this[name]; if (s != null) { s.enabled = false; s.time = 0; } }
 		public void Rewind() { foreach (AnimationState s in states) s.time = 0; }
 		public void Sample() { }
 	}

@@ -49,8 +49,6 @@ namespace UnityEngine
 
 		/// <summary>Host feed: the key counts as pressed during the next frame.</summary>
 		public static void SetKeyDown(KeyCode key) { down.Add(key); }
-		/// <summary>Host feed: the key counts as released during the next frame.</summary>
-		public static void SetKeyUp(KeyCode key) { up.Add(key); }
 
 		internal static void EndFrame() { down.Clear(); up.Clear(); }
 	}
