@@ -55,7 +55,6 @@ namespace UnityEngine
 		internal bool endOfFrame;
 		internal bool done;
 		internal readonly IEnumerator Root;
-		internal string MethodName { get { return Root?.GetType().Name.Split('>')[0].TrimStart('<'); } }
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
