@@ -1,7 +1,5 @@
 using System;
 using System.IO;
-using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
@@ -17,26 +15,14 @@ public class PlayFromTheMapTests : IDisposable
 	public PlayFromTheMapTests()
 	{
 		File.Delete(save);
-		TestGame.SendServerHostToTheLocalServer();
-		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
-		PlayerPrefs.Reload();
-		Engine.Reset();
-		// The game's scripts, as the engine loads them before the first screen.
-		Assembly.Load(new AssemblyName("LorbeLia"));
-		ContentLoader.Install(Path.Combine(AppContext.BaseDirectory, "Resources"));
-		Application.LoadLevel("Main");
+		TestGame.Start(save);
 		// The account comes from the game server: the start waits for its answer.
 		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
 	}
 
-	// The started game's services leave their handlers on the game's static events: they go with its objects.
 	public void Dispose()
 	{
-		Engine.Reset();
-		foreach (Type type in typeof(GameProgress).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
-					field.SetValue(null, null);
+		TestGame.Stop();
 		File.Delete(save);
 	}
 

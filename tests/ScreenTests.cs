@@ -12,12 +12,7 @@ public class ScreenTests
 	// Starts the game on a fresh save as the host does and runs it until the menu is up.
 	private static void StartGame()
 	{
-		TestGame.SendServerHostToTheLocalServer();
-		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", Path.GetTempFileName());
-		PlayerPrefs.Reload();
-		Engine.Reset();
-		ContentLoader.Install(Path.Combine(AppContext.BaseDirectory, "Resources"));
-		Application.LoadLevel("Main");
+		TestGame.Start(Path.GetTempFileName());
 		TestGame.RunUntil(() => SceneService.IsAllScenesLoaded && GameProgress.IsLoaded && LocalSettings.Instance.Loaded);
 	}
 

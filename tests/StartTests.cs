@@ -1,32 +1,20 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
 public class StartTests : IDisposable
 {
-	// The started game's services leave their handlers on the game's static events: they go with its objects.
 	public void Dispose()
 	{
-		Engine.Reset();
-		foreach (Type type in typeof(GameProgress).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
-					field.SetValue(null, null);
+		TestGame.Stop();
 	}
 
-	// Starts the game as the host does: the game server stand-in, the save, the content loader, the Main screen.
 	private static void Boot(string save, float seconds)
 	{
-		TestGame.SendServerHostToTheLocalServer();
-		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
-		PlayerPrefs.Reload();
-		Engine.Reset();
-		ContentLoader.Install(Path.Combine(AppContext.BaseDirectory, "Resources"));
-		Application.LoadLevel("Main");
+		TestGame.Start(save);
 		for (float t = 0; t < seconds; t += 1f / 30) Engine.Step(1f / 30);
 	}
 
