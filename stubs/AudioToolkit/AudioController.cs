@@ -1,4 +1,4 @@
-// Stand-in for the ClockStone Audio Toolkit's AudioController: holds the music, playlist, sounds and volumes; plays nothing.
+// Stand-in for the Audio Toolkit's AudioController: holds the music, playlist, sounds and volumes; plays nothing.
 using System.Collections.Generic;
 
 public static class AudioController
@@ -12,11 +12,6 @@ public static class AudioController
 	public static readonly List<AudioObject> PlayingSounds = new List<AudioObject>();
 
 	public static bool MusicEnabled = true;
-
-	public static string[] MusicPlaylist
-	{
-		get { return (string[])musicPlaylist.Clone(); }
-	}
 
 	public static AudioObject Play(string audioId)
 	{
@@ -76,13 +71,6 @@ public static class AudioController
 	public static void SetCategoryVolume(string name, float volume)
 	{
 		categoryVolumes[name] = volume;
-	}
-
-	/// <summary>1 for a category whose volume was never set.</summary>
-	public static float GetCategoryVolume(string name)
-	{
-		float volume;
-		return categoryVolumes.TryGetValue(name, out volume) ? volume : 1f;
 	}
 
 	/// <summary>The item of that name; with no audio asset loaded here, each name gets its own item on first use.</summary>

@@ -26,14 +26,6 @@ namespace UnityEngine
 			return result is IEnumerator e ? StartCoroutine(e) : null;
 		}
 		public void StopCoroutine(Coroutine routine) { routine?.Stop(); }
-		public void StopCoroutine(IEnumerator routine)
-		{
-			foreach (Coroutine co in coroutines.ToArray()) if (co.Root == routine) co.Stop();
-		}
-		public void StopCoroutine(string methodName)
-		{
-			foreach (Coroutine co in coroutines.ToArray()) if (co.MethodName == methodName) co.Stop();
-		}
 		public void StopAllCoroutines() { foreach (Coroutine co in coroutines.ToArray()) co.Stop(); }
 	}
 
@@ -63,7 +55,6 @@ namespace UnityEngine
 		internal bool endOfFrame;
 		internal bool done;
 		internal readonly IEnumerator Root;
-		internal string MethodName { get { return Root?.GetType().Name.Split('>')[0].TrimStart('<'); } }
 
 		internal Coroutine(MonoBehaviour owner, IEnumerator routine)
 		{
