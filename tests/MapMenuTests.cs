@@ -1,7 +1,6 @@
 using System;
 using System.IO;
 using System.Linq;
-using System.Reflection;
 using TrollsModel;
 using UnityEngine;
 using Xunit;
@@ -17,25 +16,13 @@ public class MapMenuTests : IDisposable
 	public MapMenuTests()
 	{
 		File.Delete(save);
-		TestGame.SendServerHostToTheLocalServer();
-		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
-		PlayerPrefs.Reload();
-		Engine.Reset();
-		// The game's scripts, as the engine loads them before the first screen.
-		Assembly.Load(new AssemblyName("LorbeLia"));
-		ContentLoader.Install(Path.Combine(AppContext.BaseDirectory, "Resources"));
-		Application.LoadLevel("Main");
+		TestGame.Start(save);
 		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && LocalSettings.Instance.Loaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
 	}
 
-	// The started game's services leave their handlers on the game's static events: they go with its objects.
 	public void Dispose()
 	{
-		Engine.Reset();
-		foreach (Type type in typeof(GameProgress).Assembly.GetTypes().Where(t => !t.ContainsGenericParameters))
-			foreach (FieldInfo field in type.GetFields(BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic))
-				if (typeof(Delegate).IsAssignableFrom(field.FieldType) && !field.IsInitOnly && !field.IsLiteral)
-					field.SetValue(null, null);
+		TestGame.Stop();
 		File.Delete(save);
 	}
 
