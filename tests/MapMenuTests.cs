@@ -53,6 +53,41 @@ public class MapMenuTests : IDisposable
 	}
 
 	[Fact]
+	public void TheMinersCardUnlocksTheShopWhoseScreenSellsItsItemForGold()
+	{
+		Deck.Instance.AddCard(CardRegistry.CardTroll_Miner);
+		GameProgress.Instance.Gold.UpdateValueAndApparentImmediate(150);
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Shop");
+		const string item = "UI Root/Camera/Shop/Shop/Grid/ShopItem";
+		TestGame.RunUntil(() => GameObject.Find(item) != null);
+
+		Click(item);
+		Assert.Equal(50, GameProgress.Instance.Gold.Value);
+		Assert.True(Deck.Instance.Contains(CardRegistry.CardTroll_Slingshot));
+	}
+
+	[Fact]
+	public void TheMapsGateOpensTheGateScreenOnceItsCardIsOwned()
+	{
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		TestGame.RunUntil(() => GameObject.Find("Campaign/Gate/Undiscovered") != null);
+		Click("Campaign/Gate");
+		Engine.Step(1f / 30f);
+		Assert.Equal("Off", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
+
+		Deck.Instance.AddCard(CardRegistry.FindByName("CardUnlock_Gate_Bridge"));
+		GameProgress.Instance.SetDifficulty(StageRegistry.Tutorial_1, 0);
+		Assert.NotNull(GameObject.Find("Campaign/Gate/Locked"));
+		Click("Campaign/Gate");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Gate/Gate/StarButton") != null);
+		Assert.Same(GateRegistry.Gate_Bridge, GatePanel.Instance.Current);
+
+		Click("UI Root/Camera/Gate/Gate/StarButton");
+		Assert.NotNull(GameObject.Find("Campaign/Gate/Unlocked"));
+		Assert.True(Campaign.Instance.IsStageUnlocked(StageRegistry.Tutorial_3));
+	}
+
+	[Fact]
 	public void TheSettingsLanguageListOffersTheLanguagesAndKeepsTheChosenOne()
 	{
 		Click("UI Root/Camera/MainMenu/MainMenuPanel/Settings");
