@@ -103,8 +103,7 @@ public class TutorialPanel : Singleton<TutorialPanel>
 
 	private static GUIElementVisibility GetVisibility(GUIElementId id)
 	{
-		GUIElementVisibility visibility;
-		return visibilities.TryGetValue(id, out visibility) ? visibility : GUIElementVisibility.Visible;
+		return visibilities.TryGetValue(id, GUIElementVisibility.Visible);
 	}
 
 	private static void SetVisibility(GUIElementId id, GUIElementVisibility visibility)
