@@ -30,7 +30,7 @@ public class StageButton : MonoBehaviour
 	public void UpdateLayout()
 	{
 		// Progress is read only once it is loaded.
-		if (!Singleton<GameProgress>.HasInstance() || !Singleton<GameProgress>.Instance.Loaded)
+		if (!GameProgress.IsLoaded)
 		{
 			return;
 		}
