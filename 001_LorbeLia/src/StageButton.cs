@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -14,8 +13,6 @@ public class StageButton : MonoBehaviour
 	[SerializeField] private GameObject unlocked;
 	[SerializeField] private BannerStar stars;
 	[SerializeField] private UIGrid userGrid;
-
-	private readonly List<MapUser> users = new List<MapUser>();
 
 	public StageDesc StageDesc
 	{
@@ -68,14 +65,12 @@ public class StageButton : MonoBehaviour
 
 	public void AddUser(MapUser user)
 	{
-		users.Add(user);
 		user.transform.parent = userGrid.transform;
 		userGrid.Reposition();
 	}
 
 	public void RemoveUser(MapUser user)
 	{
-		users.Remove(user);
 		userGrid.Reposition();
 	}
 
