@@ -1,4 +1,3 @@
-using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -15,8 +14,6 @@ public class StageButton : MonoBehaviour
 	[SerializeField] private BannerStar stars;
 	[SerializeField] private UIGrid userGrid;
 
-	private readonly List<MapUser> users = new List<MapUser>();
-
 	public StageDesc StageDesc
 	{
 		get { return stageDesc; }
@@ -30,7 +27,7 @@ public class StageButton : MonoBehaviour
 	public void UpdateLayout()
 	{
 		// Progress is read only once it is loaded.
-		if (!Singleton<GameProgress>.HasInstance() || !Singleton<GameProgress>.Instance.Loaded)
+		if (!GameProgress.IsLoaded)
 		{
 			return;
 		}
@@ -68,14 +65,12 @@ public class StageButton : MonoBehaviour
 
 	public void AddUser(MapUser user)
 	{
-		users.Add(user);
 		user.transform.parent = userGrid.transform;
 		userGrid.Reposition();
 	}
 
 	public void RemoveUser(MapUser user)
 	{
-		users.Remove(user);
 		userGrid.Reposition();
 	}
 
