@@ -121,8 +121,6 @@ public static class PoolService
 	private static void Count(SortedDictionary<string, int> counts, Object obj)
 	{
 		string name = obj != null ? obj.name : "null";
-		int count;
-		counts.TryGetValue(name, out count);
-		counts[name] = count + 1;
+		counts[name] = counts.TryGetValue(name) + 1;
 	}
 }
