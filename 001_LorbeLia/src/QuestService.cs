@@ -1,5 +1,4 @@
 using System;
-using System.Collections.Generic;
 using TrollsModel;
 using UnityEngine;
 
@@ -90,8 +89,7 @@ public class QuestService : ServiceSingleton<QuestService>
 		{
 			return first;
 		}
-		List<QuestDesc> available = QuestRegistry.Items.FindAll(quest => quest != null && quest != previous && quest.IsAvailable);
-		return available.Count > 0 ? available[UnityEngine.Random.Range(0, available.Count)] : null;
+		return QuestRegistry.Items.FindAll(quest => quest != null && quest != previous && quest.IsAvailable).Random();
 	}
 
 	private static CardDesc FindCard(string cardName)
