@@ -102,11 +102,6 @@ public class GameCenterService : SocialFriendsService<GameCenterService>
 			return;
 		}
 
-		var friends = new List<SocialUser>();
-		foreach (GameCenterPlayer player in players)
-		{
-			friends.Add(SocialUser.Create(player.playerId, player.alias));
-		}
-		AddFriends(friends);
+		AddFriends(players.CreateList(player => SocialUser.Create(player.playerId, player.alias)));
 	}
 }
