@@ -1,21 +1,17 @@
 using UnityEngine;
 
 /// <summary>
-/// The camera over the campaign map; it knows whether the map has the input focus.
+/// The camera over the campaign map; it logs when the map takes or loses the input focus.
 /// </summary>
 public class MapCamera : Singleton<MapCamera>
 {
-	private bool selected;
-
 	public void OnSelect()
 	{
-		selected = true;
-		Log.Info("GUI.Map", "Map selected: " + selected, this);
+		Log.Info("GUI.Map", "Map selected: True", this);
 	}
 
 	public void OnDeselect()
 	{
-		selected = false;
-		Log.Info("GUI.Map", "Map selected: " + selected, this);
+		Log.Info("GUI.Map", "Map selected: False", this);
 	}
 }
