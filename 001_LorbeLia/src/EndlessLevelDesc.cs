@@ -125,11 +125,7 @@ public class EndlessLevelDesc : Desc
 	/// </summary>
 	public LevelDesc GetRandomLevel(LevelEntry entry)
 	{
-		if (entry == null || entry.Levels == null || entry.Levels.Length == 0)
-		{
-			return null;
-		}
-		return entry.Levels[UnityEngine.Random.Range(0, entry.Levels.Length)];
+		return entry != null && entry.Levels != null ? entry.Levels.Random() : null;
 	}
 
 	/// <summary>
