@@ -225,12 +225,7 @@ public class FacebookService : SocialFriendsService<FacebookService>
 			return;
 		}
 
-		var friends = new List<SocialUser>();
-		foreach (FacebookUser friend in result.data)
-		{
-			friends.Add(new SocialUser { Id = friend.id, Name = friend.name, PictureURL = friend.PictureUrl });
-		}
-		AddFriends(friends);
+		AddFriends(result.data.CreateList(friend => new SocialUser { Id = friend.id, Name = friend.name, PictureURL = friend.PictureUrl }));
 	}
 
 	public void ShowInviteFriendsDialog()
