@@ -17,7 +17,6 @@ public class DialogPopup : Singleton<DialogPopup>
 
 	private Action okAction;
 	private Action cancelAction;
-	private bool isOpen;
 
 	public void Open(string title, string message, string okText, Action ok, string cancelText, Action cancel)
 	{
@@ -31,7 +30,6 @@ public class DialogPopup : Singleton<DialogPopup>
 		{
 			cancelLabel.text = cancelText;
 		}
-		isOpen = true;
 		onState.Go();
 	}
 
@@ -62,7 +60,6 @@ public class DialogPopup : Singleton<DialogPopup>
 
 	public void Close()
 	{
-		isOpen = false;
 		okAction = null;
 		cancelAction = null;
 		offState.Go();
@@ -77,11 +74,11 @@ public class DialogPopup : Singleton<DialogPopup>
 	}
 
 	/// <summary>
-	/// Closes the popup when it is open and tells whether it was.
+	/// Closes the popup when its state machine is in its on state and tells whether it was.
 	/// </summary>
 	public static bool TryClose()
 	{
-		if (!HasInstance() || !Instance.isOpen)
+		if (!HasInstance() || Singleton<MainGUIFSM>.Instance.FindFSM(Instance.onState.FSM).CurrentStateName != Instance.onState.State)
 		{
 			return false;
 		}
