@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using UnityEngine;
 
 /// <summary>
@@ -112,12 +113,7 @@ public class EndlessLevelDesc : Desc
 	/// </summary>
 	public LevelEntry GetLevelEntry(int round)
 	{
-		LevelEntry result = null;
-		for (int i = 0; i < levels.Length && levels[i].RoundOffset <= round; i++)
-		{
-			result = levels[i];
-		}
-		return result;
+		return levels.TakeWhile(entry => entry.RoundOffset <= round).LastOrDefault();
 	}
 
 	/// <summary>
@@ -145,11 +141,6 @@ public class EndlessLevelDesc : Desc
 	/// </summary>
 	public EndlessMystery GetDropTableForRound(int round)
 	{
-		EndlessMystery result = null;
-		for (int i = 0; i < mysteries.Length && mysteries[i].Round <= round; i++)
-		{
-			result = mysteries[i];
-		}
-		return result;
+		return mysteries.TakeWhile(mystery => mystery.Round <= round).LastOrDefault();
 	}
 }
