@@ -57,16 +57,12 @@ namespace UnityEngine
 			}
 			bool engine = type.Namespace == "UnityEngine" && !type.IsGenericType;
 			if (!engine && !type.IsDefined(typeof(SerializableAttribute), false)) return value;
-			object clone = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			// A serializable class runs its constructor first, so that fields the engine does not keep get their defaults.
+			object clone = !engine && !type.IsValueType && type.GetConstructor(Type.EmptyTypes) != null
+				? Activator.CreateInstance(type)
+				: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			foreach (FieldInfo f in engine ? AllFields(type) : SerializedFields(type))
 				f.SetValue(clone, CopyValue(f.GetValue(value), map, depth + 1));
-			if (!engine && !type.IsValueType && type.GetConstructor(Type.EmptyTypes) != null)
-			{
-				// A serializable class runs its constructor first, so that fields the engine does not keep get their defaults.
-				object fresh = Activator.CreateInstance(type);
-				foreach (FieldInfo f in SerializedFields(type)) f.SetValue(fresh, f.GetValue(clone));
-				clone = fresh;
-			}
 			return clone;
 		}
 	}
