@@ -44,7 +44,6 @@ namespace UnityEngine
 	{
 		private static string folder;
 		private static readonly Dictionary<string, Object> inProgress = new Dictionary<string, Object>();
-		private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 		private static readonly JsonDocumentOptions options = new JsonDocumentOptions
 		{
 			CommentHandling = JsonCommentHandling.Skip,
@@ -188,7 +187,7 @@ namespace UnityEngine
 			if (e.TryGetProperty("components", out JsonElement components))
 				foreach (JsonElement c in components.EnumerateArray())
 				{
-					Type type = FindType(c.GetProperty("type").GetString(), typeof(Component));
+					Type type = Engine.FindType(c.GetProperty("type").GetString(), typeof(Component));
 					Component component = go.components.FirstOrDefault(x => x.GetType() == type && !listed.Contains(x)) ?? go.AddComponent(type);
 					listed.Add(component);
 					if (c.TryGetProperty("enabled", out JsonElement enabled) && component is Behaviour b) b.enabled = enabled.GetBoolean();
@@ -204,7 +203,7 @@ namespace UnityEngine
 		// A ScriptableObject, or an engine asset such as a blank Mesh, made from its type and fields.
 		private static Object MakeAsset(Context ctx, JsonElement e, string path, string name)
 		{
-			Type type = FindType(e.GetProperty("type").GetString(), typeof(Object));
+			Type type = Engine.FindType(e.GetProperty("type").GetString(), typeof(Object));
 			var so = (Object)New(type);
 			so.name = name;
 			if (path != null) inProgress[path] = so;
@@ -236,30 +235,11 @@ namespace UnityEngine
 				foreach (JsonElement item in e.EnumerateArray()) CollectMissing(item, missing, typed);
 			if (e.ValueKind != JsonValueKind.Object) return;
 			if (e.TryGetProperty("type", out JsonElement type) && type.ValueKind == JsonValueKind.String && (typed || e.TryGetProperty("fields", out _))
-				&& FindType(type.GetString(), typeof(Object), false) == null)
+				&& Engine.FindType(type.GetString(), typeof(Object), false) == null)
 				missing.Add(type.GetString());
-			if (e.TryGetProperty("ref", out _) && e.TryGetProperty("component", out JsonElement c) && FindType(c.GetString(), typeof(Component), false) == null)
+			if (e.TryGetProperty("ref", out _) && e.TryGetProperty("component", out JsonElement c) && Engine.FindType(c.GetString(), typeof(Component), false) == null)
 				missing.Add(c.GetString());
 			foreach (JsonProperty p in e.EnumerateObject()) CollectMissing(p.Value, missing, p.Name == "components");
-		}
-
-		private static Type FindType(string name, Type baseType, bool required = true)
-		{
-			string key = baseType.Name + ":" + name;
-			if (!types.TryGetValue(key, out Type found))
-			{
-				foreach (Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
-				{
-					Type[] all;
-					try { all = asm.GetTypes(); }
-					catch (ReflectionTypeLoadException e) { all = e.Types.Where(t => t != null).ToArray(); }
-					found = all.FirstOrDefault(t => (t.FullName == name || t.Name == name) && baseType.IsAssignableFrom(t));
-					if (found != null) break;
-				}
-				if (found != null) types[key] = found;
-			}
-			if (found == null && required) throw new ArgumentException("No type named " + name);
-			return found;
 		}
 
 		private static void SetFields(Context ctx, object target, JsonElement fields)
@@ -376,7 +356,7 @@ namespace UnityEngine
 				Debug.LogError(ctx.File + ": no object at " + path);
 				return null;
 			}
-			if (v.TryGetProperty("component", out JsonElement named)) return go.GetComponent(FindType(named.GetString(), typeof(Component)));
+			if (v.TryGetProperty("component", out JsonElement named)) return go.GetComponent(Engine.FindType(named.GetString(), typeof(Component)));
 			return component ? go.GetComponent(type) : go;
 		}
 	}

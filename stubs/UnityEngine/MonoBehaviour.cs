@@ -234,14 +234,26 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Type FindType(string name)
+		private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+		// A loaded type of that base by its full or short name; null or an error when there is none.
+		internal static Type FindType(string name, Type baseType, bool required = true)
 		{
-			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+			string key = baseType.Name + ":" + name;
+			if (!types.TryGetValue(key, out Type found))
 			{
-				Type t = asm.GetType(name) ?? asm.GetTypes().FirstOrDefault(x => x.Name == name);
-				if (t != null) return t;
+				foreach (System.Reflection.Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+				{
+					Type[] all;
+					try { all = asm.GetTypes(); }
+					catch (System.Reflection.ReflectionTypeLoadException e) { all = e.Types.Where(t => t != null).ToArray(); }
+					found = all.FirstOrDefault(t => (t.FullName == name || t.Name == name) && baseType.IsAssignableFrom(t));
+					if (found != null) break;
+				}
+				if (found != null) types[key] = found;
 			}
-			throw new ArgumentException("No component type named " + name);
+			if (found == null && required) throw new ArgumentException("No type named " + name);
+			return found;
 		}
 
 		internal static Component AddComponent(GameObject go, Type type)

@@ -110,7 +110,7 @@ namespace UnityEngine
 		}
 
 		public Component AddComponent(Type componentType) { return Engine.AddComponent(this, componentType); }
-		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className)); }
+		public Component AddComponent(string className) { return AddComponent(Engine.FindType(className, typeof(Component))); }
 		public T AddComponent<T>() where T : Component { return (T)AddComponent(typeof(T)); }
 
 		public Component GetComponent(Type type) { return components.FirstOrDefault(c => type.IsInstanceOfType(c) && c); }
