@@ -263,13 +263,16 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = go;
 			go.components.Add(c);
-			if (c is MonoBehaviour mb && !building && !go.isAsset && go.activeInHierarchy)
-			{
-				mb.awoken = true;
-				Call(mb, "Awake");
-				if (mb.enabled && mb) Call(mb, "OnEnable");
-			}
+			if (c is MonoBehaviour mb && !building && !go.isAsset && go.activeInHierarchy) Wake(mb);
 			return c;
+		}
+
+		// A script's first Awake, then OnEnable if it is enabled and still there.
+		private static void Wake(MonoBehaviour mb)
+		{
+			mb.awoken = true;
+			Call(mb, "Awake");
+			if (mb.enabled && mb) Call(mb, "OnEnable");
 		}
 
 		// Wakes the scripts of newly built objects that are active: Awake and OnEnable.
@@ -278,12 +281,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (go && go.activeInHierarchy)
 					foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
-						if (!mb.awoken && mb)
-						{
-							mb.awoken = true;
-							Call(mb, "Awake");
-							if (mb.enabled && mb) Call(mb, "OnEnable");
-						}
+						if (!mb.awoken && mb) Wake(mb);
 		}
 
 		// Calls OnEnable/OnDisable (and a first Awake) on the objects whose activeInHierarchy changed.
@@ -300,8 +298,8 @@ namespace UnityEngine
 				if (!mb) continue;
 				if (now)
 				{
-					if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
-					if (mb.enabled && mb) Call(mb, "OnEnable");
+					if (!mb.awoken) Wake(mb);
+					else if (mb.enabled) Call(mb, "OnEnable");
 				}
 				else if (mb.awoken)
 				{
