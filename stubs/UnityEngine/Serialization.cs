@@ -11,8 +11,16 @@ namespace UnityEngine
 	{
 		private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		// The fields the engine keeps: public or [SerializeField], not static, readonly or [NonSerialized].
-		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+		private static readonly Dictionary<Type, FieldInfo[]> serialized = new Dictionary<Type, FieldInfo[]>();
+
+		// The fields the engine keeps: public or [SerializeField], not static, readonly or [NonSerialized]; found once a type.
+		internal static FieldInfo[] SerializedFields(Type type)
+		{
+			if (!serialized.TryGetValue(type, out FieldInfo[] fields)) serialized[type] = fields = FindSerializedFields(type).ToArray();
+			return fields;
+		}
+
+		private static IEnumerable<FieldInfo> FindSerializedFields(Type type)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Fields))
