@@ -180,7 +180,7 @@ namespace UnityEngine
 			if (e.TryGetProperty("active", out JsonElement active)) go.SetActive(active.GetBoolean());
 
 			foreach (Transform t in go.transform.SelfAndDescendants())
-				if (!ctx.Objects.ContainsKey(PathOf(t))) ctx.Objects[PathOf(t)] = t.gameObject;
+				ctx.Objects.TryAdd(PathOf(t), t.gameObject);
 
 			// A listed component that the object already has (a prefab's, or one added for RequireComponent) is set, not added again.
 			var listed = new List<Component>();
