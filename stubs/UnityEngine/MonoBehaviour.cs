@@ -234,14 +234,26 @@ namespace UnityEngine
 			}
 		}
 
-		internal static Type FindType(string name)
+		private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
+
+		// A loaded type of that base by its full or short name; null or an error when there is none.
+		internal static Type FindType(string name, Type baseType, bool required = true)
 		{
-			foreach (var asm in AppDomain.CurrentDomain.GetAssemblies())
+			string key = baseType.Name + ":" + name;
+			if (!types.TryGetValue(key, out Type found))
 			{
-				Type t = asm.GetType(name) ?? asm.GetTypes().FirstOrDefault(x => x.Name == name);
-				if (t != null) return t;
+				foreach (System.Reflection.Assembly asm in AppDomain.CurrentDomain.GetAssemblies())
+				{
+					Type[] all;
+					try { all = asm.GetTypes(); }
+					catch (System.Reflection.ReflectionTypeLoadException e) { all = e.Types.Where(t => t != null).ToArray(); }
+					found = all.FirstOrDefault(t => (t.FullName == name || t.Name == name) && baseType.IsAssignableFrom(t));
+					if (found != null) break;
+				}
+				if (found != null) types[key] = found;
 			}
-			throw new ArgumentException("No component type named " + name);
+			if (found == null && required) throw new ArgumentException("No type named " + name);
+			return found;
 		}
 
 		internal static Component AddComponent(GameObject go, Type type)
@@ -251,13 +263,16 @@ namespace UnityEngine
 			var c = (Component)Activator.CreateInstance(type, true);
 			c.gameObject = go;
 			go.components.Add(c);
-			if (c is MonoBehaviour mb && !building && !go.isAsset && go.activeInHierarchy)
-			{
-				mb.awoken = true;
-				Call(mb, "Awake");
-				if (mb.enabled && mb) Call(mb, "OnEnable");
-			}
+			if (c is MonoBehaviour mb && !building && !go.isAsset && go.activeInHierarchy) Wake(mb);
 			return c;
+		}
+
+		// A script's first Awake, then OnEnable if it is enabled and still there.
+		private static void Wake(MonoBehaviour mb)
+		{
+			mb.awoken = true;
+			Call(mb, "Awake");
+			if (mb.enabled && mb) Call(mb, "OnEnable");
 		}
 
 		// Wakes the scripts of newly built objects that are active: Awake and OnEnable.
@@ -266,12 +281,7 @@ namespace UnityEngine
 			foreach (GameObject go in objects.ToArray())
 				if (go && go.activeInHierarchy)
 					foreach (MonoBehaviour mb in go.components.OfType<MonoBehaviour>().ToArray())
-						if (!mb.awoken && mb)
-						{
-							mb.awoken = true;
-							Call(mb, "Awake");
-							if (mb.enabled && mb) Call(mb, "OnEnable");
-						}
+						if (!mb.awoken && mb) Wake(mb);
 		}
 
 		// Calls OnEnable/OnDisable (and a first Awake) on the objects whose activeInHierarchy changed.
@@ -288,8 +298,8 @@ namespace UnityEngine
 				if (!mb) continue;
 				if (now)
 				{
-					if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
-					if (mb.enabled && mb) Call(mb, "OnEnable");
+					if (!mb.awoken) Wake(mb);
+					else if (mb.enabled) Call(mb, "OnEnable");
 				}
 				else if (mb.awoken)
 				{

@@ -11,8 +11,16 @@ namespace UnityEngine
 	{
 		private const BindingFlags Fields = BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
 
-		// The fields the engine keeps: public or [SerializeField], not static, readonly or [NonSerialized].
-		internal static IEnumerable<FieldInfo> SerializedFields(Type type)
+		private static readonly Dictionary<Type, FieldInfo[]> serialized = new Dictionary<Type, FieldInfo[]>();
+
+		// The fields the engine keeps: public or [SerializeField], not static, readonly or [NonSerialized]; found once a type.
+		internal static FieldInfo[] SerializedFields(Type type)
+		{
+			if (!serialized.TryGetValue(type, out FieldInfo[] fields)) serialized[type] = fields = FindSerializedFields(type).ToArray();
+			return fields;
+		}
+
+		private static IEnumerable<FieldInfo> FindSerializedFields(Type type)
 		{
 			for (Type t = type; t != null && t != typeof(MonoBehaviour) && t != typeof(Component) && t != typeof(Object) && t != typeof(object); t = t.BaseType)
 				foreach (FieldInfo f in t.GetFields(Fields))
@@ -57,16 +65,12 @@ namespace UnityEngine
 			}
 			bool engine = type.Namespace == "UnityEngine" && !type.IsGenericType;
 			if (!engine && !type.IsDefined(typeof(SerializableAttribute), false)) return value;
-			object clone = System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
+			// A serializable class runs its constructor first, so that fields the engine does not keep get their defaults.
+			object clone = !engine && !type.IsValueType && type.GetConstructor(Type.EmptyTypes) != null
+				? Activator.CreateInstance(type)
+				: System.Runtime.CompilerServices.RuntimeHelpers.GetUninitializedObject(type);
 			foreach (FieldInfo f in engine ? AllFields(type) : SerializedFields(type))
 				f.SetValue(clone, CopyValue(f.GetValue(value), map, depth + 1));
-			if (!engine && !type.IsValueType && type.GetConstructor(Type.EmptyTypes) != null)
-			{
-				// A serializable class runs its constructor first, so that fields the engine does not keep get their defaults.
-				object fresh = Activator.CreateInstance(type);
-				foreach (FieldInfo f in SerializedFields(type)) f.SetValue(fresh, f.GetValue(clone));
-				clone = fresh;
-			}
 			return clone;
 		}
 	}
