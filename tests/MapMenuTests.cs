@@ -4,6 +4,7 @@ using System.Linq;
 using TrollsModel;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The screens of the menu and the map, reached with the clicks the host hands on.
@@ -26,12 +27,14 @@ public class MapMenuTests : IDisposable
 		File.Delete(save);
 	}
 
-	private static void Click(string path)
+	// The menu's play button, the first stage on the map and the play button of its preview.
+	private static void PlayTheFirstStageFromTheMap()
 	{
-		GameObject target = GameObject.Find(path);
-		Assert.True(target != null, "no active object at " + path);
-		UICamera.Click(target);
-		Engine.Step(1f / 30f);
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
+		Click("Campaign/Stages/Stage1");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
+		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
 	}
 
 	[Fact]
@@ -120,11 +123,7 @@ public class MapMenuTests : IDisposable
 	[Fact]
 	public void TheVictoryPanelsMapButtonLeavesTheLevelForTheMap()
 	{
-		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
-		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
-		Click("Campaign/Stages/Stage1");
-		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
-		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		PlayTheFirstStageFromTheMap();
 		TestGame.RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == "Play");
 		Stage.Instance.ScriptedWin = true;
 		const string map = "UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Map";
@@ -176,11 +175,7 @@ public class MapMenuTests : IDisposable
 	[Fact]
 	public void EscapeDuringALevelsIntroLeavesTheLevelForTheMap()
 	{
-		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
-		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
-		Click("Campaign/Stages/Stage1");
-		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
-		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		PlayTheFirstStageFromTheMap();
 		TestGame.RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == "Intro");
 
 		Input.SetKeyDown(KeyCode.Escape);

@@ -2,6 +2,7 @@ using System;
 using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The player's way through the first level, as the host hands on the clicks: the menu's play button, the first stage
@@ -24,19 +25,6 @@ public class PlayFromTheMapTests : IDisposable
 	{
 		TestGame.Stop();
 		File.Delete(save);
-	}
-
-	private static void Wait(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 1f / 30) Engine.Step(1f / 30);
-	}
-
-	private static void Click(string path)
-	{
-		GameObject target = GameObject.Find(path);
-		Assert.True(target != null, "no active object at " + path);
-		UICamera.Click(target);
-		Engine.Step(1f / 30);
 	}
 
 	[Fact]

@@ -15,7 +15,7 @@ public class StartTests : IDisposable
 	private static void Boot(string save, float seconds)
 	{
 		TestGame.Start(save);
-		for (float t = 0; t < seconds; t += 1f / 30) Engine.Step(1f / 30);
+		TestGame.Wait(seconds);
 	}
 
 	[Fact]
