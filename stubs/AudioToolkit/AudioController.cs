@@ -1,33 +1,24 @@
-// Stand-in for the Audio Toolkit's AudioController: holds the music, playlist, sounds and volumes; plays nothing.
+// Stand-in for the Audio Toolkit's AudioController: holds the music, playlist and items; plays nothing.
 using System.Collections.Generic;
 
 public static class AudioController
 {
 	private static readonly Dictionary<string, AudioItem> items = new Dictionary<string, AudioItem>();
-	private static readonly Dictionary<string, float> categoryVolumes = new Dictionary<string, float>();
 	private static string[] musicPlaylist = new string[0];
 	private static AudioObject currentMusic;
 
-	/// <summary>The sounds started and not stopped.</summary>
-	public static readonly List<AudioObject> PlayingSounds = new List<AudioObject>();
-
-	public static bool MusicEnabled = true;
-
 	public static AudioObject Play(string audioId)
 	{
-		var audio = new AudioObject(GetAudioItem(audioId));
-		PlayingSounds.Add(audio);
-		return audio;
+		return new AudioObject(GetAudioItem(audioId));
 	}
 
 	public static void Stop(string audioId)
 	{
-		PlayingSounds.RemoveAll(audio => audio.Item.Name == audioId);
 	}
 
 	public static bool IsMusicEnabled()
 	{
-		return MusicEnabled;
+		return true;
 	}
 
 	public static AudioObject GetCurrentMusic()
@@ -40,10 +31,10 @@ public static class AudioController
 		musicPlaylist = playlist != null ? (string[])playlist.Clone() : new string[0];
 	}
 
-	/// <summary>Starts the playlist's first track; returns null when the playlist is empty or music is off.</summary>
+	/// <summary>Starts the playlist's first track; returns null when the playlist is empty.</summary>
 	public static AudioObject PlayMusicPlaylist()
 	{
-		if (!MusicEnabled || musicPlaylist.Length == 0) return null;
+		if (musicPlaylist.Length == 0) return null;
 		currentMusic = new AudioObject(GetAudioItem(musicPlaylist[0]));
 		return currentMusic;
 	}
@@ -70,7 +61,6 @@ public static class AudioController
 
 	public static void SetCategoryVolume(string name, float volume)
 	{
-		categoryVolumes[name] = volume;
 	}
 
 	/// <summary>The item of that name; with no audio asset loaded here, each name gets its own item on first use.</summary>

@@ -9,17 +9,6 @@ namespace Facebook
 
 	public static class FB
 	{
-		public class AppRequestData
-		{
-			public string Message;
-			public string[] To;
-			public List<object> Filters;
-			public string[] ExcludeIds;
-			public int? MaxRecipients;
-			public string Data;
-			public string Title;
-		}
-
 		private static string signInUserId;
 		private static string signInAccessToken;
 		private static readonly Dictionary<string, string> graphResponses = new Dictionary<string, string>();
@@ -28,9 +17,6 @@ namespace Facebook
 		public static bool IsLoggedIn { get; private set; }
 		public static string UserId { get; private set; }
 		public static string AccessToken { get; private set; }
-
-		/// <summary>The app requests the player sent.</summary>
-		public static readonly List<AppRequestData> AppRequests = new List<AppRequestData>();
 
 		/// <summary>Test hook: the next login succeeds as this user with this access token.</summary>
 		public static void SignInForTest(string userId, string accessToken)
@@ -81,7 +67,7 @@ namespace Facebook
 			else Answer(callback, "Unknown path components: " + query, string.Empty);
 		}
 
-		/// <summary>The request is recorded; the player closes the dialog, so it answers cancelled.</summary>
+		/// <summary>The player closes the dialog, so it answers cancelled.</summary>
 		public static void AppRequest(string message, string[] to = null, List<object> filters = null, string[] excludeIds = null, int? maxRecipients = null, string data = "", string title = "", FacebookDelegate callback = null)
 		{
 			if (!IsLoggedIn)
@@ -89,7 +75,6 @@ namespace Facebook
 				Answer(callback, "Not logged in", string.Empty);
 				return;
 			}
-			AppRequests.Add(new AppRequestData { Message = message, To = to, Filters = filters, ExcludeIds = excludeIds, MaxRecipients = maxRecipients, Data = data, Title = title });
 			Answer(callback, null, "{\"cancelled\":true}");
 		}
 

@@ -14,26 +14,10 @@ public static class EtceteraAndroid
 		public string ExtraData;
 	}
 
-	public class Alert
-	{
-		public string Title;
-		public string Message;
-		public string[] Buttons;
-	}
-
 	private static int nextRequestCode = 1;
 
 	/// <summary>The notifications scheduled on the device and not cancelled.</summary>
 	public static readonly List<Notification> ScheduledNotifications = new List<Notification>();
-
-	/// <summary>The alert on screen, or null.</summary>
-	public static Alert CurrentAlert { get; private set; }
-
-	/// <summary>How many times the review prompt was shown.</summary>
-	public static int ReviewRequests { get; private set; }
-
-	/// <summary>The bodies of the SMS composers opened.</summary>
-	public static readonly List<string> SmsComposed = new List<string>();
 
 	public static void checkForNotifications()
 	{
@@ -61,7 +45,6 @@ public static class EtceteraAndroid
 
 	public static void askForReviewNow(string title, string message, bool isAmazonAppStore)
 	{
-		ReviewRequests++;
 	}
 
 	/// <summary>This machine has no SMS composer.</summary>
@@ -72,16 +55,13 @@ public static class EtceteraAndroid
 
 	public static void showSMSComposer(string body)
 	{
-		SmsComposed.Add(body);
 	}
 
 	public static void showAlert(string title, string message, string positiveButton)
 	{
-		CurrentAlert = new Alert { Title = title, Message = message, Buttons = new[] { positiveButton } };
 	}
 
 	public static void showAlert(string title, string message, string positiveButton, string negativeButton)
 	{
-		CurrentAlert = new Alert { Title = title, Message = message, Buttons = new[] { positiveButton, negativeButton } };
 	}
 }

@@ -1,13 +1,10 @@
-// Stand-in for the Prime31 Facebook Android plugin: not signed in; dialogs are only recorded.
+// Stand-in for the Prime31 Facebook Android plugin: not signed in; dialogs are not shown.
 using System.Collections.Generic;
 using Prime31;
 
 public static class FacebookAndroid
 {
 	public static bool IsInitialized { get; private set; }
-
-	/// <summary>The dialogs shown, as (type, parameters).</summary>
-	public static readonly List<KeyValuePair<string, Dictionary<string, string>>> Dialogs = new List<KeyValuePair<string, Dictionary<string, string>>>();
 
 	public static void init(bool printDebugLogs)
 	{
@@ -30,7 +27,6 @@ public static class FacebookAndroid
 
 	public static void showDialog(string dialogType, Dictionary<string, string> parameters)
 	{
-		Dialogs.Add(new KeyValuePair<string, Dictionary<string, string>>(dialogType, parameters));
 	}
 
 	public static List<string> getSessionPermissions()

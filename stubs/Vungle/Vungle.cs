@@ -13,10 +13,6 @@ public static class Vungle
 	public static event Action<double, double> onAdViewedEvent;
 
 	public static bool IsInitialized { get; private set; }
-	public static string AppId { get; private set; }
-
-	/// <summary>The user ids of the ads played and whether each was incentivized.</summary>
-	public static readonly System.Collections.Generic.List<Tuple<string, bool>> PlayedAds = new System.Collections.Generic.List<Tuple<string, bool>>();
 
 	/// <summary>Test hook: a video ad of the given length is cached; the player watches the given seconds of it.</summary>
 	public static void SupplyAdForTest(double watchedSeconds, double lengthSeconds)
@@ -27,11 +23,10 @@ public static class Vungle
 		if (onCachedAdAvailableEvent != null) onCachedAdAvailableEvent();
 	}
 
-	/// <summary>This machine is neither Android nor iOS; the Android id is kept.</summary>
+	/// <summary>This machine is neither Android nor iOS.</summary>
 	public static void init(string androidAppId, string iosAppId)
 	{
 		IsInitialized = true;
-		AppId = androidAppId;
 	}
 
 	public static bool isAdvertAvailable()
@@ -44,7 +39,6 @@ public static class Vungle
 	{
 		if (!isAdvertAvailable()) return;
 		hasAd = false;
-		PlayedAds.Add(Tuple.Create(user, incentivized));
 		if (onAdStartedEvent != null) onAdStartedEvent();
 		if (onAdViewedEvent != null) onAdViewedEvent(adWatched, adLength);
 		if (onAdEndedEvent != null) onAdEndedEvent();
