@@ -71,10 +71,9 @@ namespace GameServer
 			return "[" + string.Join(",", found.Select(WithAge)) + "]";
 		}
 
-		private string HandleMultiplayerPost(string[] parts, JsonObject body, out int status)
+		private string HandleMultiplayerPost(string path, JsonObject body, out int status)
 		{
 			status = 200;
-			string path = string.Join("/", parts);
 			switch (path)
 			{
 				case "Login":
@@ -112,6 +111,7 @@ namespace GameServer
 				challenges.Remove(Text(challenge, "_id"));
 				return WithAge(NewGame(challenge, accepter, Text(challenge, "_id")));
 			}
+			string[] parts = path.Split('/');
 			if (parts.Length == 3 && parts[0] == "Challenge" && parts[2] == "Refuse")
 			{
 				if (!challenges.Remove(parts[1])) return NotFound(out status, "Unknown challenge");

@@ -127,7 +127,6 @@ namespace GameServer
 		private string Handle(string method, string path, System.Collections.Specialized.NameValueCollection query, JsonObject body, out int status)
 		{
 			status = 200;
-			string[] parts = path.Split('/');
 			if (method == "GET")
 			{
 				switch (path)
@@ -158,7 +157,7 @@ namespace GameServer
 				case "Map":
 					return Map(body);
 			}
-			return HandleMultiplayerPost(parts, body, out status);
+			return HandleMultiplayerPost(path, body, out status);
 		}
 
 		private static string NotFound(out int status, string message)
