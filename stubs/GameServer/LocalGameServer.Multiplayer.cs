@@ -134,7 +134,7 @@ namespace GameServer
 		{
 			JsonObject player;
 			if (!players.TryGetValue(Text(request, "_id") ?? string.Empty, out player))
-				player = players.Values.FirstOrDefault(p => PlayerIdFields.Any(id => !string.IsNullOrEmpty(Text(request, id)) && Text(request, id) == Text(p, id)));
+				player = players.Values.FirstOrDefault(p => ShareAnId(request, p, PlayerIdFields));
 			if (player == null)
 			{
 				player = new JsonObject

@@ -183,6 +183,12 @@ namespace GameServer
 			return !string.IsNullOrEmpty(id) && ids.Contains(id);
 		}
 
+		/// <summary>Whether the two hold the same value, not empty, in one of the fields.</summary>
+		private static bool ShareAnId(JsonObject a, JsonObject b, IEnumerable<string> fields)
+		{
+			return fields.Any(id => !string.IsNullOrEmpty(Text(a, id)) && Text(a, id) == Text(b, id));
+		}
+
 		private static string BoardKey(JsonObject body)
 		{
 			return Text(body, "LeaderboardName") + "|" + Text(body, "LevelName");
@@ -194,7 +200,7 @@ namespace GameServer
 			List<JsonObject> board;
 			if (!leaderboards.TryGetValue(BoardKey(body), out board)) leaderboards[BoardKey(body)] = board = new List<JsonObject>();
 			string[] ids = { "PlayerId", "FacebookId", "GameCenterId", "GoogleId", "AmazonId" };
-			var old = board.Find(entry => ids.Any(id => !string.IsNullOrEmpty(Text(body, id)) && Text(body, id) == Text(entry, id)));
+			var old = board.Find(entry => ShareAnId(body, entry, ids));
 			var score = (JsonObject)body.DeepClone();
 			score.Remove("LeaderboardName");
 			score.Remove("LevelName");
