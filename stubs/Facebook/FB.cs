@@ -13,9 +13,7 @@ namespace Facebook
 		private static string signInAccessToken;
 		private static readonly Dictionary<string, string> graphResponses = new Dictionary<string, string>();
 
-		public static bool IsInitialized { get; private set; }
 		public static bool IsLoggedIn { get; private set; }
-		public static string UserId { get; private set; }
 		public static string AccessToken { get; private set; }
 
 		/// <summary>Test hook: the next login succeeds as this user with this access token.</summary>
@@ -33,7 +31,6 @@ namespace Facebook
 
 		public static void Init(InitDelegate onInitComplete, HideUnityDelegate onHideUnity = null)
 		{
-			IsInitialized = true;
 			if (onInitComplete != null) onInitComplete();
 		}
 
@@ -45,15 +42,13 @@ namespace Facebook
 				return;
 			}
 			IsLoggedIn = true;
-			UserId = signInUserId;
 			AccessToken = signInAccessToken;
-			Answer(callback, null, "{\"is_logged_in\":true,\"user_id\":\"" + UserId + "\",\"access_token\":\"" + AccessToken + "\"}");
+			Answer(callback, null, "{\"is_logged_in\":true,\"user_id\":\"" + signInUserId + "\",\"access_token\":\"" + AccessToken + "\"}");
 		}
 
 		public static void Logout()
 		{
 			IsLoggedIn = false;
-			UserId = null;
 			AccessToken = null;
 			signInUserId = null;
 			signInAccessToken = null;

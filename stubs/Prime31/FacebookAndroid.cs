@@ -4,11 +4,8 @@ using Prime31;
 
 public static class FacebookAndroid
 {
-	public static bool IsInitialized { get; private set; }
-
 	public static void init(bool printDebugLogs)
 	{
-		IsInitialized = true;
 	}
 
 	public static bool isSessionValid()

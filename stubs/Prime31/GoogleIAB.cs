@@ -12,8 +12,6 @@ public static class GoogleIAB
 	/// <summary>The purchases the player owns and has not consumed.</summary>
 	public static readonly List<GooglePurchase> Inventory = new List<GooglePurchase>();
 
-	public static string PublicKey { get; private set; }
-
 	/// <summary>Test hook: the next purchase of purchase.productId is paid and gives this purchase.</summary>
 	public static void SetPurchaseResultForTest(GooglePurchase purchase)
 	{
@@ -22,7 +20,6 @@ public static class GoogleIAB
 
 	public static void init(string publicKey)
 	{
-		PublicKey = publicKey;
 	}
 
 	public static void queryInventory(string[] skus)

@@ -3,11 +3,8 @@ using System.Collections.Generic;
 
 public static class TwitterAndroid
 {
-	public static bool IsInitialized { get; private set; }
-
 	public static void init(string consumerKey, string consumerSecret, string callbackUrlScheme)
 	{
-		IsInitialized = true;
 	}
 
 	public static bool isLoggedIn()
