@@ -34,20 +34,19 @@ public class UICamera : MonoBehaviour
 	public static void Click(GameObject go)
 	{
 		if (go == null) return;
-		Input.mousePosition = ScreenPosition(go);
-		GameObject target = go;
-		for (Transform t = go.transform; t != null && go.GetComponent<Collider>() == null; t = t.parent)
-			if (t.GetComponent<Collider>() != null) { target = t.gameObject; break; }
-		Send(target, "OnPress", true, go);
-		Send(target, "OnPress", false, go);
-		Send(target, "OnClick", null, go);
+		Vector2 pos = ScreenPosition(go);
+		Input.mousePosition = pos;
+		Collider collider = NGUITools.FindInParents<Collider>(go);
+		GameObject target = collider != null ? collider.gameObject : go;
+		Send(target, "OnPress", true, pos);
+		Send(target, "OnPress", false, pos);
+		Send(target, "OnClick", null, pos);
 	}
 
-	private static void Send(GameObject go, string message, object value, GameObject over = null)
+	private static void Send(GameObject go, string message, object value, Vector2 pos)
 	{
-		var touch = new MouseOrTouch { pos = ScreenPosition(over ?? go) };
 		currentTouchID = -1;
-		currentTouch = touch;
+		currentTouch = new MouseOrTouch { pos = pos };
 		try
 		{
 			if (value == null) go.SendMessage(message, SendMessageOptions.DontRequireReceiver);
