@@ -57,6 +57,15 @@ public class EventDelegate
 		}
 	}
 
+	/// <summary>Runs the list while current is the sender, as a widget's click or change does.</summary>
+	public static void Execute<T>(List<EventDelegate> list, ref T current, T sender) where T : class
+	{
+		T previous = current;
+		current = sender;
+		try { Execute(list); }
+		finally { current = previous; }
+	}
+
 	/// <summary>Adds the callback unless the list holds it already.</summary>
 	public static EventDelegate Add(List<EventDelegate> list, Callback callback)
 	{

@@ -21,9 +21,6 @@ public class UIButton : UIWidgetContainer
 	protected virtual void OnClick()
 	{
 		if (!isEnabled) return;
-		UIButton previous = current;
-		current = this;
-		try { EventDelegate.Execute(onClick); }
-		finally { current = previous; }
+		EventDelegate.Execute(onClick, ref current, this);
 	}
 }

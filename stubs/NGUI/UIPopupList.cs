@@ -19,10 +19,7 @@ public class UIPopupList : UIWidgetContainer
 		{
 			if (mSelectedItem == value) return;
 			mSelectedItem = value;
-			UIPopupList previous = current;
-			current = this;
-			try { EventDelegate.Execute(onChange); }
-			finally { current = previous; }
+			EventDelegate.Execute(onChange, ref current, this);
 		}
 	}
 }

@@ -27,10 +27,7 @@ public class UIProgressBar : UIWidgetContainer
 			mValue = value;
 			var sprite = foregroundWidget as UISprite;
 			if (sprite != null) sprite.fillAmount = value;
-			UIProgressBar previous = current;
-			current = this;
-			try { EventDelegate.Execute(onChange); }
-			finally { current = previous; }
+			EventDelegate.Execute(onChange, ref current, this);
 		}
 	}
 }

@@ -18,10 +18,7 @@ public class UIToggle : UIWidgetContainer
 		{
 			if (mValue == value) return;
 			mValue = value;
-			UIToggle previous = current;
-			current = this;
-			try { EventDelegate.Execute(onChange); }
-			finally { current = previous; }
+			EventDelegate.Execute(onChange, ref current, this);
 		}
 	}
 
