@@ -24,15 +24,8 @@ public class LevelPlayTests : IDisposable
 	{
 		Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", save);
 		PlayerPrefs.Reload();
-		Engine.Reset();
 		// Objects of other tests may have left handlers on the stage's static events.
-		foreach (FieldInfo stageEvent in typeof(Stage).GetFields(BindingFlags.Static | BindingFlags.NonPublic))
-		{
-			if (typeof(Delegate).IsAssignableFrom(stageEvent.FieldType))
-			{
-				stageEvent.SetValue(null, null);
-			}
-		}
+		TestGame.Stop();
 		new GameObject("Main Camera").AddComponent<Camera>();
 
 		Engine.BeginBuild();
