@@ -1,4 +1,3 @@
-using System;
 using System.IO;
 using System.Linq;
 using TrollsModel;
@@ -10,21 +9,12 @@ using static TestGame;
 /// The screens of the menu and the map, reached with the clicks the host hands on.
 /// </summary>
 [Collection("Engine")]
-public class MapMenuTests : IDisposable
+public class MapMenuTests : GameOnAFreshSave
 {
-	private readonly string save = Path.GetTempFileName();
-
 	public MapMenuTests()
 	{
-		File.Delete(save);
 		TestGame.Start(save);
 		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && LocalSettings.Instance.Loaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
-	}
-
-	public void Dispose()
-	{
-		TestGame.Stop();
-		File.Delete(save);
 	}
 
 	// The menu's play button, the first stage on the map and the play button of its preview.

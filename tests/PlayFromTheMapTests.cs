@@ -1,5 +1,3 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -9,22 +7,13 @@ using static TestGame;
 /// on the map, the preview's play button, the troll card and a tile in the vikings' lane, then the victory panel.
 /// </summary>
 [Collection("Engine")]
-public class PlayFromTheMapTests : IDisposable
+public class PlayFromTheMapTests : GameOnAFreshSave
 {
-	private readonly string save = Path.GetTempFileName();
-
 	public PlayFromTheMapTests()
 	{
-		File.Delete(save);
 		TestGame.Start(save);
 		// The account comes from the game server: the start waits for its answer.
 		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
-	}
-
-	public void Dispose()
-	{
-		TestGame.Stop();
-		File.Delete(save);
 	}
 
 	[Fact]

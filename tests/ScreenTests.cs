@@ -1,18 +1,17 @@
 using System;
 using System.Collections.Generic;
-using System.IO;
 using System.Linq;
 using TrollsModel;
 using UnityEngine;
 using Xunit;
 
 [Collection("Engine")]
-public class ScreenTests
+public class ScreenTests : GameOnAFreshSave
 {
 	// Starts the game on a fresh save as the host does and runs it until the menu is up.
-	private static void StartGame()
+	private void StartGame()
 	{
-		TestGame.Start(Path.GetTempFileName());
+		TestGame.Start(save);
 		TestGame.RunUntil(() => SceneService.IsAllScenesLoaded && GameProgress.IsLoaded && LocalSettings.Instance.Loaded);
 	}
 
