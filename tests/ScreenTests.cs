@@ -19,7 +19,7 @@ public class ScreenTests : GameOnAFreshSave
 	public void TheMenuOpensTheSettingsWhereTheMusicIsSwitchedOffAndSaved()
 	{
 		StartGame();
-		UICamera.Click(GameObject.Find("UI Root/Camera/MainMenu/MainMenuPanel/Settings"));
+		TestGame.Click("UI Root/Camera/MainMenu/MainMenuPanel/Settings");
 		TestGame.RunUntil(() => MainGUIFSM.Instance.SettingsFSM.CurrentStateName == "On" && SettingsPanel.HasInstance());
 		Assert.True(SettingsPanel.Instance.gameObject.activeInHierarchy);
 
@@ -39,12 +39,12 @@ public class ScreenTests : GameOnAFreshSave
 		StartGame();
 		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/MainMenu/MainMenuPanel/Shop") == null);
 		ShopInventory.Instance.Unlock();
-		UICamera.Click(GameObject.Find("UI Root/Camera/MainMenu/MainMenuPanel/Shop"));
+		TestGame.Click("UI Root/Camera/MainMenu/MainMenuPanel/Shop");
 		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Shop/Shop") != null);
 		Assert.Equal("On", MainGUIFSM.Instance.ShopFSM.CurrentStateName);
 
-		UICamera.Click(GameObject.Find("UI Root/Camera/Shop/Shop/Close"));
-		UICamera.Click(GameObject.Find("UI Root/Camera/MainMenu/MainMenuPanel/Play"));
+		TestGame.Click("UI Root/Camera/Shop/Shop/Close");
+		TestGame.Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
 		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
 		Assert.Equal("Map", MainGUIFSM.Instance.MainFSM.CurrentStateName);
 		Assert.Null(GameObject.Find("UI Root/Camera/MainMenu"));
@@ -62,12 +62,12 @@ public class ScreenTests : GameOnAFreshSave
 		gateScene.Load(SceneService.Instance, scene => GatePanel.Instance.UpdateLayout(gate));
 		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Gate/Gate/StarButton") != null);
 
-		UICamera.Click(GameObject.Find("UI Root/Camera/Gate/Gate/StarButton"));
+		TestGame.Click("UI Root/Camera/Gate/Gate/StarButton");
 		Assert.False(gate.IsOpen);
 		Assert.Equal("Pause", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
 
 		GameProgress.Instance.SetDifficulty(StageRegistry.Tutorial_1, 0);
-		UICamera.Click(GameObject.Find("UI Root/Camera/Gate/Gate/StarButton"));
+		TestGame.Click("UI Root/Camera/Gate/Gate/StarButton");
 		Assert.True(gate.IsOpen);
 		Assert.Equal("Off", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
 	}
