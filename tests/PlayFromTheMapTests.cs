@@ -1,42 +1,19 @@
-using System;
-using System.IO;
 using UnityEngine;
 using Xunit;
+using static TestGame;
 
 /// <summary>
 /// The player's way through the first level, as the host hands on the clicks: the menu's play button, the first stage
 /// on the map, the preview's play button, the troll card and a tile in the vikings' lane, then the victory panel.
 /// </summary>
 [Collection("Engine")]
-public class PlayFromTheMapTests : IDisposable
+public class PlayFromTheMapTests : GameOnAFreshSave
 {
-	private readonly string save = Path.GetTempFileName();
-
 	public PlayFromTheMapTests()
 	{
-		File.Delete(save);
 		TestGame.Start(save);
 		// The account comes from the game server: the start waits for its answer.
 		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
-	}
-
-	public void Dispose()
-	{
-		TestGame.Stop();
-		File.Delete(save);
-	}
-
-	private static void Wait(float seconds)
-	{
-		for (float t = 0; t < seconds; t += 1f / 30) Engine.Step(1f / 30);
-	}
-
-	private static void Click(string path)
-	{
-		GameObject target = GameObject.Find(path);
-		Assert.True(target != null, "no active object at " + path);
-		UICamera.Click(target);
-		Engine.Step(1f / 30);
 	}
 
 	[Fact]
