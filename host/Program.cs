@@ -1,13 +1,22 @@
 // The start: plays the engine's part for the game. It starts the game server stand-in, loads the first screen,
 // runs the frame loop and hands on the player's input from standard input, a line each:
-//   click <object path>   clicks the object, as the UI library does (GameObject.Find path)
+//   click <object path>   clicks the object, as the UI library does (a path from a root object, as GameObject.Find
+//                         takes it; "Name[n]" in it is the n-th active object of that name among its siblings, from 1)
+//   drag <dx> <dy> <object path>  presses the object, moves the pointer by dx, dy screen pixels and lets go (a slider
+//                         takes the value where the pointer is)
+//   type <text>           types the text into the input last clicked, then presses Return (which submits it)
 //   key <KeyCode>         presses the key during the next frame
-//   wait <seconds>        runs frames for that long
-//   quit                  ends the game (also at the end of input)
+//   wait <seconds>        runs frames for that long (none while the app is paused)
+//   pause, resume         the app goes to the background and comes back (OnApplicationPause(true), then (false))
+//   answer <button>       presses that button of the system alert on the screen
+//   quit                  ends the game (also at the end of input, and when the game calls Application.Quit)
 using System;
+using System.Collections.Generic;
 using System.Globalization;
 using System.IO;
+using System.Linq;
 using System.Reflection;
+using System.Text.RegularExpressions;
 using GameServer;
 using UnityEngine;
 
@@ -35,7 +44,8 @@ internal static class Program
 			Engine.Step(FrameTime);
 
 			string line;
-			while ((line = System.Console.ReadLine()) != null)
+			bool paused = false;
+			while (!Application.quitRequested && (line = System.Console.ReadLine()) != null)
 			{
 				string[] words = line.Trim().Split(new[] { ' ' }, 2, StringSplitOptions.RemoveEmptyEntries);
 				if (words.Length == 0) continue;
@@ -44,9 +54,32 @@ internal static class Program
 				switch (words[0])
 				{
 					case "click":
-						GameObject target = GameObject.Find(argument);
+						GameObject target = Find(argument);
 						if (target == null) System.Console.WriteLine("Host: no active object at " + argument);
 						else UICamera.Click(target);
+						Engine.Step(FrameTime);
+						break;
+					case "drag":
+						string[] drag = argument.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+						if (drag.Length < 3 || !float.TryParse(drag[0], NumberStyles.Float, CultureInfo.InvariantCulture, out float dx)
+							|| !float.TryParse(drag[1], NumberStyles.Float, CultureInfo.InvariantCulture, out float dy))
+							System.Console.WriteLine("Host: drag takes <dx> <dy> <object path>, not " + argument);
+						else if ((target = Find(drag[2])) == null) System.Console.WriteLine("Host: no active object at " + drag[2]);
+						else { UICamera.Drag(target, new Vector2(dx, dy)); Engine.Step(FrameTime); }
+						break;
+					case "type":
+						if (UIInput.selection == null) System.Console.WriteLine("Host: no input is selected; click one first");
+						else { Input.SetInputString(argument); Input.SetKeyDown(KeyCode.Return); Engine.Step(FrameTime); }
+						break;
+					case "pause":
+					case "resume":
+						if (paused == (words[0] == "pause")) break;
+						paused = !paused;
+						Engine.ApplicationPause(paused);
+						if (!paused) Engine.Step(FrameTime);
+						break;
+					case "answer":
+						if (!EtceteraAndroid.AnswerAlert(argument)) System.Console.WriteLine("Host: no system alert has a button " + argument);
 						Engine.Step(FrameTime);
 						break;
 					case "key":
@@ -55,11 +88,12 @@ internal static class Program
 						break;
 					case "wait":
 						if (float.TryParse(argument, NumberStyles.Float, CultureInfo.InvariantCulture, out float seconds))
-							for (float t = 0; t < seconds; t += FrameTime) Engine.Step(FrameTime);
+							for (float t = 0; t < seconds && !paused && !Application.quitRequested; t += FrameTime) Engine.Step(FrameTime);
 						else System.Console.WriteLine("Host: wait takes a number of seconds, not " + argument);
 						break;
 					default:
-						System.Console.WriteLine("Host: commands are click <object path>, key <KeyCode>, wait <seconds>, quit");
+						System.Console.WriteLine("Host: commands are click <object path>, drag <dx> <dy> <object path>, type <text>, "
+							+ "key <KeyCode>, wait <seconds>, pause, resume, answer <button>, quit");
 						break;
 				}
 			}
@@ -67,6 +101,24 @@ internal static class Program
 			server.Stop();
 		}
 		return 0;
+	}
+
+	// The object at a path from a root object; "Name[n]" is the n-th active one of that name among its siblings (from 1).
+	private static GameObject Find(string path)
+	{
+		if (!path.Contains("/") && !path.EndsWith("]")) return GameObject.Find(path);
+		IEnumerable<Transform> level = UnityEngine.Object.FindObjectsOfType<Transform>().Where(t => t.parent == null);
+		Transform found = null;
+		foreach (string part in path.Trim('/').Split('/'))
+		{
+			Match indexed = Regex.Match(part, @"^(.+)\[(\d+)\]$");
+			string name = indexed.Success ? indexed.Groups[1].Value : part;
+			int n = indexed.Success ? int.Parse(indexed.Groups[2].Value) : 1;
+			found = level.Where(t => t.name == name && t.gameObject.activeInHierarchy).ElementAtOrDefault(n - 1);
+			if (found == null) return null;
+			level = found.Cast<Transform>();
+		}
+		return found.gameObject;
 	}
 
 	// The save stays where a second run finds it: under the user's local app data, else the working folder.

@@ -16,21 +16,25 @@ public class ScreenTests : GameOnAFreshSave
 	}
 
 	[Fact]
-	public void TheMenuOpensTheSettingsWhereTheMusicIsSwitchedOffAndSaved()
+	public void TheSettingsRowsSwitchTheMusicOffSetTheSoundToHalfAndTheLanguageToGermanAndSaveThem()
 	{
 		StartGame();
 		TestGame.Click("UI Root/Camera/MainMenu/MainMenuPanel/Settings");
 		TestGame.RunUntil(() => MainGUIFSM.Instance.SettingsFSM.CurrentStateName == "On" && SettingsPanel.HasInstance());
 		Assert.True(SettingsPanel.Instance.gameObject.activeInHierarchy);
+		GameObject Row(string key) => SettingsPanel.Instance.Grid.Items.Single(item => item.GetComponentInChildren<UILocalize>().key == key);
 
-		UISlider music = SettingsPanel.Instance.Grid.Items.Select(item => item.GetComponent<UISlider>())
-			.Single(slider => slider != null && slider.GetComponentInChildren<UILocalize>().key == "Settings.Music");
-		music.value = 0;
+		UICamera.Drag(Row("Settings.Music"), new Vector2(-500, 0));
+		UICamera.Click(Row("Settings.Sound"));
+		UICamera.Click(Row("Settings.Language"));
+		UICamera.Click(Row("Settings.Language").transform.Find("Drop-down List/German").gameObject);
 		Engine.Step(1f / 30);
 
-		Assert.Equal(0, LocalSettings.Instance.MusicVolume);
 		var saved = Protobufs.StringToData<LocalSettingsData>(PlayerPrefs.GetString("LocalSettings"));
 		Assert.Equal(0, saved.MusicVolume);
+		Assert.Equal(0.5f, saved.SoundVolume, 3);
+		Assert.Equal("German", saved.Language);
+		Assert.Equal("German", Localization.language);
 	}
 
 	[Fact]

@@ -1,4 +1,5 @@
-// Stand-in for the game's server: a small HTTP server on 127.0.0.1 that keeps what the game sends in memory and answers from it.
+// Stand-in for the game's server: a small HTTP server on 127.0.0.1 that keeps what the game sends in memory and answers from it;
+// each request is printed with its answer's status.
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -110,6 +111,7 @@ namespace GameServer
 						answer = e.Message;
 					}
 				}
+				Console.WriteLine("GameServer: " + context.Request.HttpMethod + " " + path + context.Request.Url.Query + " answered " + status);
 				byte[] bytes = Encoding.UTF8.GetBytes(answer);
 				context.Response.StatusCode = status;
 				context.Response.ContentType = status == 200 ? "application/json" : "text/plain";

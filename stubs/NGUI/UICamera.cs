@@ -1,4 +1,4 @@
-// Stand-in for the UI library: the camera that hands input to the interface; clicks arrive through Click.
+// Stand-in for the UI library: the camera that hands input to the interface; clicks and drags arrive through Click and Drag.
 using UnityEngine;
 
 public class UICamera : MonoBehaviour
@@ -33,14 +33,29 @@ public class UICamera : MonoBehaviour
 	/// </summary>
 	public static void Click(GameObject go)
 	{
+		Drag(go, Vector2.zero);
+	}
+
+	/// <summary>
+	/// Presses the object as Click does, moves the pointer by delta screen pixels (OnDrag(delta)) and lets go; a press that
+	/// does not move is a tap, and the object gets OnClick too.
+	/// </summary>
+	public static void Drag(GameObject go, Vector2 delta)
+	{
 		if (go == null) return;
 		Vector2 pos = ScreenPosition(go);
 		Input.mousePosition = pos;
 		Collider collider = NGUITools.FindInParents<Collider>(go);
 		GameObject target = collider != null ? collider.gameObject : go;
 		Send(target, "OnPress", true, pos);
+		if (delta != Vector2.zero)
+		{
+			pos += delta;
+			Input.mousePosition = pos;
+			Send(target, "OnDrag", delta, pos);
+		}
 		Send(target, "OnPress", false, pos);
-		Send(target, "OnClick", null, pos);
+		if (delta == Vector2.zero) Send(target, "OnClick", null, pos);
 	}
 
 	private static void Send(GameObject go, string message, object value, Vector2 pos)

@@ -1,4 +1,5 @@
-// Stand-in for the UI library: a text field holding its value, its default text and its onSubmit list.
+// Stand-in for the UI library: a text field holding its value, its default text and its onSubmit list; a press selects
+// it, and while selected it takes the text typed (Input.inputString) and submits it on Return.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -13,8 +14,19 @@ public class UIInput : MonoBehaviour
 	[SerializeField] private string mValue = "";
 	[SerializeField] private string mDefaultText = "";
 
+	/// <summary>The field that has the keyboard focus: the one last pressed.</summary>
+	public static UIInput selection;
+
 	/// <summary>Whether the field has the keyboard focus.</summary>
-	public bool isSelected { get; set; }
+	public bool isSelected
+	{
+		get { return selection == this; }
+		set
+		{
+			if (value) selection = this;
+			else if (selection == this) selection = null;
+		}
+	}
 
 	public string value
 	{
@@ -32,5 +44,24 @@ public class UIInput : MonoBehaviour
 	{
 		get { return mDefaultText; }
 		set { mDefaultText = value; }
+	}
+
+	protected virtual void OnPress(bool pressed)
+	{
+		if (pressed && enabled) isSelected = true;
+	}
+
+	/// <summary>While selected, the text typed in a frame is added to the value, and Return submits it.</summary>
+	protected virtual void Update()
+	{
+		if (!isSelected) return;
+		if (Input.inputString.Length > 0) value += Input.inputString;
+		if (Input.GetKeyDown(KeyCode.Return)) Submit();
+	}
+
+	/// <summary>Runs onSubmit while current is this field.</summary>
+	public void Submit()
+	{
+		EventDelegate.Execute(onSubmit, ref current, this);
 	}
 }

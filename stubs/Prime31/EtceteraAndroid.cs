@@ -1,4 +1,5 @@
-// Stand-in for the Prime31 Etcetera Android plugin: notifications, alerts, review prompt and SMS composer; nothing is shown.
+// Stand-in for the Prime31 Etcetera Android plugin: notifications, alerts, review prompt and SMS composer. Nothing is shown:
+// each notification scheduled or cancelled and each alert is printed, and an alert is answered through AnswerAlert.
 using System;
 using System.Collections.Generic;
 
@@ -16,6 +17,9 @@ public static class EtceteraAndroid
 
 	private static int nextRequestCode = 1;
 
+	// The buttons of the alert on the screen; none while no alert is shown.
+	private static string[] alertButtons = new string[0];
+
 	/// <summary>The notifications scheduled on the device and not cancelled.</summary>
 	public static readonly List<Notification> ScheduledNotifications = new List<Notification>();
 
@@ -25,6 +29,7 @@ public static class EtceteraAndroid
 
 	public static void cancelAllNotifications()
 	{
+		foreach (Notification n in ScheduledNotifications) UnityEngine.Debug.Log("Etcetera: notification " + n.RequestCode + " cancelled");
 		ScheduledNotifications.Clear();
 	}
 
@@ -40,6 +45,7 @@ public static class EtceteraAndroid
 			TickerText = tickerText,
 			ExtraData = extraData
 		});
+		UnityEngine.Debug.Log("Etcetera: notification " + requestCode + " scheduled in " + secondsFromNow + " s: " + title + " / " + subtitle);
 		return requestCode;
 	}
 
@@ -59,9 +65,21 @@ public static class EtceteraAndroid
 
 	public static void showAlert(string title, string message, string positiveButton)
 	{
+		showAlert(title, message, positiveButton, null);
 	}
 
 	public static void showAlert(string title, string message, string positiveButton, string negativeButton)
 	{
+		alertButtons = negativeButton == null ? new[] { positiveButton } : new[] { positiveButton, negativeButton };
+		UnityEngine.Debug.Log("Etcetera: alert " + title + ": " + message + " [" + string.Join("] [", alertButtons) + "]");
+	}
+
+	/// <summary>Presses that button of the alert on the screen, which closes it and raises alertButtonClickedEvent; false when it has none of that name.</summary>
+	public static bool AnswerAlert(string button)
+	{
+		if (Array.IndexOf(alertButtons, button) < 0) return false;
+		alertButtons = new string[0];
+		EtceteraAndroidManager.FireAlertButtonClicked(button);
+		return true;
 	}
 }

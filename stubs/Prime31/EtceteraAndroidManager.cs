@@ -4,4 +4,9 @@ using System;
 public static class EtceteraAndroidManager
 {
 	public static event Action<string> alertButtonClickedEvent;
+
+	internal static void FireAlertButtonClicked(string button)
+	{
+		if (alertButtonClickedEvent != null) alertButtonClickedEvent(button);
+	}
 }

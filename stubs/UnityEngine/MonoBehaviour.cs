@@ -169,6 +169,7 @@ namespace UnityEngine
 			Input.EndFrame();
 			Resources.Clear();
 			Application.loadedLevelName = "";
+			Application.quitRequested = false;
 		}
 
 		/// <summary>Sends OnApplicationPause(paused) to every script, as the engine does when the app loses or regains focus.</summary>

@@ -44,13 +44,18 @@ namespace UnityEngine
 		private static readonly HashSet<KeyCode> down = new HashSet<KeyCode>(), up = new HashSet<KeyCode>();
 
 		public static Vector3 mousePosition { get; set; }
+		/// <summary>The text typed during this frame.</summary>
+		public static string inputString { get; private set; } = "";
 		public static bool GetKeyDown(KeyCode key) { return down.Contains(key); }
 		public static bool GetKeyUp(KeyCode key) { return up.Contains(key); }
 
 		/// <summary>Host feed: the key counts as pressed during the next frame.</summary>
 		public static void SetKeyDown(KeyCode key) { down.Add(key); }
 
-		internal static void EndFrame() { down.Clear(); up.Clear(); }
+		/// <summary>Host feed: the text counts as typed during the next frame.</summary>
+		public static void SetInputString(string text) { inputString = text ?? ""; }
+
+		internal static void EndFrame() { down.Clear(); up.Clear(); inputString = ""; }
 	}
 
 	public static class Screen
@@ -210,7 +215,9 @@ namespace UnityEngine
 		}
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
-		public static void Quit() { Debug.Log("Application.Quit"); }
+		/// <summary>Set once the game calls Quit: the host ends its run.</summary>
+		public static bool quitRequested { get; internal set; }
+		public static void Quit() { Debug.Log("Application.Quit"); quitRequested = true; }
 	}
 
 	public static class Resources
