@@ -23,12 +23,9 @@ public static class Analytics
 		FlurryService.LogEvent(eventName, parameter0, value0);
 	}
 
-	/// <summary>
-	/// Only the first parameter pair is forwarded; parameter1 and value1 are dropped.
-	/// </summary>
 	public static void LogEvent(string eventName, string parameter0, string value0, string parameter1, string value1)
 	{
-		FlurryService.LogEvent(eventName, parameter0, value0);
+		FlurryService.LogEvent(eventName, parameter0, value0, parameter1, value1);
 	}
 	
 	public static void LogEvent(string eventName, string parameter0, string value0, string parameter1, string value1, string parameter2, string value2)
