@@ -163,6 +163,24 @@ public class MapMenuTests : GameOnAFreshSave
 	}
 
 	[Fact]
+	public void ThePausesSettingsButtonOpensTheSettingsAndClosingThemReturnsToThePause()
+	{
+		PlayTheFirstStageFromTheMap();
+		TestGame.RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == "Play");
+		const string pause = "UI Root/Camera/Level/LevelPause/LevelPause/Dialog";
+		Click("UI Root/Camera/Game/Hud/Pause");
+		TestGame.RunUntil(() => GameObject.Find(pause + "/Settings") != null);
+
+		Click(pause + "/Settings");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Settings/Settings/Dialog/Close") != null);
+		Assert.Equal("On", MainGUIFSM.Instance.SettingsFSM.CurrentStateName);
+		Click("UI Root/Camera/Settings/Settings/Dialog/Close");
+		TestGame.RunUntil(() => MainGUIFSM.Instance.SettingsFSM.CurrentStateName == "Off");
+		Assert.Equal("Pause", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
+		Assert.NotNull(GameObject.Find(pause + "/Resume"));
+	}
+
+	[Fact]
 	public void EscapeDuringALevelsIntroLeavesTheLevelForTheMap()
 	{
 		PlayTheFirstStageFromTheMap();
