@@ -28,10 +28,10 @@ internal static class Program
 			// The game's scripts, as the engine loads them before the first screen.
 			Assembly.Load(new AssemblyName("LorbeLia"));
 			string[] levels = ContentLoader.Install(Path.Combine(AppContext.BaseDirectory, "Resources"));
-			if (Array.IndexOf(levels, "Main") < 0)
-				System.Console.WriteLine("Host: Main can't be loaded as a screen: there is no Resources/Scenes/Main.json.");
+			if (levels.Length == 0)
+				System.Console.WriteLine("Host: no screen can be loaded: there is no Resources/Scenes/*.json.");
 			else
-				Application.LoadLevel("Main");
+				Application.LoadLevel(0);
 			Engine.Step(FrameTime);
 
 			string line;

@@ -15,6 +15,8 @@ namespace UnityEngine
 	///
 	/// Files, under the resources folder (paths use '/', without the extension):
 	///   Scenes/&lt;name&gt;.json   a screen: an array of root objects; registered as a level by its name.
+	///   Scenes/BuildOrder.txt  the build's screen numbers: a screen name a line, the first is level 0;
+	///                         the screens it leaves out follow by name.
 	///   &lt;path&gt;.json          a prefab (an object, built once as an asset and copied by Instantiate) or
 	///                         a data asset (a ScriptableObject: {"type": "CampaignDesc", "fields": {...}}),
 	///                         loaded by Resources.Load(path).
@@ -50,15 +52,17 @@ namespace UnityEngine
 			AllowTrailingCommas = true
 		};
 
-		/// <summary>Sets Resources.Loader and registers every Scenes/*.json as a level (Main first); returns the level names.</summary>
+		/// <summary>Sets Resources.Loader and registers every Scenes/*.json as a level in build order; returns the level names.</summary>
 		public static string[] Install(string resourcesFolder)
 		{
 			folder = resourcesFolder;
 			Resources.Loader = Load;
 			string scenes = Path.Combine(folder, "Scenes");
+			string orderFile = Path.Combine(scenes, "BuildOrder.txt");
+			List<string> order = File.Exists(orderFile) ? File.ReadAllLines(orderFile).Select(l => l.Trim()).ToList() : new List<string>();
 			string[] names = Directory.Exists(scenes)
 				? Directory.GetFiles(scenes, "*.json").Select(Path.GetFileNameWithoutExtension)
-					.OrderBy(n => n == "Main" ? 0 : 1).ThenBy(n => n, StringComparer.Ordinal).ToArray()
+					.OrderBy(n => order.IndexOf(n) is int i && i >= 0 ? i : order.Count).ThenBy(n => n, StringComparer.Ordinal).ToArray()
 				: new string[0];
 			foreach (string name in names)
 			{

@@ -98,7 +98,7 @@ namespace UnityEngine
 		private static Dictionary<string, string> values;
 
 		// One entry a line: key, tab, value, with backslash escapes for tabs, newlines and backslashes.
-		private static string FilePath
+		internal static string FilePath
 		{
 			get
 			{
@@ -191,8 +191,8 @@ namespace UnityEngine
 			return op;
 		}
 
-		// The level is built when the frame ends (at once outside a frame, but an asynchronous load never
-		// before the next frame ends), as the engine does.
+		// The level is built when the frame ends (at once outside a frame, but an asynchronous load or one asked
+		// for while a level is built never before the next frame ends), as the engine does.
 		private static void Load(string name, bool additive, AsyncOperation op)
 		{
 			Action load = levels.FirstOrDefault(l => l.Key == name).Value;
@@ -204,10 +204,13 @@ namespace UnityEngine
 			Engine.AtEndOfFrame(() =>
 			{
 				if (!additive) { Engine.UnloadScene(); loadedLevelName = name; }
-				load();
+				loading = true;
+				try { load(); }
+				finally { loading = false; }
 				if (op != null) op.isDone = true;
-			}, op != null);
+			}, op != null || loading);
 		}
+		private static bool loading;
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		public static void Quit() { Debug.Log("Application.Quit"); }
