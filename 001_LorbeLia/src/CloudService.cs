@@ -1,9 +1,8 @@
-// Stand-in for the cloud copy of the save: this machine has no cloud storage, so it holds nothing and raises nothing.
 using System;
 
 /// <summary>
-/// The cloud copy of the settings. There is no cloud storage on this machine: it holds nothing
-/// and never reports a change.
+/// The cloud copy of the settings, kept in the platform's cloud storage; DataChanged tells that it
+/// changed there.
 /// </summary>
 public class CloudService : Singleton<CloudService>
 {
@@ -11,6 +10,22 @@ public class CloudService : Singleton<CloudService>
 
 	public string GetString(string key, string defaultValue)
 	{
-		return defaultValue;
+		return CloudStorage.GetString(key) ?? defaultValue;
+	}
+
+	protected override void Initialize()
+	{
+		CloudStorage.DataChanged += OnDataChanged;
+	}
+
+	protected override void Shutdown()
+	{
+		CloudStorage.DataChanged -= OnDataChanged;
+	}
+
+	void OnDataChanged()
+	{
+		if (DataChanged != null)
+			DataChanged();
 	}
 }

@@ -126,6 +126,8 @@ namespace UnityEngine
 		internal static readonly List<GameObject> built = new List<GameObject>();
 		internal static bool building;
 		internal static bool inFrame;
+		/// <summary>The platform stand-ins look for news here, on the main thread, as the engine hands on the device's callbacks.</summary>
+		internal static event Action FrameStarted;
 
 		/// <summary>Runs one frame: time advances, scripts start and update, coroutines resume, destroyed objects go.</summary>
 		public static void Step(float deltaTime)
@@ -134,6 +136,7 @@ namespace UnityEngine
 			try
 			{
 				Time.Advance(deltaTime);
+				FrameStarted?.Invoke();
 				MonoBehaviour[] live = Behaviours();
 				// A script destroyed before its first frame, as an input handler may do between frames, never starts.
 				foreach (MonoBehaviour mb in live)

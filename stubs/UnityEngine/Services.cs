@@ -111,16 +111,21 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (values != null) return values;
-				values = new Dictionary<string, string>();
-				if (File.Exists(FilePath))
-					foreach (string line in File.ReadAllLines(FilePath))
-					{
-						int tab = line.IndexOf('\t');
-						if (tab > 0) values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
-					}
-				return values;
+				return values ?? (values = ReadFile(FilePath));
 			}
+		}
+
+		/// <summary>The entries of a file in this format (none when there is no file).</summary>
+		internal static Dictionary<string, string> ReadFile(string path)
+		{
+			var entries = new Dictionary<string, string>();
+			if (File.Exists(path))
+				foreach (string line in File.ReadAllLines(path))
+				{
+					int tab = line.IndexOf('\t');
+					if (tab > 0) entries[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+				}
+			return entries;
 		}
 
 		private static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
