@@ -103,7 +103,7 @@ namespace UnityEngine
 		private static Dictionary<string, string> values;
 
 		// One entry a line: key, tab, value, with backslash escapes for tabs, newlines and backslashes.
-		private static string FilePath
+		internal static string FilePath
 		{
 			get
 			{
@@ -116,16 +116,21 @@ namespace UnityEngine
 		{
 			get
 			{
-				if (values != null) return values;
-				values = new Dictionary<string, string>();
-				if (File.Exists(FilePath))
-					foreach (string line in File.ReadAllLines(FilePath))
-					{
-						int tab = line.IndexOf('\t');
-						if (tab > 0) values[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
-					}
-				return values;
+				return values ?? (values = ReadFile(FilePath));
 			}
+		}
+
+		/// <summary>The entries of a file in this format (none when there is no file).</summary>
+		internal static Dictionary<string, string> ReadFile(string path)
+		{
+			var entries = new Dictionary<string, string>();
+			if (File.Exists(path))
+				foreach (string line in File.ReadAllLines(path))
+				{
+					int tab = line.IndexOf('\t');
+					if (tab > 0) entries[Unescape(line.Substring(0, tab))] = Unescape(line.Substring(tab + 1));
+				}
+			return entries;
 		}
 
 		private static string Escape(string s) { return s.Replace("\\", "\\\\").Replace("\t", "\\t").Replace("\n", "\\n").Replace("\r", "\\r"); }
@@ -196,8 +201,8 @@ namespace UnityEngine
 			return op;
 		}
 
-		// The level is built when the frame ends (at once outside a frame, but an asynchronous load never
-		// before the next frame ends), as the engine does.
+		// The level is built when the frame ends (at once outside a frame, but an asynchronous load or one asked
+		// for while a level is built never before the next frame ends), as the engine does.
 		private static void Load(string name, bool additive, AsyncOperation op)
 		{
 			Action load = levels.FirstOrDefault(l => l.Key == name).Value;
@@ -209,10 +214,13 @@ namespace UnityEngine
 			Engine.AtEndOfFrame(() =>
 			{
 				if (!additive) { Engine.UnloadScene(); loadedLevelName = name; }
-				load();
+				loading = true;
+				try { load(); }
+				finally { loading = false; }
 				if (op != null) op.isDone = true;
-			}, op != null);
+			}, op != null || loading);
 		}
+		private static bool loading;
 
 		public static void OpenURL(string url) { Debug.Log("OpenURL: " + url); }
 		/// <summary>Set once the game calls Quit: the host ends its run.</summary>
