@@ -1,4 +1,4 @@
-// The start: plays the engine's part for the game. It starts the game server stand-in, loads the first screen,
+// The start: plays the engine's part for the game. It starts the game server stand-in (on its state file), loads the first screen,
 // runs the frame loop and hands on the player's input from standard input, a line each:
 //   click <object path>   clicks the object, as the UI library does (GameObject.Find path)
 //   key <KeyCode>         presses the key during the next frame
@@ -18,12 +18,12 @@ internal static class Program
 
 	private static int Main()
 	{
-		using (var server = new LocalGameServer())
+		if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH")))
+			Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", SavePath());
+		using (var server = new LocalGameServer(ServerStatePath()))
 		{
 			server.Start();
 			Environment.SetEnvironmentVariable("WWW_HOST_MAP", GameServerHost + "=" + server.BaseUrl);
-			if (string.IsNullOrEmpty(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH")))
-				Environment.SetEnvironmentVariable("PLAYERPREFS_PATH", SavePath());
 
 			// The game's scripts, as the engine loads them before the first screen.
 			Assembly.Load(new AssemblyName("LorbeLia"));
@@ -75,5 +75,14 @@ internal static class Program
 		string folder = Environment.GetFolderPath(Environment.SpecialFolder.LocalApplicationData);
 		if (string.IsNullOrEmpty(folder)) folder = Directory.GetCurrentDirectory();
 		return Path.Combine(folder, "LorbeLia", "playerprefs.txt");
+	}
+
+	// The game server's players, scores, games and challenges stay in GAMESERVER_STATE_PATH, by default
+	// gameserver.json beside the save, so that the saves of one folder meet the same server run after run.
+	private static string ServerStatePath()
+	{
+		string path = Environment.GetEnvironmentVariable("GAMESERVER_STATE_PATH");
+		if (!string.IsNullOrEmpty(path)) return path;
+		return Path.Combine(Path.GetDirectoryName(Path.GetFullPath(Environment.GetEnvironmentVariable("PLAYERPREFS_PATH"))), "gameserver.json");
 	}
 }

@@ -103,6 +103,7 @@ namespace GameServer
 					try
 					{
 						answer = Handle(context.Request.HttpMethod, path, context.Request.QueryString, string.IsNullOrEmpty(body) ? null : JsonNode.Parse(body) as JsonObject, out status);
+						if (context.Request.HttpMethod == "POST") SaveState();
 					}
 					catch (System.Text.Json.JsonException e)
 					{
