@@ -111,9 +111,10 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 		Singleton<MultiplayerServer>.Instance.LocalPlayerUpdatedEvent += OnPlayerLoaded;
 		Singleton<MultiplayerServer>.Instance.LoggedInEvent += OnPlayerLoggedIn;
 		// Removing first keeps a repeated InitializeService from subscribing twice. Removing a
-		// handler that is absent does nothing.
-		Stage.LevelGameplayEndedEvent -= OnLevelGameplayEnded;
-		Stage.LevelGameplayEndedEvent += OnLevelGameplayEnded;
+		// handler that is absent does nothing. The game log is made once the level's result is in:
+		// LevelStats, which starts before this service, sets it on the same event.
+		Stage.LevelEndedEvent -= OnLevelEnded;
+		Stage.LevelEndedEvent += OnLevelEnded;
 		Singleton<FacebookService>.Instance.AddMeUpdatedEvent(MeUpdated);
 		Singleton<GameCenterService>.Instance.AddMeUpdatedEvent(MeUpdated);
 		Singleton<TwitterService>.Instance.AddMeUpdatedEvent(MeUpdated);
@@ -221,7 +222,7 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 		return Challenges.FindAny((MultiplayerChallenge challenge) => user.MatchesIdIn(null, challenge.ToFacebookId, null, challenge.ToGameCenterId, null, null));
 	}
 
-	private void OnLevelGameplayEnded(LevelDesc levelDesc, LevelEndType levelEndType)
+	private void OnLevelEnded(LevelDesc levelDesc, LevelEndType levelEndType)
 	{
 		// Sorting a copy leaves SelectedCardNames untouched, and the same set of cards always
 		// gives the same order.
@@ -241,7 +242,7 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 		{
 			LevelName = levelDesc.Name,
 			Score = Singleton<LevelStats>.Instance.Score,
-			GoldGained = Singleton<LevelStats>.Instance.RewardGained.Gold,
+			GoldGained = Singleton<LevelStats>.Instance.TotalGoldGained,
 			SelectedCardNames = list,
 			CardUses = list2,
 			PlayerId = Singleton<BrimedorUserService>.Instance.MyId,
