@@ -61,14 +61,22 @@ public class SocialTests : IDisposable
 
 		LeaderboardService.Get(id, true).MyScore = 120;
 		RunUntil(() => Server.Requests.Exists(request => request.Key.Contains("UpdateScore")));
+
+		Assert.Equal(120, MyScoreFromTheServer(id));
+	}
+
+	/// <summary>
+	/// The player's score on the board once the game server has answered, with the one in the save set to 0.
+	/// </summary>
+	internal static int MyScoreFromTheServer(LeaderboardId id)
+	{
 		GameProgress.SetScore(id, 0);
 		Leaderboard board = LeaderboardService.Get(id, false);
 		bool updated = false;
 		board.UpdatedEvent += () => updated = true;
 		board.TryToLoad();
 		RunUntil(() => updated);
-
-		Assert.Equal(120, board.Entries[board.MyIndex].Score);
+		return board.Entries[board.MyIndex].Score;
 	}
 
 	[Fact]
@@ -101,7 +109,7 @@ public class SocialTests : IDisposable
 	/// <summary>
 	/// The next Facebook login succeeds as me, and the Graph API knows me and my friends.
 	/// </summary>
-	private static void SignInToFacebook(string myId, params string[] friendIdsAndNames)
+	internal static void SignInToFacebook(string myId, params string[] friendIdsAndNames)
 	{
 		string token = "token-" + myId;
 		FB.SignInForTest(myId, token);
