@@ -1,10 +1,12 @@
+using System.Linq;
 using UnityEngine;
 using Xunit;
 using static TestGame;
 
 /// <summary>
 /// The player's way through the first level, as the host hands on the clicks: the menu's play button, the first stage
-/// on the map, the preview's play button, the troll card and a tile in the vikings' lane, then the victory panel.
+/// on the map, the preview's play button, the troll card and a tile in the vikings' lane, then the victory panel; and the
+/// level's game log that the game server gets.
 /// </summary>
 [Collection("Engine")]
 public class PlayFromTheMapTests : GameOnAFreshSave
@@ -39,6 +41,7 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		Assert.Equal(new Grid(3, 2), troll.Grid);
 		Assert.Equal(stage.Level.Food - 50, stage.Food.Value);
 		Assert.Null(GameObject.Find("UI Root/Camera/Level/LevelVictory/LevelVictory"));
+		stage.Score = 40;
 
 		Wait(20);
 		Assert.Equal("Victory", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
@@ -52,5 +55,21 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		Assert.Equal("Map", MainGUIFSM.Instance.MainFSM.CurrentStateName);
 		Assert.Same(second, stage.Current);
 		Assert.NotNull(GameObject.Find("Campaign/Stages/Stage2/Unlocked"));
+
+		// The game log of the level goes to the game server with the player's next update.
+		RunUntil(() => GameLog() != null);
+		GameLogUpdate log = GameLog();
+		Assert.Equal("Victory", log.Status);
+		Assert.Equal(40, log.Score);
+		Assert.Equal(110, log.GoldGained);
+		Assert.NotNull(log.ClientVersion);
+	}
+
+	private static GameLogUpdate GameLog()
+	{
+		string me = Singleton<BrimedorUserService>.Instance.MyId;
+		return Server.Requests.Where(request => request.Key == "UpdatePlayer")
+			.Select(request => RestTools.JsonToObject<PlayerUpdateRequest>(request.Value))
+			.Where(update => update._id == me && update.GameLogs != null).SelectMany(update => update.GameLogs).FirstOrDefault();
 	}
 }
