@@ -52,6 +52,29 @@ public class ScreenTests : GameOnAFreshSave
 	}
 
 	[Fact]
+	public void WithTooLittleGoldTheShopTurnsToItsRichesTabWhoseInAppItemTheBillingRefuses()
+	{
+		StartGame();
+		ShopInventory.Instance.Unlock();
+		ShopInventory.Instance.AddShopItem(ShopItemRegistry.FindByName("Troll_Slingshot"));
+		TestGame.Click("UI Root/Camera/MainMenu/MainMenuPanel/Shop");
+		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Shop/Shop/Grid/ShopItem") != null && ShopService.Instance.IsInitialized);
+		const string item = "UI Root/Camera/Shop/Shop/Grid/ShopItem";
+		Assert.Equal("Troll_Slingshot", GameObject.Find(item).GetComponent<ShopItem>().Desc.Name);
+
+		TestGame.Click(item);
+		TestGame.Wait(0.1f);
+		Assert.Same(ShopItemRegistry.Riches_Gold1, GameObject.Find(item).GetComponent<ShopItem>().Desc);
+		bool refused = false;
+		ShopService.Instance.ProductPurchaseCancelled += () => refused = true;
+		TestGame.Click(item);
+
+		TestGame.RunUntil(() => refused);
+		Assert.Equal(0, GameProgress.Instance.Gold.Value);
+		Assert.False(GameProgress.Instance.PremiumShopItemPurchased);
+	}
+
+	[Fact]
 	public void TheGateScreenOpensAGateOnlyForEnoughStars()
 	{
 		StartGame();

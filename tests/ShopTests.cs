@@ -53,6 +53,21 @@ public class ShopTests : IDisposable
 	}
 
 	[Fact]
+	public void AGoldItemIsBoughtOnceAndThenLeavesTheShop()
+	{
+		var item = ShopItem("Troll_Club", PurchaseType.NonConsumable, 300, 0f);
+		StartGame();
+		Singleton<GameProgress>.Instance.Gold.UpdateValueAndApparentImmediate(700);
+		Singleton<ShopInventory>.Instance.AddShopItem(item);
+
+		Singleton<ShopInventory>.Instance.PurchaseShopItem(item);
+		Singleton<ShopInventory>.Instance.PurchaseShopItem(item);
+
+		Assert.Equal(400, Singleton<GameProgress>.Instance.Gold.Value);
+		Assert.DoesNotContain(item, Singleton<ShopInventory>.Instance.Items);
+	}
+
+	[Fact]
 	public void AGoldItemThePlayerCannotAffordIsNotBought()
 	{
 		var item = ShopItem("Troll_Club", PurchaseType.NonConsumable, 300, 0f);

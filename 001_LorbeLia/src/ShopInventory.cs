@@ -27,6 +27,8 @@ public class ShopInventory : ServiceSingleton<ShopInventory> {
     private SceneLoad shopScene = new SceneLoad();
 
     private readonly List<ShopItemDesc> items = new List<ShopItemDesc>();
+    private ShopItemTab[] tabs = new ShopItemTab[0];
+    private ShopItemTab tab;
 
     /// <summary>
     /// The unlocked, active shop items in sort order.
@@ -131,11 +133,16 @@ public class ShopInventory : ServiceSingleton<ShopInventory> {
 
     /// <summary>
     /// A free item is given, a gold item is paid from the player's gold, and anything else is an
-    /// in app purchase that ShopService completes.
+    /// in app purchase that ShopService completes. A bought item is not sold again, nor one whose
+    /// cards and shop items the player already has (CanBeBought) unless it gives gold.
     /// </summary>
     public void PurchaseShopItem(ShopItemDesc shopItemDesc) {
         if (shopItemDesc == null) {
             LogErrorNullRef("Shop", "shopItemDesc", this);
+            return;
+        }
+        if (shopItemDesc.IsBought || !shopItemDesc.CanBeBought && !shopItemDesc.Reward.HasGold) {
+            Log.Info("Shop", shopItemDesc.Name + " can't be bought again", this);
             return;
         }
         if (shopItemDesc.IsFree) {
@@ -184,14 +191,27 @@ public class ShopInventory : ServiceSingleton<ShopInventory> {
     private void OnShopSceneLoaded(GameScene gameScene) {
         if (grid == null && gameScene.GameObject != null) {
             grid = gameScene.GameObject.GetComponentInChildren<StretchGridLayout>();
+            tabs = gameScene.GameObject.GetComponentsInChildren<ShopItemTab>();
+            tab = tabs.Length > 0 ? tabs[0] : null;
             UpdateLayout();
         }
+    }
+
+    /// <summary>
+    /// The grid lists the items of the tab's flags.
+    /// </summary>
+    public void SelectTab(ShopItemTab shopItemTab) {
+        tab = shopItemTab;
+        UpdateLayout();
     }
 
     public void HighlightAndScroll(MonoBehaviour source, ShopItemDesc shopItemDesc) {
         ShowShopItemPanel(source);
         if (grid == null || shopItemDesc == null) {
             return;
+        }
+        if (tab != null && !shopItemDesc.IsAnyFlag(tab.Flags)) {
+            SelectTab(tabs.FindFirstOrDefault(other => shopItemDesc.IsAnyFlag(other.Flags)));
         }
         var shopItem = grid.FindItem<ShopItem>(item => item.Desc == shopItemDesc);
         if (shopItem != null) {
@@ -248,6 +268,9 @@ public class ShopInventory : ServiceSingleton<ShopInventory> {
                 AddShopItem(shopItemDesc.ShopItemsToUnlock[i]);
             }
         }
+        if (shopItemDesc.IsBought && items.Remove(shopItemDesc)) {
+            UpdateLayout();
+        }
         progress.SetDirty();
     }
 
@@ -255,7 +278,7 @@ public class ShopInventory : ServiceSingleton<ShopInventory> {
         items.Clear();
         for (int i = 0; i < ShopItemRegistry.Items.Count; i++) {
             var item = ShopItemRegistry.Items[i];
-            if (item != null && !item.Deactivated && item.IsUnlocked) {
+            if (item != null && !item.Deactivated && item.IsUnlocked && !item.IsBought) {
                 items.Add(item);
             }
         }
@@ -269,7 +292,11 @@ public class ShopInventory : ServiceSingleton<ShopInventory> {
         }
         grid.DestroyItemsImmediate();
         for (int i = 0; i < items.Count; i++) {
-            grid.CreateItem<ShopItem>(shopItemPrefab).UpdateLayout(items[i]);
+            if (tab == null || items[i].IsAnyFlag(tab.Flags)) {
+                var shopItem = grid.CreateItem<ShopItem>(shopItemPrefab);
+                shopItem.ShopItemTab = tab;
+                shopItem.UpdateLayout(items[i]);
+            }
         }
         grid.Reposition();
     }
