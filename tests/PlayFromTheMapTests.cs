@@ -53,4 +53,28 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		Assert.Same(second, stage.Current);
 		Assert.NotNull(GameObject.Find("Campaign/Stages/Stage2/Unlocked"));
 	}
+
+	[Fact]
+	public void WinningTheStageBeforeTheFirstOfferStageOffersALikeThatOpensThePage()
+	{
+		ShopInventory.Instance.Unlock();
+		Campaign.Instance.UnlockStage(StageRegistry.Forest_6);
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		Wait(2);
+		Click("Campaign/Stages/Forest6");
+		Wait(1);
+		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		Wait(9);
+		Click("UI Root/Camera/Game/Hud/Trolls/Slot1");
+		Click("Grid(Clone)/3,2");
+		Wait(20);
+		Assert.True(Campaign.Instance.IsStageUnlocked(OfferService.Instance.FirstOfferStage));
+
+		Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue");
+		Wait(1);
+		Assert.Equal(1, GameProgress.Instance.FindOffer(OfferRegistry.FacebookLikeOffer).ViewCount);
+		Click("UI Root/Camera/Popup/DialogPopup/DialogPopup/Ok");
+
+		Assert.True(GameProgress.Instance.AskedForFacebookLike);
+	}
 }
