@@ -125,17 +125,33 @@ public class MapMenuTests : GameOnAFreshSave
 		Assert.Null(GameObject.Find(map));
 	}
 
-	[Fact]
-	public void AnUnknownPromoCodeFromTheSettingsIsRefused()
+	private const string popup = "UI Root/Camera/Popup/PromoCodePopup/PromoCodePopup";
+
+	// The settings' promo code row, its popup and the code entered in it, sent with the popup's Ok.
+	private static void EnterAPromoCodeFromTheSettings(string code)
 	{
 		Click("UI Root/Camera/MainMenu/MainMenuPanel/Settings");
 		TestGame.RunUntil(() => SettingsPanel.HasInstance() && SettingsPanel.Instance.Grid.Items.Count > 0);
 		UICamera.Click(SettingsPanel.Instance.Grid.Items.Single(item => item.GetComponentInChildren<UILocalize>().key == "Settings.PromoCode"));
-		const string popup = "UI Root/Camera/Popup/PromoCodePopup/PromoCodePopup";
 		TestGame.RunUntil(() => GameObject.Find(popup + "/Ok") != null);
-
-		GameObject.Find(popup + "/Input").GetComponent<UIInput>().value = "NO-SUCH-CODE";
+		GameObject.Find(popup + "/Input").GetComponent<UIInput>().value = code;
 		Click(popup + "/Ok");
+	}
+
+	[Fact]
+	public void APromoCodeFromTheServersTableAddsItsGoldAndCard()
+	{
+		int gold = GameProgress.Instance.Gold.Value;
+		EnterAPromoCodeFromTheSettings("TROLLGIFT");
+
+		TestGame.RunUntil(() => GameProgress.Instance.Gold.Value == gold + 500);
+		Assert.True(Deck.Instance.Contains(CardRegistry.CardSpell_SP_Fireball));
+	}
+
+	[Fact]
+	public void AnUnknownPromoCodeFromTheSettingsIsRefused()
+	{
+		EnterAPromoCodeFromTheSettings("NO-SUCH-CODE");
 		UILocalize description = GameObject.Find(popup + "/Description").GetComponent<UILocalize>();
 		TestGame.RunUntil(() => description.key == "PromoCode.Error");
 		Assert.True(GameObject.Find(popup + "/Ok").GetComponent<UIButton>().isEnabled);

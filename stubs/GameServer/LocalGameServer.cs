@@ -15,7 +15,8 @@ namespace GameServer
 	/// Answers the paths of RestTools and its callers with the JSON of the game's own model classes:
 	/// verifyreceipt/googleplay, verifyreceipt/ios, ClaimCode, LogPurchase, UpdateScore, Scores, Map,
 	/// configuration, ClaimGoldReward, and the multiplayer paths (see LocalGameServer.Multiplayer.cs).
-	/// A receipt is never valid; there is no promo code, configuration or gold reward.
+	/// A receipt is never valid and there is no gold reward; the promo codes and the configuration are the server's
+	/// data (LocalGameServer.Data.cs).
 	/// </summary>
 	public partial class LocalGameServer : IDisposable
 	{
@@ -132,9 +133,9 @@ namespace GameServer
 				switch (path)
 				{
 					case "ClaimCode":
-						return NotFound(out status, "Unknown promo code");
+						return ClaimCode(query, out status);
 					case "configuration":
-						return NotFound(out status, "No configuration for this platform");
+						return Configuration(query, out status);
 					case "ClaimGoldReward":
 						return "0";
 				}
