@@ -17,7 +17,7 @@ public class MapMenuTests : GameOnAFreshSave
 		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && LocalSettings.Instance.Loaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
 	}
 
-	// The menu's play button, the first stage on the map and the play button of its preview.
+	// The menu's play button, the first stage on the map and the play button of its preview; its cutscene is skipped.
 	private static void PlayTheFirstStageFromTheMap()
 	{
 		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
@@ -25,6 +25,7 @@ public class MapMenuTests : GameOnAFreshSave
 		Click("Campaign/Stages/Stage1");
 		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
 		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		SkipTheCutscene();
 	}
 
 	[Fact]
@@ -114,6 +115,7 @@ public class MapMenuTests : GameOnAFreshSave
 	public void TheVictoryPanelsMapButtonLeavesTheLevelForTheMap()
 	{
 		PlayTheFirstStageFromTheMap();
+		ClickThroughTheDialogue();
 		TestGame.RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == "Play");
 		Stage.Instance.ScriptedWin = true;
 		const string map = "UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Map";

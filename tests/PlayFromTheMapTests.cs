@@ -29,7 +29,9 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		Wait(1);
 		Assert.Equal("Pause", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
 		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
-		Wait(9);
+		SkipTheCutscene();
+		ClickThroughTheDialogue();
+		Wait(5);
 		Assert.Equal("Play", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
 
 		Stage stage = Stage.Instance;

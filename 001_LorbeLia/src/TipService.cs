@@ -55,6 +55,7 @@ public class TipService : ServiceSingleton<TipService> {
             string result = tip.Key;
             if (!Singleton<GameProgress>.Instance.CurrentAccountData.TipsViewed.Contains(result)) {
                 Singleton<GameProgress>.Instance.CurrentAccountData.TipsViewed.Add(result);
+                Singleton<GameProgress>.Instance.SetDirty();
             }
 
             // Trimmed after adding, so at most two recent tips are kept and excluded.
