@@ -1,10 +1,12 @@
+using TrollsModel;
 using UnityEngine;
 using Xunit;
 using static TestGame;
 
 /// <summary>
 /// The player's way through the first level, as the host hands on the clicks: the menu's play button, the first stage
-/// on the map, the preview's play button, the troll card and a tile in the vikings' lane, then the victory panel.
+/// on the map, the preview's play button, the cutscene's pages, the dialogue's bubbles, the tutorial's moves of its troll,
+/// then the victory panel; and a lost level's tip.
 /// </summary>
 [Collection("Engine")]
 public class PlayFromTheMapTests : GameOnAFreshSave
@@ -17,7 +19,7 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 	}
 
 	[Fact]
-	public void TheFirstLevelIsWonFromTheMapAndUnlocksTheNextStage()
+	public void TheFirstLevelsStoryLeadsIntoItsTutorialWhichWinsItAndUnlocksTheNextStage()
 	{
 		StageDesc first = StageRegistry.Tutorial_1, second = StageRegistry.Tutorial_2;
 		int gold = GameProgress.Instance.Gold.Value;
@@ -29,21 +31,41 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		Wait(1);
 		Assert.Equal("Pause", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
 		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
-		SkipTheCutscene();
-		ClickThroughTheDialogue();
-		Wait(5);
-		Assert.Equal("Play", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
 
+		// The cutscene: a click on the shown page moves on to the next, whose image is loaded.
+		const string pages = "UI Root/Camera/Cutscenes/Cutscene01/Pages/";
+		RunUntil(() => MainGUIFSM.Instance.MainFSM.CurrentStateName == "Cutscene01");
+		var content = GameObject.Find("UI Root/Camera/Cutscenes/Cutscene01").GetComponent<CutsceneContent>();
+		RunUntil(() => content.CurrentIndex == 0);
+		Click(pages + "Cutscene01_01");
+		Assert.Equal(1, content.CurrentIndex);
+		Assert.NotNull(GameObject.Find(pages + "Cutscene01_02/Texture").GetComponent<UITexture>().mainTexture);
+		Click(pages + "Cutscene01_02");
+
+		// The dialogue: a bubble a click, each with its text key.
+		foreach (string side in new[] { "Left", "Right" })
+		{
+			RunUntil(() => GameObject.Find("UI Root/Camera/Dialogue/" + side) != null);
+			string text = GameObject.Find("UI Root/Camera/Dialogue/" + side + "/Text").GetComponent<UILabel>().text;
+			Assert.Equal(side == "Left" ? "Dialogue_Tutorial_1_01" : "Dialogue_Tutorial_1_02", text);
+			Click("UI Root/Camera/Dialogue/" + side);
+		}
+
+		// The tutorial: Buster, placed by its setup, is moved into the lane of each viking it sends.
+		RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == "Play");
 		Stage stage = Stage.Instance;
-		Click("UI Root/Camera/Game/Hud/Trolls/Slot1");
-		Click("Grid(Clone)/3,2");
-		Troll troll = Assert.Single(stage.Registry.GetEntities<Troll>());
-		Assert.Equal(new Grid(3, 2), troll.Grid);
-		Assert.Equal(stage.Level.Food - 50, stage.Food.Value);
-		Assert.Null(GameObject.Find("UI Root/Camera/Level/LevelVictory/LevelVictory"));
-
-		Wait(20);
-		Assert.Equal("Victory", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
+		Troll buster = Assert.Single(stage.Registry.GetEntities<Troll>());
+		UILabel label = GameObject.Find("UI Root/Camera/Game/Tutorial/Message").transform.Find("Bottom").GetComponent<UILabel>();
+		RunUntil(() => label.text == "Drag Buster to intercept");
+		Click("Grid(Clone)/7,1");
+		Click("Grid(Clone)/7,2");
+		RunUntil(() => label.text == "Buster heals when resting");
+		Assert.Equal(new Grid(7, 2), buster.Grid);
+		RunUntil(() => label.text == "Drag Buster to intercept");
+		Click("Grid(Clone)/7,2");
+		Click("Grid(Clone)/2,3");
+		RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == "Victory");
+		Assert.Contains("TutorialFighter", GameProgress.ActiveAccountData.ScriptedEventsCompleted);
 		Assert.True(Singleton<LevelStats>.Instance.IsWon);
 		Assert.True(GameProgress.Instance.IsStageCompleted(first));
 		Assert.Equal(gold + 110, GameProgress.Instance.Gold.Value);
@@ -54,5 +76,43 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		Assert.Equal("Map", MainGUIFSM.Instance.MainFSM.CurrentStateName);
 		Assert.Same(second, stage.Current);
 		Assert.NotNull(GameObject.Find("Campaign/Stages/Stage2/Unlocked"));
+	}
+
+	[Fact]
+	public void TheCutsceneIsSkippedAgainOnASecondTry()
+	{
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		for (int attempt = 0; attempt < 2; attempt++)
+		{
+			RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
+			Click("Campaign/Stages/Stage1");
+			RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
+			Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+			SkipTheCutscene();
+			// The level goes on to its intro; Escape leaves it for the map and the second try.
+			RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == "Intro");
+			Assert.Equal("Play", MainGUIFSM.Instance.MainFSM.CurrentStateName);
+			Input.SetKeyDown(KeyCode.Escape);
+			Engine.Step(1f / 30f);
+		}
+	}
+
+	[Fact]
+	public void ALostLevelShowsATipThatTheSaveRecords()
+	{
+		Campaign.Instance.UnlockStage(StageRegistry.Tutorial_2);
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
+		Click("Campaign/Stages/Stage2");
+		RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
+		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+
+		// No troll is placed: a viking crosses the line.
+		Wait(30);
+		Assert.Equal("Defeat", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
+		Assert.Equal("Tip: Place a troll in the lane of each viking before it reaches your line.",
+			GameObject.Find("UI Root/Camera/Level/LevelDefeat/LevelDefeat/Panel/Regular/Tip").GetComponent<UILabel>().text);
+		GameProgressData saved = Protobufs.StringToData<GameProgressData>(PlayerPrefs.GetString("GameProgress"));
+		Assert.Contains("HoldLine", saved.Accounts[saved.AccountIndex].TipsViewed);
 	}
 }
