@@ -1,3 +1,4 @@
+using System.IO;
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -54,20 +55,26 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		Assert.NotNull(GameObject.Find("Campaign/Stages/Stage2/Unlocked"));
 	}
 
-	[Fact]
-	public void WinningTheStageBeforeTheFirstOfferStageOffersALikeThatOpensThePage()
+	// The stage's level from the map, won with a troll in the vikings' lane, up to its victory panel.
+	private static void WinTheStageFromTheMap(string stageButton)
 	{
-		ShopInventory.Instance.Unlock();
-		Campaign.Instance.UnlockStage(StageRegistry.Forest_6);
 		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
 		Wait(2);
-		Click("Campaign/Stages/Forest6");
+		Click(stageButton);
 		Wait(1);
 		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
 		Wait(9);
 		Click("UI Root/Camera/Game/Hud/Trolls/Slot1");
 		Click("Grid(Clone)/3,2");
 		Wait(20);
+	}
+
+	[Fact]
+	public void WinningTheStageBeforeTheFirstOfferStageOffersALikeThatOpensThePage()
+	{
+		ShopInventory.Instance.Unlock();
+		Campaign.Instance.UnlockStage(StageRegistry.Forest_6);
+		WinTheStageFromTheMap("Campaign/Stages/Forest6");
 		Assert.True(Campaign.Instance.IsStageUnlocked(OfferService.Instance.FirstOfferStage));
 
 		Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue");
@@ -76,5 +83,27 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		Click("UI Root/Camera/Popup/DialogPopup/DialogPopup/Ok");
 
 		Assert.True(GameProgress.Instance.AskedForFacebookLike);
+	}
+
+	[Fact]
+	public void OnceTheFirstAdStagesAreOpenAnInterstitialIsAskedAfterALevelAndAVideoForcedBeforeOne()
+	{
+		WinTheStageFromTheMap("Campaign/Stages/Stage1");
+		var output = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetOut(output);
+		try { Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue"); }
+		finally { System.Console.SetOut(console); }
+		Assert.Contains("Analytics: ShowInterstitialAdFailed Source=LevelComplete", output.ToString());
+
+		Wait(2);
+		Vungle.SupplyAdForTest(30, 30);
+		Click("Campaign/Stages/Stage2");
+		Wait(1);
+		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		Assert.False(Vungle.isAdvertAvailable());
+		Assert.Equal(1, AdService.Instance.ForcedVideoShowAttempts);
+		Wait(9);
+		Assert.Equal("Play", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
 	}
 }
