@@ -1,3 +1,4 @@
+using System.IO;
 using System.Linq;
 using TrollsModel;
 using UnityEngine;
@@ -96,20 +97,26 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 			.Where(update => update._id == me && update.GameLogs != null).SelectMany(update => update.GameLogs).FirstOrDefault();
 	}
 
-	[Fact]
-	public void WinningTheStageBeforeTheFirstOfferStageOffersALikeThatOpensThePage()
+	// The stage's level from the map, won with a troll in the vikings' lane, up to its victory panel.
+	private static void WinTheStageFromTheMap(string stageButton)
 	{
-		ShopInventory.Instance.Unlock();
-		Campaign.Instance.UnlockStage(StageRegistry.Forest_6);
 		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
 		Wait(2);
-		Click("Campaign/Stages/Forest6");
+		Click(stageButton);
 		Wait(1);
 		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
 		Wait(9);
 		Click("UI Root/Camera/Game/Hud/Trolls/Slot1");
 		Click("Grid(Clone)/3,2");
 		Wait(20);
+	}
+
+	[Fact]
+	public void WinningTheStageBeforeTheFirstOfferStageOffersALikeThatOpensThePage()
+	{
+		ShopInventory.Instance.Unlock();
+		Campaign.Instance.UnlockStage(StageRegistry.Forest_6);
+		WinTheStageFromTheMap("Campaign/Stages/Forest6");
 		Assert.True(Campaign.Instance.IsStageUnlocked(OfferService.Instance.FirstOfferStage));
 
 		Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue");
@@ -156,5 +163,28 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 			GameObject.Find("UI Root/Camera/Level/LevelDefeat/LevelDefeat/Panel/Regular/Tip").GetComponent<UILabel>().text);
 		GameProgressData saved = Protobufs.StringToData<GameProgressData>(PlayerPrefs.GetString("GameProgress"));
 		Assert.Contains("HoldLine", saved.Accounts[saved.AccountIndex].TipsViewed);
+	}
+
+	[Fact]
+	public void OnceTheFirstAdStagesAreOpenAnInterstitialIsAskedAfterALevelAndAVideoForcedBeforeOne()
+	{
+		Campaign.Instance.UnlockStage(StageRegistry.Tutorial_2);
+		WinTheStageFromTheMap("Campaign/Stages/Stage2");
+		var output = new StringWriter();
+		TextWriter console = System.Console.Out;
+		System.Console.SetOut(output);
+		try { Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue"); }
+		finally { System.Console.SetOut(console); }
+		Assert.Contains("Analytics: ShowInterstitialAdFailed Source=LevelComplete", output.ToString());
+
+		Wait(2);
+		Vungle.SupplyAdForTest(30, 30);
+		Click("Campaign/Stages/Stage2");
+		Wait(1);
+		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		Assert.False(Vungle.isAdvertAvailable());
+		Assert.Equal(1, AdService.Instance.ForcedVideoShowAttempts);
+		Wait(9);
+		Assert.Equal("Play", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
 	}
 }
