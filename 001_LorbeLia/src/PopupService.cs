@@ -10,6 +10,17 @@ public class PopupService : Singleton<PopupService>
 	[SerializeField] private SceneLoad twitterPopup;
 	[SerializeField] private SceneLoad goldRewardPopup;
 	[SerializeField] private SceneLoad promoCodePopup;
+	[SerializeField] private SceneLoad achievementPopup;
+
+	protected override void Initialize()
+	{
+		AchievementService.AchievementUnlocked += ShowAchievementPopup;
+	}
+
+	protected override void Shutdown()
+	{
+		AchievementService.AchievementUnlocked -= ShowAchievementPopup;
+	}
 
 	public void ShowDialogPopup(PopupDescriptor descriptor, Action ok, Action cancel)
 	{
@@ -78,6 +89,11 @@ public class PopupService : Singleton<PopupService>
 	public void ShowGoldRewardPopup(Notification notification)
 	{
 		goldRewardPopup.Load(this, scene => Singleton<GoldRewardPopup>.Instance.Open(notification));
+	}
+
+	public void ShowAchievementPopup(AchievementDesc achievement)
+	{
+		achievementPopup.Load(this, scene => Singleton<AchievementPopup>.Instance.Open(achievement));
 	}
 
 	public void ShowPromoCodePopup()

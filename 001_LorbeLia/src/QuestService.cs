@@ -73,6 +73,8 @@ public class QuestService : ServiceSingleton<QuestService>
 		{
 			quest.Start();
 			GameProgress.SetQuestData(quest, 0f, false);
+			// The player has quests from the first one on (QuestPushDesc reminds of them).
+			Singleton<GameProgress>.Instance.QuestUnlocked = true;
 			QuestCard = FindCard(quest.CardName);
 			Log.Info("Quest", "Started quest " + quest.Name, this);
 		}
