@@ -249,6 +249,7 @@ public class CardGrid : MonoBehaviour
             if (go == null)
             {
                 go = grid.CreateItem(prefab);
+                go.name = card.Desc.Name;
             }
             CardButton cardButton = go.GetComponent<CardButton>();
             cardButton.CardGrid = this;
@@ -284,7 +285,7 @@ public class CardGrid : MonoBehaviour
         return false;
     }
 
-    private List<Card> GetCardList()
+    public List<Card> GetCardList()
     {
         if (! Singleton<LevelCards>.HasInstance())
         {

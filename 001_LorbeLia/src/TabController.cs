@@ -11,6 +11,14 @@ public class TabController : MonoBehaviour
 
 	public int SelectedIndex { get; private set; }
 
+	/// <summary>
+	/// A tab's button shows the tab's page.
+	/// </summary>
+	public void SelectClickedTab()
+	{
+		SelectTab(tabs.FindIndex(tab => tab.gameObject == UIButton.current.gameObject));
+	}
+
 	public void SelectTab(int index)
 	{
 		SelectedIndex = index;

@@ -19,6 +19,14 @@ public class TrollopediaPanel : Singleton<TrollopediaPanel>
 		cardPreview.IsTrollopedia = true;
 	}
 
+	/// <summary>
+	/// The tabs' badges count their new cards each time the screen opens.
+	/// </summary>
+	public void OnEnable()
+	{
+		tabs.ForEach(tab => tab.UpdateLayout());
+	}
+
 	public void OpenDetailedView(CardDesc card)
 	{
 		cardPanel.Load(this, scene => Singleton<CardPanel>.Instance.Open(Vector3.zero, card));

@@ -10,9 +10,12 @@ public class TrollopediaTab : MonoBehaviour
 	[SerializeField] private CardGrid grid;
 	[SerializeField] private NavButton tabButton;
 
+	/// <summary>
+	/// The cards that the tab's grid lists: the player's own, not every card of the type.
+	/// </summary>
 	public IEnumerable<CardDesc> Cards
 	{
-		get { return CardRegistry.Items.Where(card => card != null && card.IsAnyFlag(grid.AllowedCardFlags)); }
+		get { return grid.GetCardList().Select(card => card.Desc); }
 	}
 
 	public void UpdateLayout()
