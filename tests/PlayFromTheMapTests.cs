@@ -98,7 +98,7 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 	}
 
 	// The stage's level from the map, won with a troll in the vikings' lane, up to its victory panel.
-	private static void WinTheStageFromTheMap(string stageButton)
+	internal static void WinTheStageFromTheMap(string stageButton)
 	{
 		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
 		Wait(2);

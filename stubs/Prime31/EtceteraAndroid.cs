@@ -1,4 +1,4 @@
-// Stand-in for the Prime31 Etcetera Android plugin: notifications, alerts, review prompt and SMS composer. Nothing is shown:
+// Stand-in for the Prime31 Etcetera Android plugin: notifications, alerts, review prompt and SMS composer (the messaging app's sms: address). Nothing is shown:
 // each notification scheduled or cancelled and each alert is printed, and an alert is answered through AnswerAlert.
 using System;
 using System.Collections.Generic;
@@ -53,14 +53,16 @@ public static class EtceteraAndroid
 	{
 	}
 
-	/// <summary>This machine has no SMS composer.</summary>
+	/// <summary>The device's messaging app is the SMS composer.</summary>
 	public static bool isSMSComposerAvailable()
 	{
-		return false;
+		return true;
 	}
 
+	/// <summary>Opens the messaging app with the body, as the device does for an sms: address.</summary>
 	public static void showSMSComposer(string body)
 	{
+		UnityEngine.Application.OpenURL("sms:?body=" + Uri.EscapeDataString(body));
 	}
 
 	public static void showAlert(string title, string message, string positiveButton)
