@@ -48,6 +48,7 @@ public class GameList : Singleton<GameList>
 		var game = Singleton<MultiplayerService>.Instance.FindGameByChallengeId(challenge._id);
 		if (game != null)
 		{
+			MultiplayerLevelView.Show(game);
 		}
 		else
 		{

@@ -62,6 +62,7 @@ public class GameListEntry : MonoBehaviour
 
 	public void OnClickPlay()
 	{
+		MultiplayerLevelView.Show(Game);
 	}
 	
 	public UnityEngine.Object GameObject

@@ -145,8 +145,8 @@ public class MultiplayerLevelView : Singleton<MultiplayerLevelView>
 				ServerPlayer.VersusData versusAgainst = null;
 				foreach (var playerData in versus)
 				{
-					Log.Warn("GUI", playerData._id + " " + opponent._id, GameObject);
-					if (playerData._id == opponent._id)
+					Log.Warn("GUI", playerData._id + " " + opponent.PlayerId, GameObject);
+					if (playerData._id == opponent.PlayerId)
 					{
 						versusAgainst = playerData;
 						break;
@@ -160,7 +160,7 @@ public class MultiplayerLevelView : Singleton<MultiplayerLevelView>
 				}
 				else
 				{
-					Log.Warn("GUI", "Versus not found against " + opponent._id, GameObject);
+					Log.Warn("GUI", "Versus not found against " + opponent.PlayerId, GameObject);
 				}
 			}
 			else

@@ -450,13 +450,8 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 	public void RefuseChallenge(string challengeId)
 	{
 		Singleton<MultiplayerServer>.Instance.RefuseChallenge(challengeId);
-		// Local removal does not wait for either server call to answer.
-		StartCoroutine(RestTools.Post("Challenge/" + challengeId + "/Refuse", new ServerEmptyRequest(), Refused));
+		// Local removal does not wait for the server to answer.
 		RemoveChallenge(challengeId);
-	}
-
-	private void Refused()
-	{
 	}
 
 	private IEnumerator RefreshGamesLoop()

@@ -54,5 +54,6 @@ public class NotificationReceivedAtLaunch : ServiceSingleton<NotificationReceive
 
     // Cleared only after the game was found, so each pending notification is handled once.
     pushNotificationReceivedAtLaunch = null;
+    MultiplayerLevelView.Show(game);
   }
 }

@@ -48,6 +48,7 @@ public class PlayMultiplayerButton : MonoBehaviour
 
     if (game.IsNew && game.IsCreatedByMatchmaking)
     {
+      MultiplayerLevelView.Show(game);
     }
   }
 
@@ -88,6 +89,7 @@ public class PlayMultiplayerButton : MonoBehaviour
   {
     Singleton<MultiplayerServer>.Instance.Enqueue();
     isQueued = true;
+    lastPollingTime = Time.time;
     UpdateLabels();
   }
 
