@@ -83,22 +83,42 @@ public class SocialTests : IDisposable
 	public void AChallengeFromAFriendIsFoundAndAccepted()
 	{
 		string ann = "ann" + run;
-		string annId = RestTools.JsonToObject<ServerPlayer>(PostToServer("Login", "{\"PlayerName\":\"Ann\",\"FacebookId\":\"fb-" + ann + "\"}"))._id;
-		SignInToFacebook("fb-me" + run, "fb-" + ann, "Ann");
-		StartGame();
-		Singleton<FacebookService>.Instance.Connect();
-		RunUntil(() => Friend("fb-" + ann) != null && Singleton<MultiplayerService>.Instance.ServerPlayer != null);
-		PostToServer("CreateChallenge", "{\"PlayerId\":\"" + annId + "\",\"PlayerName\":\"Ann\",\"FacebookId\":\"fb-" + ann + "\",\"ToFacebookId\":\"fb-me" + run + "\"}");
-
-		Singleton<MultiplayerService>.Instance.RefreshChallenges();
-		RunUntil(() => Singleton<MultiplayerService>.Instance.Challenges.Count == 1);
-		MultiplayerChallenge challenge = Singleton<MultiplayerService>.Instance.Challenges[0];
+		MultiplayerChallenge challenge = AChallengeFrom(ann);
 		Assert.Same(Friend("fb-" + ann), challenge.Opponent);
 		Singleton<MultiplayerService>.Instance.AcceptChallenge(challenge);
 		RunUntil(() => Singleton<MultiplayerService>.Instance.FindGameByChallengeId(challenge._id) != null);
 
 		Assert.Empty(Singleton<MultiplayerService>.Instance.Challenges);
 		Assert.Same(Friend("fb-" + ann), Singleton<MultiplayerService>.Instance.FindGameByChallengeId(challenge._id).Opponent.User);
+	}
+
+	[Fact]
+	public void ARefusedChallengeIsRefusedOnce()
+	{
+		string refusal = "Challenge/" + AChallengeFrom("ann" + run)._id + "/Refuse";
+		Singleton<MultiplayerService>.Instance.RefuseChallenge(refusal.Split('/')[1]);
+		RunUntil(() => Server.Requests.Exists(request => request.Key == refusal));
+		Wait(1);
+
+		Assert.Empty(Singleton<MultiplayerService>.Instance.Challenges);
+		Assert.Single(Server.Requests, request => request.Key == refusal);
+	}
+
+	/// <summary>
+	/// Starts the game signed in with a friend, who challenges me; returns the challenge once the game has it.
+	/// </summary>
+	private MultiplayerChallenge AChallengeFrom(string friend)
+	{
+		string friendId = RestTools.JsonToObject<ServerPlayer>(PostToServer("Login", "{\"PlayerName\":\"Ann\",\"FacebookId\":\"fb-" + friend + "\"}"))._id;
+		SignInToFacebook("fb-me" + run, "fb-" + friend, "Ann");
+		StartGame();
+		Singleton<FacebookService>.Instance.Connect();
+		RunUntil(() => Friend("fb-" + friend) != null && Singleton<MultiplayerService>.Instance.ServerPlayer != null);
+		PostToServer("CreateChallenge", "{\"PlayerId\":\"" + friendId + "\",\"PlayerName\":\"Ann\",\"FacebookId\":\"fb-" + friend + "\",\"ToFacebookId\":\"fb-me" + run + "\"}");
+
+		Singleton<MultiplayerService>.Instance.RefreshChallenges();
+		RunUntil(() => Singleton<MultiplayerService>.Instance.Challenges.Count == 1);
+		return Singleton<MultiplayerService>.Instance.Challenges[0];
 	}
 
 	private static User Friend(string facebookId)
@@ -125,7 +145,7 @@ public class SocialTests : IDisposable
 	/// <summary>
 	/// What another player's game sends the Server.
 	/// </summary>
-	private static string PostToServer(string path, string json)
+	internal static string PostToServer(string path, string json)
 	{
 		using (var client = new HttpClient())
 		{

@@ -98,7 +98,7 @@ public class MultiplayerLevel : PausableSingleton<MultiplayerLevel>
 					// Events are replayed in order: the loop waits on the next event until its
 					// time has passed and never skips ahead, so one event with a wrong round
 					// blocks all later ones.
-					if (gameEvent.Time < PausableSingleton<Stage>.Instance.Time && gameEvent.Round == game.Me.RoundCount)
+					if (gameEvent.Time < PausableSingleton<Stage>.Instance.Time && gameEvent.Round == game.Me.RoundCount + 1)
 					{
 						if (gameEvent.Name == "BlackHole" || gameEvent.Name == "Rift")
 						{

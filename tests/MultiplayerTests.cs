@@ -1,0 +1,46 @@
+// A multiplayer round, played from the game's view against the round its opponent posted first.
+using UnityEngine;
+using Xunit;
+using static TestGame;
+
+[Collection("Engine")]
+public class MultiplayerTests : GameOnAFreshSave
+{
+	private const string Lobby = "UI Root/Camera/MultiplayerStats/MultiplayerStats";
+
+	[Fact]
+	public void ARoundPlayedFromTheGamesViewMeetsTheOpponentsEventsAndIsPosted()
+	{
+		string annId = RestTools.JsonToObject<ServerPlayer>(SocialTests.PostToServer("Login", "{\"PlayerName\":\"Ann\"}"))._id;
+		SocialTests.PostToServer("Enqueue", "{\"PlayerId\":\"" + annId + "\"}");
+		TestGame.Start(save);
+		RunUntil(() => SceneService.IsAllScenesLoaded && MultiplayerService.HasInstance() && MultiplayerService.Instance.ServerPlayer != null);
+		MultiplayerService service = MultiplayerService.Instance;
+		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
+		RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map/Menu/Multiplayer") != null);
+		Click("UI Root/Camera/Map/Map/Menu/Multiplayer");
+		Click(Lobby + "/Play");
+		RunUntil(() => service.Games.Count == 1);
+
+		// Ann plays the first round: her black hole took a viking, which comes out on my side.
+		string gameId = service.Games[0]._id;
+		SocialTests.PostToServer("GameRound", "{\"GameId\":\"" + gameId + "\",\"PlayerId\":\"" + annId + "\",\"RoundCount\":1,\"Status\":\"victory\",\"RoundTime\":30,\"RoundScore\":0,\"FoodLeft\":100,\"PvpResourcesLeft\":0,\"Trolls\":[],"
+			+ "\"Events\":[{\"Name\":\"BlackHole\",\"Time\":0,\"Round\":1,\"X\":5,\"Y\":2,\"EventData\":[{\"UnitName\":\"VikingMeleeSword\"}]}]}");
+		Click(Lobby + "/GameList/Refresh");
+		RunUntil(() => service.Games[0].Opponent.LastRound != null);
+		Click(Lobby + "/GameList/Grid/GameListEntry_000000/Play");
+		MultiplayerGame.GameEvent fired = null;
+		MultiplayerLevel.Instance.FiredEvent += gameEvent => fired = gameEvent;
+		Click("UI Root/Camera/MultiplayerLevel/MultiplayerLevel/Play");
+		RunUntil(() => fired != null);
+		Assert.Equal("BlackHole", fired.Name);
+		Assert.Equal(StageDesc.Type.Multiplayer, Stage.Instance.Level.Stage.StageType);
+
+		// No troll holds the line: the round is lost, which loses the game, and the server has my round.
+		Wait(30);
+		RunUntil(() => service.Games[0].Done);
+		Assert.Equal(1, service.Games[0].Me.RoundCount);
+		Assert.Equal("lost", service.Games[0].Me.Status);
+		Assert.Contains(Server.Requests, request => request.Key == "GameRound" && request.Value.Contains(Singleton<BrimedorUserService>.Instance.MyId));
+	}
+}
