@@ -1,4 +1,4 @@
-// A multiplayer round, played from the game's view against the round its opponent posted first.
+// A multiplayer round, played from the game's view against the round its opponent posted first, and the record it leaves.
 using UnityEngine;
 using Xunit;
 using static TestGame;
@@ -42,5 +42,12 @@ public class MultiplayerTests : GameOnAFreshSave
 		Assert.Equal(1, service.Games[0].Me.RoundCount);
 		Assert.Equal("lost", service.Games[0].Me.Status);
 		Assert.Contains(Server.Requests, request => request.Key == "GameRound" && request.Value.Contains(Singleton<BrimedorUserService>.Instance.MyId));
+
+		// The player's record, sent back with the next player update, is what the views show: against Ann and in all.
+		RunUntil(() => service.ServerPlayer.LossCount == 1);
+		MultiplayerLevelView.Show(service.Games[0]);
+		Assert.Equal("0-1", GameObject.Find("UI Root/Camera/MultiplayerLevel/MultiplayerLevel/Stats").GetComponent<UILabel>().text);
+		MultiplayerStatsView.Show();
+		Assert.Equal("1", GameObject.Find(Lobby + "/Losses").GetComponent<UILabel>().text);
 	}
 }
