@@ -19,6 +19,7 @@ public class MultiplayerTests : GameOnAFreshSave
 		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
 		RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map/Menu/Multiplayer") != null);
 		Click("UI Root/Camera/Map/Map/Menu/Multiplayer");
+		RunUntil(() => GameObject.Find(Lobby + "/Play") != null);
 		Click(Lobby + "/Play");
 		RunUntil(() => service.Games.Count == 1);
 
