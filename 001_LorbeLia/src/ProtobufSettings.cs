@@ -111,9 +111,10 @@ public class ProtobufSettings<T, TData> : Singleton<T>
 
 	void MergeData(TData cloudData)
 	{
-		// The merge result is not used; cloud changes are not saved unless the override marks the
-		// data dirty.
+		// What the cloud copy changed is saved.
 		bool changed = MergeCurrentDataWith(cloudData);
+		if (changed)
+			SetDirty();
 	}
 
 	protected virtual void OnLoaded(bool success)
