@@ -63,12 +63,8 @@ public class BaseLayerTests : IDisposable
     [Fact]
     public void AnAnalyticsEventWithTwoPairsReportsBoth()
     {
-        var output = new System.IO.StringWriter();
-        System.IO.TextWriter console = System.Console.Out;
-        System.Console.SetOut(output);
-        try { Analytics.LogEvent("ShowInterstitialAd", "Network", "Vungle", "Source", "LevelComplete"); }
-        finally { System.Console.SetOut(console); }
-        Assert.Contains("Analytics: ShowInterstitialAd Network=Vungle Source=LevelComplete", output.ToString());
+        Assert.Contains("Analytics: ShowInterstitialAd Network=Vungle Source=LevelComplete",
+            TestGame.ConsoleOutputOf(() => Analytics.LogEvent("ShowInterstitialAd", "Network", "Vungle", "Source", "LevelComplete")));
     }
 
     [Fact]

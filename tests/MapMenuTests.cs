@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using TrollsModel;
 using UnityEngine;
@@ -172,12 +171,7 @@ public class MapMenuTests : GameOnAFreshSave
 
 		Input.SetKeyDown(KeyCode.Escape);
 		TestGame.RunUntil(() => GameObject.Find(prompt + "/Ok") != null);
-		var output = new StringWriter();
-		TextWriter console = System.Console.Out;
-		System.Console.SetOut(output);
-		try { Click(prompt + "/Ok"); }
-		finally { System.Console.SetOut(console); }
-		Assert.Contains("Application.Quit", output.ToString());
+		Assert.Contains("Application.Quit", ConsoleOutputOf(() => Click(prompt + "/Ok")));
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using TrollsModel;
 using UnityEngine;
@@ -170,12 +169,8 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 	{
 		Campaign.Instance.UnlockStage(StageRegistry.Tutorial_2);
 		WinTheStageFromTheMap("Campaign/Stages/Stage2");
-		var output = new StringWriter();
-		TextWriter console = System.Console.Out;
-		System.Console.SetOut(output);
-		try { Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue"); }
-		finally { System.Console.SetOut(console); }
-		Assert.Contains("Analytics: ShowInterstitialAdFailed Source=LevelComplete", output.ToString());
+		Assert.Contains("Analytics: ShowInterstitialAdFailed Source=LevelComplete",
+			ConsoleOutputOf(() => Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue")));
 
 		Wait(2);
 		Vungle.SupplyAdForTest(30, 30);
