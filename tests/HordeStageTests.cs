@@ -1,5 +1,4 @@
 using System.Linq;
-using UnityEngine;
 using Xunit;
 using static TestGame;
 
@@ -22,11 +21,7 @@ public class HordeStageTests : GameOnAFreshSave
 		Campaign.Instance.UnlockStage(horde);
 		GameProgress.Instance.SetHordeData(horde.EndlessLevel, 2, 0);
 
-		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
-		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map/Menu/Valhalla/Content") != null);
-		Click("UI Root/Camera/Map/Map/Menu/Valhalla/Content");
-		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
-		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		PlayTheStageFromTheMap("UI Root/Camera/Map/Map/Menu/Valhalla/Content");
 		Stage stage = Stage.Instance;
 		TestGame.RunUntil(() => stage.SpawnLevel != null && stage.SpawnLevel.IsHorde);
 

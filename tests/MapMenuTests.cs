@@ -19,11 +19,7 @@ public class MapMenuTests : GameOnAFreshSave
 	// The menu's play button, the first stage on the map and the play button of its preview; its cutscene is skipped.
 	private static void PlayTheFirstStageFromTheMap()
 	{
-		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
-		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
-		Click("Campaign/Stages/Stage1");
-		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
-		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		PlayTheStageFromTheMap("Campaign/Stages/Stage1");
 		SkipTheCutscene();
 	}
 

@@ -96,20 +96,6 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 			.Where(update => update._id == me && update.GameLogs != null).SelectMany(update => update.GameLogs).FirstOrDefault();
 	}
 
-	// The stage's level from the map, won with a troll in the vikings' lane, up to its victory panel.
-	internal static void WinTheStageFromTheMap(string stageButton)
-	{
-		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
-		Wait(2);
-		Click(stageButton);
-		Wait(1);
-		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
-		Wait(9);
-		Click("UI Root/Camera/Game/Hud/Trolls/Slot1");
-		Click("Grid(Clone)/3,2");
-		Wait(20);
-	}
-
 	[Fact]
 	public void WinningTheStageBeforeTheFirstOfferStageOffersALikeThatOpensThePage()
 	{
@@ -149,11 +135,7 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 	public void ALostLevelShowsATipThatTheSaveRecords()
 	{
 		Campaign.Instance.UnlockStage(StageRegistry.Tutorial_2);
-		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
-		RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
-		Click("Campaign/Stages/Stage2");
-		RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
-		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		PlayTheStageFromTheMap("Campaign/Stages/Stage2");
 
 		// No troll is placed: a viking crosses the line.
 		Wait(30);

@@ -22,11 +22,7 @@ public class SellCastPickTests : GameOnAFreshSave
 	private static Stage PlayFromTheMap(StageDesc stageDesc, string button, string state)
 	{
 		Campaign.Instance.UnlockStage(stageDesc);
-		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
-		Wait(2);
-		Click("Campaign/Stages/" + button);
-		Wait(1);
-		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		PlayTheStageFromTheMap("Campaign/Stages/" + button);
 		TestGame.RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == state);
 		Wait(1);
 		return Stage.Instance;

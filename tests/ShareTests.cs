@@ -30,7 +30,7 @@ public class ShareTests : GameOnAFreshSave, IDisposable
 		TwitterAndroid.SignInForTest("me");
 		TwitterAndroid.SetResponseForTest("/1.1/statuses/update.json", new Dictionary<string, object>());
 		Campaign.Instance.UnlockStage(StageRegistry.Forest_6);
-		PlayFromTheMapTests.WinTheStageFromTheMap("Campaign/Stages/Forest6");
+		WinTheStageFromTheMap("Campaign/Stages/Forest6");
 		int gold = GameProgress.Instance.Gold.Value;
 
 		Tweet();
