@@ -50,7 +50,7 @@ public class GameServerSessionTests : GameOnAFreshSave
 		var server = new LocalGameServer(state);
 		server.Start();
 		TestGame.Start(save);
-		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "game-server.example=" + server.BaseUrl.TrimEnd('/'));
+		SendServerHostToTheLocalServer(server);
 		RunUntil(() => GameProgress.IsLoaded && Singleton<FacebookService>.HasInstance() && Singleton<FacebookService>.Instance.Initialized);
 		Singleton<FacebookService>.Instance.Connect();
 		RunUntil(() => Singleton<FacebookService>.Instance.MyId != null && Singleton<MultiplayerService>.Instance.ServerPlayer != null);
