@@ -10,8 +10,7 @@ public class HordeStageTests : GameOnAFreshSave
 {
 	public HordeStageTests()
 	{
-		TestGame.Start(save);
-		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
+		StartTheGame();
 	}
 
 	[Fact]

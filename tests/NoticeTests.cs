@@ -14,13 +14,7 @@ public class NoticeTests : GameOnAFreshSave
 
 	public NoticeTests()
 	{
-		StartGame();
-	}
-
-	private void StartGame()
-	{
-		TestGame.Start(save);
-		RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
+		StartTheGame();
 	}
 
 	private static void EnterTheMap()
@@ -95,7 +89,7 @@ public class NoticeTests : GameOnAFreshSave
 
 		PlayerPrefs.Save();
 		TestGame.Stop();
-		StartGame();
+		StartTheGame();
 		EnterTheMap();
 		Wait(1);
 		Assert.Null(GameObject.Find(TrollopediaBadge));

@@ -14,9 +14,7 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 {
 	public PlayFromTheMapTests()
 	{
-		TestGame.Start(save);
-		// The account comes from the game server: the start waits for its answer.
-		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
+		StartTheGame();
 	}
 
 	[Fact]

@@ -15,8 +15,7 @@ public class SellCastPickTests : GameOnAFreshSave
 
 	public SellCastPickTests()
 	{
-		TestGame.Start(save);
-		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
+		StartTheGame();
 	}
 
 	private static Stage PlayFromTheMap(StageDesc stageDesc, string button, string state)

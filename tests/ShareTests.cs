@@ -14,8 +14,7 @@ public class ShareTests : GameOnAFreshSave, IDisposable
 
 	public ShareTests()
 	{
-		TestGame.Start(save);
-		RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
+		StartTheGame();
 	}
 
 	void IDisposable.Dispose()
