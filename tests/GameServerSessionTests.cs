@@ -31,7 +31,7 @@ public class GameServerSessionTests : GameOnAFreshSave
 			using (StartGame())
 			{
 				Assert.Equal(firstId, Singleton<BrimedorUserService>.Instance.MyId);
-				Assert.Equal(120, SocialTests.MyScoreFromTheServer(board));
+				Assert.Equal(120, MyScoreFromTheServer(board));
 				TestGame.Stop();
 			}
 		}
@@ -46,7 +46,7 @@ public class GameServerSessionTests : GameOnAFreshSave
 	private LocalGameServer StartGame()
 	{
 		FB.Logout();
-		SocialTests.SignInToFacebook("fb-" + run);
+		SignInToFacebook("fb-" + run);
 		var server = new LocalGameServer(state);
 		server.Start();
 		TestGame.Start(save);

@@ -11,8 +11,8 @@ public class MultiplayerTests : GameOnAFreshSave
 	[Fact]
 	public void ARoundPlayedFromTheGamesViewMeetsTheOpponentsEventsAndIsPosted()
 	{
-		string annId = RestTools.JsonToObject<ServerPlayer>(SocialTests.PostToServer("Login", "{\"PlayerName\":\"Ann\"}"))._id;
-		SocialTests.PostToServer("Enqueue", "{\"PlayerId\":\"" + annId + "\"}");
+		string annId = RestTools.JsonToObject<ServerPlayer>(PostToServer("Login", "{\"PlayerName\":\"Ann\"}"))._id;
+		PostToServer("Enqueue", "{\"PlayerId\":\"" + annId + "\"}");
 		TestGame.Start(save);
 		RunUntil(() => SceneService.IsAllScenesLoaded && MultiplayerService.HasInstance() && MultiplayerService.Instance.ServerPlayer != null);
 		MultiplayerService service = MultiplayerService.Instance;
@@ -25,7 +25,7 @@ public class MultiplayerTests : GameOnAFreshSave
 
 		// Ann plays the first round: her black hole took a viking, which comes out on my side.
 		string gameId = service.Games[0]._id;
-		SocialTests.PostToServer("GameRound", "{\"GameId\":\"" + gameId + "\",\"PlayerId\":\"" + annId + "\",\"RoundCount\":1,\"Status\":\"victory\",\"RoundTime\":30,\"RoundScore\":0,\"FoodLeft\":100,\"PvpResourcesLeft\":0,\"Trolls\":[],"
+		PostToServer("GameRound", "{\"GameId\":\"" + gameId + "\",\"PlayerId\":\"" + annId + "\",\"RoundCount\":1,\"Status\":\"victory\",\"RoundTime\":30,\"RoundScore\":0,\"FoodLeft\":100,\"PvpResourcesLeft\":0,\"Trolls\":[],"
 			+ "\"Events\":[{\"Name\":\"BlackHole\",\"Time\":0,\"Round\":1,\"X\":5,\"Y\":2,\"EventData\":[{\"UnitName\":\"VikingMeleeSword\"}]}]}");
 		Click(Lobby + "/GameList/Refresh");
 		RunUntil(() => service.Games[0].Opponent.LastRound != null);

@@ -2,9 +2,7 @@
 // engine stand-in, the SDK stand-ins and the game server stand-in.
 using System;
 using System.Collections.Generic;
-using System.Net.Http;
 using System.Reflection;
-using System.Text;
 using Facebook;
 using GameServer;
 using TrollsModel;
@@ -15,7 +13,6 @@ using static TestGame;
 [Collection("Engine")]
 public class SocialTests : IDisposable
 {
-	private const string GraphFields = "&fields=id,installed,name,first_name,picture.width(40).height(40)";
 	private readonly string run = Guid.NewGuid().ToString("N");
 
 	public SocialTests()
@@ -65,20 +62,6 @@ public class SocialTests : IDisposable
 		Assert.Equal(120, MyScoreFromTheServer(id));
 	}
 
-	/// <summary>
-	/// The player's score on the board once the game server has answered, with the one in the save set to 0.
-	/// </summary>
-	internal static int MyScoreFromTheServer(LeaderboardId id)
-	{
-		GameProgress.SetScore(id, 0);
-		Leaderboard board = LeaderboardService.Get(id, false);
-		bool updated = false;
-		board.UpdatedEvent += () => updated = true;
-		board.TryToLoad();
-		RunUntil(() => updated);
-		return board.Entries[board.MyIndex].Score;
-	}
-
 	[Fact]
 	public void AChallengeFromAFriendIsFoundAndAccepted()
 	{
@@ -124,34 +107,6 @@ public class SocialTests : IDisposable
 	private static User Friend(string facebookId)
 	{
 		return Singleton<UserService>.Instance.FindUserByFbId(facebookId);
-	}
-
-	/// <summary>
-	/// The next Facebook login succeeds as me, and the Graph API knows me and my friends.
-	/// </summary>
-	internal static void SignInToFacebook(string myId, params string[] friendIdsAndNames)
-	{
-		string token = "token-" + myId;
-		FB.SignInForTest(myId, token);
-		FB.SetGraphResponseForTest("me?access_token=" + token + GraphFields + ",birthday,gender", "{\"id\":\"" + myId + "\",\"name\":\"Me\"}");
-		var friends = new List<string>();
-		for (int i = 0; i + 1 < friendIdsAndNames.Length; i += 2)
-		{
-			friends.Add("{\"id\":\"" + friendIdsAndNames[i] + "\",\"name\":\"" + friendIdsAndNames[i + 1] + "\"}");
-		}
-		FB.SetGraphResponseForTest("me/friends?access_token=" + token + GraphFields, "{\"data\":[" + string.Join(",", friends) + "]}");
-	}
-
-	/// <summary>
-	/// What another player's game sends the Server.
-	/// </summary>
-	internal static string PostToServer(string path, string json)
-	{
-		using (var client = new HttpClient())
-		{
-			var answer = client.PostAsync(Server.BaseUrl.TrimEnd('/') + "/" + path, new StringContent(json, Encoding.UTF8, "application/json")).Result;
-			return answer.Content.ReadAsStringAsync().Result;
-		}
 	}
 
 	private void StartGame()
