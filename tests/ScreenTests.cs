@@ -30,6 +30,7 @@ public class ScreenTests : GameOnAFreshSave
 		UICamera.Click(Row("Settings.Language").transform.Find("Drop-down List/German").gameObject);
 		Engine.Step(1f / 30);
 
+		Assert.Equal(0, LocalSettings.Instance.MusicVolume);
 		var saved = Protobufs.StringToData<LocalSettingsData>(PlayerPrefs.GetString("LocalSettings"));
 		Assert.Equal(0, saved.MusicVolume);
 		Assert.Equal(0.5f, saved.SoundVolume, 3);
