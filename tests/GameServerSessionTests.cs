@@ -31,7 +31,7 @@ public class GameServerSessionTests : GameOnAFreshSave
 			using (StartGame())
 			{
 				Assert.Equal(firstId, Singleton<BrimedorUserService>.Instance.MyId);
-				Assert.Equal(120, SocialTests.MyScoreFromTheServer(board));
+				Assert.Equal(120, MyScoreFromTheServer(board));
 				TestGame.Stop();
 			}
 		}
@@ -46,11 +46,11 @@ public class GameServerSessionTests : GameOnAFreshSave
 	private LocalGameServer StartGame()
 	{
 		FB.Logout();
-		SocialTests.SignInToFacebook("fb-" + run);
+		SignInToFacebook("fb-" + run);
 		var server = new LocalGameServer(state);
 		server.Start();
 		TestGame.Start(save);
-		Environment.SetEnvironmentVariable("WWW_HOST_MAP", "game-server.example=" + server.BaseUrl.TrimEnd('/'));
+		SendServerHostToTheLocalServer(server);
 		RunUntil(() => GameProgress.IsLoaded && Singleton<FacebookService>.HasInstance() && Singleton<FacebookService>.Instance.Initialized);
 		Singleton<FacebookService>.Instance.Connect();
 		RunUntil(() => Singleton<FacebookService>.Instance.MyId != null && Singleton<MultiplayerService>.Instance.ServerPlayer != null);

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using TrollsModel;
 using UnityEngine;
@@ -20,11 +19,7 @@ public class MapMenuTests : GameOnAFreshSave
 	// The menu's play button, the first stage on the map and the play button of its preview; its cutscene is skipped.
 	private static void PlayTheFirstStageFromTheMap()
 	{
-		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
-		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
-		Click("Campaign/Stages/Stage1");
-		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
-		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		PlayTheStageFromTheMap("Campaign/Stages/Stage1");
 		SkipTheCutscene();
 	}
 
@@ -172,12 +167,7 @@ public class MapMenuTests : GameOnAFreshSave
 
 		Input.SetKeyDown(KeyCode.Escape);
 		TestGame.RunUntil(() => GameObject.Find(prompt + "/Ok") != null);
-		var output = new StringWriter();
-		TextWriter console = System.Console.Out;
-		System.Console.SetOut(output);
-		try { Click(prompt + "/Ok"); }
-		finally { System.Console.SetOut(console); }
-		Assert.Contains("Application.Quit", output.ToString());
+		Assert.Contains("Application.Quit", ConsoleOutputOf(() => Click(prompt + "/Ok")));
 	}
 
 	[Fact]

@@ -1,4 +1,3 @@
-using System.IO;
 using System.Linq;
 using TrollsModel;
 using UnityEngine;
@@ -15,9 +14,7 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 {
 	public PlayFromTheMapTests()
 	{
-		TestGame.Start(save);
-		// The account comes from the game server: the start waits for its answer.
-		TestGame.RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
+		StartTheGame();
 	}
 
 	[Fact]
@@ -97,20 +94,6 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 			.Where(update => update._id == me && update.GameLogs != null).SelectMany(update => update.GameLogs).FirstOrDefault();
 	}
 
-	// The stage's level from the map, won with a troll in the vikings' lane, up to its victory panel.
-	internal static void WinTheStageFromTheMap(string stageButton)
-	{
-		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
-		Wait(2);
-		Click(stageButton);
-		Wait(1);
-		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
-		Wait(9);
-		Click("UI Root/Camera/Game/Hud/Trolls/Slot1");
-		Click("Grid(Clone)/3,2");
-		Wait(20);
-	}
-
 	[Fact]
 	public void WinningTheStageBeforeTheFirstOfferStageOffersALikeThatOpensThePage()
 	{
@@ -150,11 +133,7 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 	public void ALostLevelShowsATipThatTheSaveRecords()
 	{
 		Campaign.Instance.UnlockStage(StageRegistry.Tutorial_2);
-		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
-		RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map") != null);
-		Click("Campaign/Stages/Stage2");
-		RunUntil(() => GameObject.Find("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play") != null);
-		Click("UI Root/Camera/Level/LevelPreview/LevelPreview/Dialog/Play");
+		PlayTheStageFromTheMap("Campaign/Stages/Stage2");
 
 		// No troll is placed: a viking crosses the line.
 		Wait(30);
@@ -170,12 +149,8 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 	{
 		Campaign.Instance.UnlockStage(StageRegistry.Tutorial_2);
 		WinTheStageFromTheMap("Campaign/Stages/Stage2");
-		var output = new StringWriter();
-		TextWriter console = System.Console.Out;
-		System.Console.SetOut(output);
-		try { Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue"); }
-		finally { System.Console.SetOut(console); }
-		Assert.Contains("Analytics: ShowInterstitialAdFailed Source=LevelComplete", output.ToString());
+		Assert.Contains("Analytics: ShowInterstitialAdFailed Source=LevelComplete",
+			ConsoleOutputOf(() => Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue")));
 
 		Wait(2);
 		Vungle.SupplyAdForTest(30, 30);

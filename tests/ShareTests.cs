@@ -14,8 +14,7 @@ public class ShareTests : GameOnAFreshSave, IDisposable
 
 	public ShareTests()
 	{
-		TestGame.Start(save);
-		RunUntil(() => GameProgress.IsLoaded && SceneService.IsAllScenesLoaded && Campaign.HasInstance() && Campaign.Instance.Initialized);
+		StartTheGame();
 	}
 
 	void IDisposable.Dispose()
@@ -30,7 +29,7 @@ public class ShareTests : GameOnAFreshSave, IDisposable
 		TwitterAndroid.SignInForTest("me");
 		TwitterAndroid.SetResponseForTest("/1.1/statuses/update.json", new Dictionary<string, object>());
 		Campaign.Instance.UnlockStage(StageRegistry.Forest_6);
-		PlayFromTheMapTests.WinTheStageFromTheMap("Campaign/Stages/Forest6");
+		WinTheStageFromTheMap("Campaign/Stages/Forest6");
 		int gold = GameProgress.Instance.Gold.Value;
 
 		Tweet();
