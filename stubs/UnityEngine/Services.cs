@@ -306,7 +306,7 @@ namespace UnityEngine
 			try
 			{
 				var uri = new Uri(url);
-				if (uri.IsFile) return (await File.ReadAllBytesAsync(uri.LocalPath), null);
+				if (uri.IsFile) return (File.ReadAllBytes(uri.LocalPath), null);
 				foreach (string entry in (Environment.GetEnvironmentVariable("WWW_HOST_MAP") ?? "").Split(';'))
 				{
 					string[] pair = entry.Split(new[] { '=' }, 2);
