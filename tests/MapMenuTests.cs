@@ -170,15 +170,22 @@ public class MapMenuTests : GameOnAFreshSave
 		Assert.Contains("Application.Quit", ConsoleOutputOf(() => Click(prompt + "/Ok")));
 	}
 
-	[Fact]
-	public void ThePausesSettingsButtonOpensTheSettingsAndClosingThemReturnsToThePause()
+	private const string pause = "UI Root/Camera/Level/LevelPause/LevelPause/Dialog";
+
+	// The first level played to its fight and paused with the Hud's pause button.
+	private static void PauseTheFirstLevel()
 	{
 		PlayTheFirstStageFromTheMap();
 		ClickThroughTheDialogue();
 		TestGame.RunUntil(() => MainGUIFSM.Instance.PlayFSM.CurrentStateName == "Play");
-		const string pause = "UI Root/Camera/Level/LevelPause/LevelPause/Dialog";
 		Click("UI Root/Camera/Game/Hud/Pause");
 		TestGame.RunUntil(() => GameObject.Find(pause + "/Settings") != null);
+	}
+
+	[Fact]
+	public void ThePausesSettingsButtonOpensTheSettingsAndClosingThemReturnsToThePause()
+	{
+		PauseTheFirstLevel();
 
 		Click(pause + "/Settings");
 		TestGame.RunUntil(() => GameObject.Find("UI Root/Camera/Settings/Settings/Dialog/Close") != null);
@@ -187,6 +194,23 @@ public class MapMenuTests : GameOnAFreshSave
 		TestGame.RunUntil(() => MainGUIFSM.Instance.SettingsFSM.CurrentStateName == "Off");
 		Assert.Equal("Pause", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
 		Assert.NotNull(GameObject.Find(pause + "/Resume"));
+	}
+
+	[Fact]
+	public void EscapeOnAConfirmationOverThePauseClosesOnlyTheConfirmation()
+	{
+		PauseTheFirstLevel();
+		Click(pause + "/Restart");
+		TestGame.RunUntil(() => MainGUIFSM.Instance.DialogPopupFSM.CurrentStateName == "On");
+
+		Input.SetKeyDown(KeyCode.Escape);
+		Engine.Step(1f / 30f);
+		Assert.Equal("Off", MainGUIFSM.Instance.DialogPopupFSM.CurrentStateName);
+		Assert.Equal("Pause", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
+
+		Input.SetKeyDown(KeyCode.Escape);
+		Engine.Step(1f / 30f);
+		Assert.Equal("Off", MainGUIFSM.Instance.SplashFSM.CurrentStateName);
 	}
 
 	[Fact]

@@ -1,5 +1,5 @@
 using System;
-using System.Collections;
+using UnityEngine;
 
 /// <summary>
 /// The game's version as the build names it. A version other than the one the progress last ran
@@ -11,29 +11,25 @@ public class ClientVersion : ServiceSingleton<ClientVersion>
 
 	public string Current { get; private set; }
 
-	protected override void InitializeService()
+	// The build's version is known from the awake on, so services that wake after this one (crash reports) are tagged with it.
+	protected override void Initialize()
 	{
-		StartCoroutine(CreateVersionWhenBuildIsKnown());
+		var build = Resources.Load("BuildVersion", typeof(TextAsset)) as TextAsset;
+		Current = build ? build.text.Trim() : null;
 	}
 
-	private IEnumerator CreateVersionWhenBuildIsKnown()
+	protected override void InitializeService()
 	{
-		while (BuildVersion.HasInstance() && !BuildVersion.Instance.Initialized)
-		{
-			yield return null;
-		}
 		CreateVersion();
 	}
 
 	public void CreateVersion()
 	{
-		string version = BuildVersion.HasInstance() ? BuildVersion.Instance.GameVersion : null;
-		if (string.IsNullOrEmpty(version))
+		if (string.IsNullOrEmpty(Current))
 		{
 			return;
 		}
 
-		Current = version.Trim();
 		if (Singleton<GameProgress>.Instance.ClientVersion == Current)
 		{
 			return;

@@ -17,6 +17,7 @@ public class DialogPopup : Singleton<DialogPopup>
 
 	private Action okAction;
 	private Action cancelAction;
+	private int closedFrame = -1;
 
 	public void Open(string title, string message, string okText, Action ok, string cancelText, Action cancel)
 	{
@@ -65,6 +66,11 @@ public class DialogPopup : Singleton<DialogPopup>
 		offState.Go();
 	}
 
+	private void OnDisable()
+	{
+		closedFrame = Time.frameCount;
+	}
+
 	public static void CloseDialog()
 	{
 		if (HasInstance())
@@ -74,13 +80,14 @@ public class DialogPopup : Singleton<DialogPopup>
 	}
 
 	/// <summary>
-	/// Closes the popup when its state machine is in its on state and tells whether it was.
+	/// Closes the popup when its state machine is in its on state and tells whether it was; a popup that the
+	/// back button closed in this frame counts as closed here, so the same press does nothing more.
 	/// </summary>
 	public static bool TryClose()
 	{
 		if (!HasInstance() || Singleton<MainGUIFSM>.Instance.FindFSM(Instance.onState.FSM).CurrentStateName != Instance.onState.State)
 		{
-			return false;
+			return HasInstance() && Instance.closedFrame == Time.frameCount;
 		}
 		Instance.Close();
 		return true;

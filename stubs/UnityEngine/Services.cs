@@ -349,7 +349,11 @@ namespace UnityEngine.CrashLog
 {
 	public static class CrashReporting
 	{
-		public static void Init(string projectId, string version = "", string options = "") { }
+		// Crash reports go nowhere here; the stand-in prints what the reporter was set up with.
+		public static void Init(string projectId, string version = "", string userId = "")
+		{
+			Debug.Log("CrashReporting: set up with version " + version + ", player " + userId);
+		}
 	}
 }
 
