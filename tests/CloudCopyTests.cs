@@ -54,4 +54,25 @@ public class CloudCopyTests : GameOnAFreshSave
 			File.Delete(cloud);
 		}
 	}
+
+	[Fact]
+	public void APurchaseAfterAMergeWhileTheGameRunsSpendsFromTheMergedGold()
+	{
+		Environment.SetEnvironmentVariable("CLOUD_SAVE_PATH", cloud);
+		try
+		{
+			StartTheGame();
+			PlaceAsTheCloudCopy(new AccountData { GoldGained = 500 });
+			File.SetLastWriteTimeUtc(cloud, DateTime.UtcNow.AddSeconds(1));
+			TestGame.RunUntil(() => GameProgress.ActiveAccountData.GoldGained == 500);
+
+			Singleton<ShopInventory>.Instance.PurchaseShopItem(ShopItemRegistry.FindByName("Troll_Slingshot"));
+			Assert.Equal(400, GameProgress.ActiveAccountData.Gold);
+		}
+		finally
+		{
+			Environment.SetEnvironmentVariable("CLOUD_SAVE_PATH", null);
+			File.Delete(cloud);
+		}
+	}
 }

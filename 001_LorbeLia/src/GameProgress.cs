@@ -109,9 +109,7 @@ public class GameProgress : ProtobufSettings<GameProgress, GameProgressData> {
             }
             UserService.Instance.UpdateUser(UserService.Instance.Me);
         }
-        // Gold is seeded from the active account with no animation. It is 0 when there is no
-        // account.
-        Gold.UpdateValueAndApparentImmediate(ActiveAccountData != null ? ActiveAccountData.Gold : 0);
+        SeedGold();
         // Unsubscribing before subscribing keeps exactly one UpdateGold handler, even when
         // OnLoaded runs more than once on the same instance.
         Gold.Changed -= UpdateGold;
@@ -137,6 +135,11 @@ public class GameProgress : ProtobufSettings<GameProgress, GameProgressData> {
     }
 
     public Resource Gold = new Resource();
+
+    // Gold is seeded from the active account with no animation. It is 0 when there is no account.
+    private void SeedGold() {
+        Gold.UpdateValueAndApparentImmediate(ActiveAccountData != null ? ActiveAccountData.Gold : 0);
+    }
 
     public static AccountData ActiveAccountData {
         get {
@@ -1455,7 +1458,13 @@ public class GameProgress : ProtobufSettings<GameProgress, GameProgressData> {
     }
 
     protected override bool MergeCurrentDataWith(GameProgressData localData) {
-        return Data.MergeWith(localData);
+        // A merge that changed the save seeds the counter again, so the next gold change starts
+        // from the merged gold.
+        bool changed = Data.MergeWith(localData);
+        if (changed) {
+            SeedGold();
+        }
+        return changed;
     }
 
     public void ResetHorde(EndlessLevelDesc endlessLevel) {
