@@ -7,21 +7,29 @@ using static TestGame;
 public class MultiplayerTests : GameOnAFreshSave
 {
 	private const string Lobby = "UI Root/Camera/MultiplayerStats/MultiplayerStats";
+	private const string View = "UI Root/Camera/MultiplayerLevel/MultiplayerLevel";
 
-	[Fact]
-	public void ARoundPlayedFromTheGamesViewMeetsTheOpponentsEventsAndIsPosted()
+	/// <summary>A new player queues, then I queue from the lobby, which pairs us in a game; returns the player's id.</summary>
+	private string StartAGameAgainstANewPlayer(string name)
 	{
-		string annId = RestTools.JsonToObject<ServerPlayer>(PostToServer("Login", "{\"PlayerName\":\"Ann\"}"))._id;
-		PostToServer("Enqueue", "{\"PlayerId\":\"" + annId + "\"}");
+		string id = RestTools.JsonToObject<ServerPlayer>(PostToServer("Login", "{\"PlayerName\":\"" + name + "\"}"))._id;
+		PostToServer("Enqueue", "{\"PlayerId\":\"" + id + "\"}");
 		TestGame.Start(save);
 		RunUntil(() => SceneService.IsAllScenesLoaded && MultiplayerService.HasInstance() && MultiplayerService.Instance.ServerPlayer != null);
-		MultiplayerService service = MultiplayerService.Instance;
 		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
 		RunUntil(() => GameObject.Find("UI Root/Camera/Map/Map/Menu/Multiplayer") != null);
 		Click("UI Root/Camera/Map/Map/Menu/Multiplayer");
 		RunUntil(() => GameObject.Find(Lobby + "/Play") != null);
 		Click(Lobby + "/Play");
-		RunUntil(() => service.Games.Count == 1);
+		RunUntil(() => MultiplayerService.Instance.Games.Count == 1);
+		return id;
+	}
+
+	[Fact]
+	public void ARoundPlayedFromTheGamesViewMeetsTheOpponentsEventsAndIsPosted()
+	{
+		string annId = StartAGameAgainstANewPlayer("Ann");
+		MultiplayerService service = MultiplayerService.Instance;
 
 		// Ann plays the first round: her black hole took a viking, which comes out on my side.
 		string gameId = service.Games[0]._id;
@@ -32,7 +40,7 @@ public class MultiplayerTests : GameOnAFreshSave
 		Click(Lobby + "/GameList/Grid/GameListEntry_000000/Play");
 		MultiplayerGame.GameEvent fired = null;
 		MultiplayerLevel.Instance.FiredEvent += gameEvent => fired = gameEvent;
-		Click("UI Root/Camera/MultiplayerLevel/MultiplayerLevel/Play");
+		Click(View + "/Play");
 		RunUntil(() => fired != null);
 		Assert.Equal("BlackHole", fired.Name);
 		Assert.Equal(StageDesc.Type.Multiplayer, Stage.Instance.Level.Stage.StageType);
@@ -47,8 +55,19 @@ public class MultiplayerTests : GameOnAFreshSave
 		// The player's record, sent back with the next player update, is what the views show: against Ann and in all.
 		RunUntil(() => service.ServerPlayer.LossCount == 1);
 		MultiplayerLevelView.Show(service.Games[0]);
-		Assert.Equal("0-1", GameObject.Find("UI Root/Camera/MultiplayerLevel/MultiplayerLevel/Stats").GetComponent<UILabel>().text);
+		Assert.Equal("0-1", GameObject.Find(View + "/Stats").GetComponent<UILabel>().text);
 		MultiplayerStatsView.Show();
 		Assert.Equal("1", GameObject.Find(Lobby + "/Losses").GetComponent<UILabel>().text);
+	}
+
+	[Fact]
+	public void AfterForfeitTheGamesViewShowsTheGameOver()
+	{
+		StartAGameAgainstANewPlayer("Bo");
+		Click(Lobby + "/GameList/Grid/GameListEntry_000000/Play");
+		Click(View + "/Forfeit");
+		RunUntil(() => MultiplayerService.Instance.Games[0].Done);
+		Assert.Null(GameObject.Find(View + "/Forfeit"));
+		Assert.Equal("Game.Status.Lost", GameObject.Find(View + "/Status").GetComponent<UILabel>().text);
 	}
 }

@@ -72,9 +72,10 @@ public class MultiplayerLevelView : Singleton<MultiplayerLevelView>
 			return;
 		}
 
-		// Updates for other games are ignored.
+		// Updates for other games are ignored; the game handed in replaces the one held.
 		if (GameId == multiplayerGame._id)
 		{
+			Game = multiplayerGame;
 			UpdateLayout();
 		}
 	}
