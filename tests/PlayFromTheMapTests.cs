@@ -95,15 +95,24 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 	}
 
 	[Fact]
-	public void WinningTheStageBeforeTheFirstOfferStageOffersALikeThatOpensThePage()
+	public void WinningTheStageBeforeTheFirstOfferStageOffersTheReviewAndOnALaterTryALikeThatOpensThePage()
 	{
 		ShopInventory.Instance.Unlock();
 		Campaign.Instance.UnlockStage(StageRegistry.Forest_6);
-		WinTheStageFromTheMap("Campaign/Stages/Forest6");
-		Assert.True(Campaign.Instance.IsStageUnlocked(OfferService.Instance.FirstOfferStage));
-
-		Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue");
-		Wait(1);
+		// The offer cycle: the review on the first two tries, none on the next two, then the like; a try a start.
+		for (int attempt = 1; attempt <= 5; attempt++)
+		{
+			if (attempt > 1)
+			{
+				Engine.ApplicationQuit();
+				Stop();
+				StartTheGame();
+			}
+			WinTheStageFromTheMap("Campaign/Stages/Forest6");
+			Assert.True(Campaign.Instance.IsStageUnlocked(OfferService.Instance.FirstOfferStage));
+			string log = ConsoleOutputOf(() => { Click("UI Root/Camera/Level/LevelVictory/LevelVictory/Panel/Continue"); Wait(1); });
+			Assert.Equal(attempt <= 2, log.Contains("Analytics: AskForReview") && log.Contains("Etcetera: review"));
+		}
 		Assert.Equal(1, GameProgress.Instance.FindOffer(OfferRegistry.FacebookLikeOffer).ViewCount);
 		Click("UI Root/Camera/Popup/DialogPopup/DialogPopup/Ok");
 

@@ -1,5 +1,5 @@
 // Stand-in for the Prime31 Etcetera Android plugin: notifications, alerts, review prompt and SMS composer (the messaging app's sms: address). Nothing is shown:
-// each notification scheduled or cancelled and each alert is printed, and an alert is answered through AnswerAlert.
+// each notification scheduled or cancelled, each alert and the review prompt is printed, and an alert is answered through AnswerAlert.
 using System;
 using System.Collections.Generic;
 
@@ -51,6 +51,7 @@ public static class EtceteraAndroid
 
 	public static void askForReviewNow(string title, string message, bool isAmazonAppStore)
 	{
+		UnityEngine.Debug.Log("Etcetera: review " + title + ": " + message);
 	}
 
 	/// <summary>The device's messaging app is the SMS composer.</summary>
