@@ -76,7 +76,7 @@ public class QuestService : ServiceSingleton<QuestService>
 			// The player has quests from the first one on (QuestPushDesc reminds of them).
 			Singleton<GameProgress>.Instance.QuestUnlocked = true;
 			QuestCard = FindCard(quest.CardName);
-			Log.Info("Quest", "Started quest " + quest.Name, this);
+			Debug.Log("Started quest " + quest.Name);
 		}
 		FireQuestUpdated(quest);
 	}
