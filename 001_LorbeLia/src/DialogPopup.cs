@@ -85,9 +85,13 @@ public class DialogPopup : Singleton<DialogPopup>
 	/// </summary>
 	public static bool TryClose()
 	{
-		if (!HasInstance() || Singleton<MainGUIFSM>.Instance.FindFSM(Instance.onState.FSM).CurrentStateName != Instance.onState.State)
+		if (!HasInstance())
 		{
-			return HasInstance() && Instance.closedFrame == Time.frameCount;
+			return false;
+		}
+		if (Singleton<MainGUIFSM>.Instance.FindFSM(Instance.onState.FSM).CurrentStateName != Instance.onState.State)
+		{
+			return Instance.closedFrame == Time.frameCount;
 		}
 		Instance.Close();
 		return true;
