@@ -171,4 +171,23 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		Wait(9);
 		Assert.Equal("Play", MainGUIFSM.Instance.PlayFSM.CurrentStateName);
 	}
+
+	[Fact]
+	public void OnASavePastEveryShippedStageTheSwordQuestSavesItsKilledSwordVikings()
+	{
+		foreach (StageDesc stage in StageRegistry.Items) Campaign.Instance.UnlockStage(stage);
+		GameProgress.SetQuestData(QuestRegistry.FindByName("QuestDefeatVikingMeleeSword"), 0f, false);
+		Wait(1);
+		Engine.ApplicationQuit();
+		Stop();
+		StartTheGame();
+		Assert.Equal("QuestDefeatVikingMeleeSword", QuestService.CurrentQuest.Name);
+
+		// The second stage's level has two sword vikings of the quest's four.
+		WinTheStageFromTheMap("Campaign/Stages/Stage2");
+		Wait(1);
+
+		GameProgressData saved = Protobufs.StringToData<GameProgressData>(PlayerPrefs.GetString("GameProgress"));
+		Assert.Equal(0.5f, saved.Accounts[saved.AccountIndex].Quest.Progress);
+	}
 }

@@ -23,7 +23,7 @@ public class QuestDesc : Desc
 		get
 		{
 			var stages = Stages;
-			return stages != null ? stages.ConvertAll(stage => stage.Name) : new List<string>();
+			return stages != null ? stages.FindAll(stage => stage != null).ConvertAll(stage => stage.Name) : new List<string>();
 		}
 	}
 
