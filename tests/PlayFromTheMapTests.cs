@@ -104,9 +104,7 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		{
 			if (attempt > 1)
 			{
-				Engine.ApplicationQuit();
-				Stop();
-				StartTheGame();
+				RestartTheGame();
 			}
 			WinTheStageFromTheMap("Campaign/Stages/Forest6");
 			Assert.True(Campaign.Instance.IsStageUnlocked(OfferService.Instance.FirstOfferStage));
@@ -178,9 +176,7 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 		foreach (StageDesc stage in StageRegistry.Items) Campaign.Instance.UnlockStage(stage);
 		GameProgress.SetQuestData(QuestRegistry.FindByName("QuestDefeatVikingMeleeSword"), 0f, false);
 		Wait(1);
-		Engine.ApplicationQuit();
-		Stop();
-		StartTheGame();
+		RestartTheGame();
 		Assert.Equal("QuestDefeatVikingMeleeSword", QuestService.CurrentQuest.Name);
 
 		// The second stage's level has two sword vikings of the quest's four.
