@@ -91,9 +91,15 @@ public class AI : PausableCoroutineBehaviour
         // it was interrupted with.
         if (suspendedAbility)
         {
-            Cast(suspendedAbility, suspendedAbilityArgs);
+            // Wait until the interrupting ability has finished.
+            if (ability && !ability.FinishedCast)
+                return;
+
+            Ability resumed = suspendedAbility;
+            AbilityArgs resumedArgs = suspendedAbilityArgs;
             suspendedAbility = null;
             suspendedAbilityArgs = null;
+            Cast(resumed, resumedArgs);
         }
         else
         {
@@ -174,7 +180,7 @@ public class AI : PausableCoroutineBehaviour
             // store the ability for use after the interruption completes
             if (ability.Desc.Suspendable)
             {
-                // The next Advance resumes it before choosing anything else.
+                // Advance resumes it, once the interrupting ability finishes, before choosing anything else.
                 suspendedAbility = ability;
                 suspendedAbilityArgs = ability.Args;
             }
