@@ -303,11 +303,11 @@ public abstract class Ability : PausableCoroutineBehaviour
             if (!Desc.Continuous)
             {
                 // Duration is spread over the gaps between actions. Example: Duration 2 with
-                // MultiAction 3 waits 1 s after each action, the last one included. A single
+                // MultiAction 3 waits 1 s after each action but the last. A single
                 // action waits the full Duration.
                 var actionDuration = Desc.MultiAction == 1 ? Desc.Duration : Desc.Duration / (Desc.MultiAction - 1);
-                // This index test always passes inside the loop, so every action waits.
-                if (i <= Desc.MultiAction - 1 && actionDuration > epsilon)
+                // Only a single action waits after the last action.
+                if ((Desc.MultiAction == 1 || i < Desc.MultiAction - 1) && actionDuration > epsilon)
                 {
                     yield return WaitForSeconds(actionDuration);
                 }
