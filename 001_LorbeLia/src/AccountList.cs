@@ -32,6 +32,9 @@ public class AccountList : MonoBehaviour {
 	}
 
 	void OnEnable() {
+		if (grid == null) {
+			grid = GetComponent<GridLayout>();
+		}
 		StartListeners();
 		UpdateLayout();
 	}
