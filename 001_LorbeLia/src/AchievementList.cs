@@ -27,6 +27,10 @@ public class AchievementList : MonoBehaviour {
         Analytics.LogEndTimedEvent("ViewAchievements");
     }
 
+    void OnDestroy() {
+        AchievementService.AchievementUpdated -= AchievementUpdated;
+    }
+
     public IEnumerator Start() {
         if (!Singleton<GameProgress>.HasInstance() || !Singleton<GameProgress>.Instance.Loaded ) {
             // This waits one frame only; if GameProgress is still not loaded, the layout is built
