@@ -23,6 +23,11 @@ public class AchievementMapMenuButton : MonoBehaviour {
 
     }
 
+    void OnDestroy() {
+        GameProgress.Reset -= OnSettingsLoaded;
+        AchievementService.AchievementUpdated -= OnAchievementUpdated;
+    }
+
     private void OnAchievementUpdated(AchievementDesc desc) {
         UpdateLayout();
     }
