@@ -210,13 +210,13 @@ public class AchievementRegistry : Singleton<AchievementRegistry>
 	/// Results follow items order, not the order of names, and repeated names add no extra copies.
 	/// For example, names ("b", "a", "b") over items [a, b, c] gives [a, b].
 	/// </summary>
-	public static List<AchievementDesc> FindByNames(params string[] names) { return names == null || names.Length == 0 ? null : Items.FindAll(desc => names.Contains(desc.Name)); }
+	public static List<AchievementDesc> FindByNames(params string[] names) { return names == null || names.Length == 0 ? null : Items.FindAll(desc => desc != null && names.Contains(desc.Name)); }
 
 	/// <summary>
 	/// Behaves like the params overload: null for a null or empty list, otherwise matches in items
 	/// order. Each entry is checked against the whole names list, so the cost grows with items
 	/// times names.
 	/// </summary>
-	public static List<AchievementDesc> FindByNames(List<string> names) { return names == null || names.Count == 0 ? null : Items.FindAll(desc => names.Contains(desc.Name)); }
+	public static List<AchievementDesc> FindByNames(List<string> names) { return names == null || names.Count == 0 ? null : Items.FindAll(desc => desc != null && names.Contains(desc.Name)); }
 
 }
