@@ -14,9 +14,9 @@ public class AchievementSort : GameObjectSort
 		if (b == null) return -1;
 		if (a == null) return 1;
 		AchievementItem aa = a.GetComponent<AchievementItem>();
-		if (aa == null) return -1;
+		if (aa == null) return 1;
 		AchievementItem bb = b.GetComponent<AchievementItem>();
-		if (bb == null) return 1;
+		if (bb == null) return -1;
         AchievementDesc achievement_aa = aa.Desc;
         AchievementDesc achievement_bb = bb.Desc;
 		// Items with a desc are ordered by the desc's own comparison; otherwise by object name
