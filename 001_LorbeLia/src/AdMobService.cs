@@ -124,9 +124,13 @@ public class AdMobService : IAd
         // reward.
         GiveGoldReward(Singleton<AdService>.Instance.IncentiveGoldAmount);
       }
+      IsVideoAdsAvailable = false;
+      Admob.LoadVideo(VideoUnitId, false);
       Singleton<AdService>.Instance.FireVideoFinished();
     }
     else if(id == ImageUnitId) {
+      IsInterstitialAvailable = false;
+      Admob.LoadInterstitial(ImageUnitId, false);
       Singleton<AdService>.Instance.FireInterstitialFinished(); 
     }
     else {
