@@ -93,13 +93,15 @@ public class AndroidTwitter : ITwitter
 	/// <param name="obj">Object.</param>
 	private void OnRequestDidFinish(object obj)
 	{
-		if(requestSuccess != null)
-			requestSuccess(obj);
+		System.Action<object> success = requestSuccess;
 
-		// Clearing runs after the callback, so a request started from inside success has its own
-		// callbacks wiped here.
+		// Clearing runs before the callback, so a request started from inside success keeps its own
+		// callbacks.
 		requestSuccess = null;
 		requestFailed = null;
+
+		if(success != null)
+			success(obj);
 	}
 	/// <summary>
 	/// Ons the request did fail.
@@ -107,12 +109,13 @@ public class AndroidTwitter : ITwitter
 	/// <param name="error">Error.</param>
 	private void OnRequestDidFail(string error)
 	{
-		if(requestFailed != null)
-			requestFailed(error);
+		System.Action<string> failed = requestFailed;
 
 		requestSuccess = null;
 		requestFailed = null;
 
+		if(failed != null)
+			failed(error);
 	}
 
 	/// <summary>
