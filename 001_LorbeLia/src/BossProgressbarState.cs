@@ -12,9 +12,17 @@ public class BossProgressbarState : ProgressbarState
 	public override void Start()
 	{
 		base.Start();
+		this.UnsubscribeStageEvents();
 		Stage.LevelEndedEvent += this.InstanceOnLevelEndedEvent;
 		Stage.VikingSpawned += this.InstanceOnVikingSpawned;
 		Stage.VikingKilledEvent += this.InstanceOnVikingKilledEvent;
+	}
+
+	private void UnsubscribeStageEvents()
+	{
+		Stage.LevelEndedEvent -= this.InstanceOnLevelEndedEvent;
+		Stage.VikingSpawned -= this.InstanceOnVikingSpawned;
+		Stage.VikingKilledEvent -= this.InstanceOnVikingKilledEvent;
 	}
 
 	/// <summary>
@@ -23,6 +31,11 @@ public class BossProgressbarState : ProgressbarState
 	/// </summary>
 	private void InstanceOnVikingKilledEvent(Viking viking)
 	{
+		if (this.progressBar == null)
+		{
+			this.UnsubscribeStageEvents();
+			return;
+		}
 		if (this.BossViking != null && this.BossViking == viking)
 		{
 			this.progressBar.value = 0f;
@@ -32,6 +45,11 @@ public class BossProgressbarState : ProgressbarState
 
 	private void InstanceOnLevelEndedEvent(LevelDesc levelDesc, LevelEndType levelEndType)
 	{
+		if (this.progressBar == null)
+		{
+			this.UnsubscribeStageEvents();
+			return;
+		}
 		this.BossViking = null;
 	}
 
@@ -40,6 +58,11 @@ public class BossProgressbarState : ProgressbarState
 	/// </summary>
 	private void InstanceOnVikingSpawned(Viking viking)
 	{
+		if (this.progressBar == null)
+		{
+			this.UnsubscribeStageEvents();
+			return;
+		}
 		if (viking.Desc.Class == UnitClass.Boss)
 		{
 			this.BossViking = viking;
