@@ -44,9 +44,13 @@ public class BuildingPanel : MonoBehaviour
 	void Start()
 	{
 		UpdateList();
-		// The handler is never removed; events after this object is destroyed still call
-		// UpdateList.
+		// The handler is removed in OnDestroy.
 		UpgradeService.UpgradesChanged += OnUpgradesChanged;
+	}
+
+	void OnDestroy()
+	{
+		UpgradeService.UpgradesChanged -= OnUpgradesChanged;
 	}
 
 	private void OnUpgradesChanged(UpgradeLevelData upgradeLevelData)
