@@ -17,6 +17,12 @@ public class CampaignMapScale : MonoBehaviour
         Singleton<Layout>.Instance.LayoutChanged += UpdateLayout;
     }
 
+    void OnDestroy()
+    {
+        if (Singleton<Layout>.HasInstance())
+            Singleton<Layout>.Instance.LayoutChanged -= UpdateLayout;
+    }
+
     void UpdateLayout()
     {
         if(gameObject.activeInHierarchy)
