@@ -65,8 +65,8 @@ public class CardButton : MonoBehaviour
     public Card Card { get; set; }
 
     /// <summary>
-    /// With Card null the icon and cost parts are left as they were and only iconContent hides, but
-    /// IsSelected, Forced and Banned still read Card.Desc.
+    /// With Card null the icon and cost parts are left as they were and only iconContent hides, and
+    /// the selected, lock, banned and foreground parts are turned off.
     /// </summary>
     public void UpdateLayout()
     {
@@ -90,18 +90,18 @@ public class CardButton : MonoBehaviour
             ToggleSprite(backgroundCanBeBought, IsPremium);
         }
 
-        ToggleSprite(selected, IsSelected);
+        ToggleSprite(selected, Card != null && IsSelected);
         ToggleSprite(iconContent,Card != null);
 
-        ToggleSprite(lockIcon, Forced);
+        ToggleSprite(lockIcon, Card != null && Forced);
 
         UpdateNewTag();
 
         NGUITools.SetActive(questIcon, IsQuest);
-        ToggleSprite(bannedIcon, Banned);
+        ToggleSprite(bannedIcon, Card != null && Banned);
 
         // The foreground overlay marks cards already taken into the level selection.
-        ToggleSprite(foreground, AddedToLevelCards);
+        ToggleSprite(foreground, Card != null && AddedToLevelCards);
     }
 
     private void UpdateNewTag()
