@@ -197,13 +197,17 @@ public class CardGrid : MonoBehaviour
     }
 
     /// <summary>
-    /// Rebuilds all tiles from scratch. Unlike UpdateLayout it neither skips Hidden cards nor
-    /// handles a null card list.
+    /// Rebuilds all tiles from scratch. Unlike UpdateLayout it does not skip Hidden cards, and a
+    /// null card list leaves the grid empty.
     /// </summary>
     private void CreateLayout()
     {
         Clear();
         List<Card> cards = GetCardList();
+        if (cards == null)
+        {
+            return;
+        }
 
         for (int i = 0; i < cards.Count; i++)
         {
