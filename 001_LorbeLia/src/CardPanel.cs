@@ -20,6 +20,8 @@ public class CardPanel : Singleton<CardPanel>
 
     public CardDesc Current { get; private set; }
 
+    private bool showShopItem;
+
     protected override void Initialize()
     {
         // Removing first keeps a single subscription if Initialize runs again.
@@ -89,6 +91,7 @@ public class CardPanel : Singleton<CardPanel>
     public void UpdateLayout(CardDesc desc, bool isUnlocked, bool canBeBought)
     {
         Current = desc;
+        showShopItem = canBeBought && !isUnlocked;
         cardPreview.UpdateLayout(desc, isUnlocked, canBeBought);
         shopItem.UpdateLayout(desc);
         // Runs after both children are updated so the one left active already shows this card.
@@ -105,7 +108,7 @@ public class CardPanel : Singleton<CardPanel>
             return;
         }
 
-        if (Current.CanBeBought)
+        if (showShopItem)
         {
             shopItem.SetActive(true);
             cardPreview.SetActive(false);
