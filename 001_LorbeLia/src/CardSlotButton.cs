@@ -198,6 +198,24 @@ public class CardSlotButton : BehaviourExt
         Stage.LevelChangedEvent += OnLevelChanged;
     }
 
+    protected void OnDestroy()
+    {
+        if (Singleton<MainGUIFSM>.HasInstance())
+        {
+            Singleton<MainGUIFSM>.Instance.PlayFSM.StateChanged -= PlayFSMOnStateChanged;
+        }
+
+        TutorialPanel.GUIElementVisibilityChangedEvent -= OnGUIElementVisibilityChanged;
+        QuestService.QuestUpdated -= QuestServiceOnQuestUpdated;
+        Deck.CardAdded -= OnCardAdded;
+        if (PausableSingleton<Stage>.HasInstance())
+        {
+            PausableSingleton<Stage>.Instance.Food.ApparentChanged -= OnApparentFoodChanged;
+        }
+
+        Stage.LevelChangedEvent -= OnLevelChanged;
+    }
+
     private void PlayFSMOnStateChanged(State state, State state1)
     {
         PrePlay = state1.Name == "PrePlay";
