@@ -117,9 +117,9 @@ public class CenterOnItem : MonoBehaviour
 	/// <param name="draggablePanel"></param>
 	public static SpringPanel ScrollToObject(GameObject centeredObject, UIScrollView draggablePanel, Vector3 centerOffset, float springStrength)
 	{
-		// Resets the scroll view before measuring, so the positions read below are taken after
-		// that reset.
-		draggablePanel.ResetPosition(); // cancel movement
+		// Stops any coasting before measuring, so the positions read below are where the user
+		// left the view.
+		draggablePanel.currentMomentum = Vector3.zero; // cancel movement
 		
 		var panel = draggablePanel.panel;
 		var panelTrans = panel.cachedTransform;
