@@ -11,11 +11,17 @@ public class DebugUserList : MonoBehaviour
 
     public void Start()
     {
-        // The handlers are never removed, so the static events keep this object referenced after
-        // it is destroyed.
+        // The handlers are removed in OnDestroy, so the static events do not keep this object
+        // referenced after it is destroyed.
         UserService.UsersUpdated += UserServiceOnUsersUpdated;
         UserService.UserUpdated += UserServiceOnUserUpdated;
         UserServiceOnUsersUpdated(Singleton<UserService>.Instance.Users);
+    }
+
+    public void OnDestroy()
+    {
+        UserService.UsersUpdated -= UserServiceOnUsersUpdated;
+        UserService.UserUpdated -= UserServiceOnUserUpdated;
     }
 
     private void PlayerServerOnCampaignMapUpdatedEvent()
