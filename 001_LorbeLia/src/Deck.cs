@@ -565,6 +565,7 @@ public class Deck : ServiceSingleton<Deck>
     {
         if (cards.Remove(card))
         {
+            GameProgress.Instance.RemoveCard(card.Data);
             return;
         }
         
