@@ -77,11 +77,20 @@ public class DefeatVikingsQuest : QuestDesc
 	#region Commands
 
 	/// <summary>
-	/// Always plays the last unlocked campaign stage.
+	/// Plays the last unlocked campaign stage, or the last stage played once every stage is
+	/// unlocked.
 	/// </summary>
 	public override void Play()
 	{
 		StageDesc lastUnlockedStage = StageRegistry.FindByName(Singleton<GameProgress>.Instance.LastUnlockedStageNameInCampaigns);
+		if (lastUnlockedStage == null)
+		{
+			lastUnlockedStage = StageRegistry.FindByName(Singleton<GameProgress>.Instance.LastStageName);
+		}
+		if (lastUnlockedStage == null)
+		{
+			return;
+		}
 		PausableSingleton<Stage>.Instance.Current = lastUnlockedStage;
 		PausableSingleton<Stage>.Instance.Play(false);
 	}
