@@ -104,7 +104,7 @@ public abstract class Entity : PausableBehaviour
 			}
 			else
 			{
-				start = Position.x - Size.x - 0.5f;
+				start = Position.x - Size.x + 0.5f;
 			}
 		}
 
