@@ -59,11 +59,11 @@ public class FirebreathParticlesAnimation : PausableBehaviour
 		//destroy if gameObject if terminated
 		if (terminated)
 		{
-			// Starts true and is ANDed over all systems, so destruction waits until every system
+			// ORed over all systems, so destruction waits until every system
 			// has finished; an empty Systems array never destroys.
-			bool aliveSystem = true;
+			bool aliveSystem = Systems.Length == 0;
 			for (int i = 0; i < Systems.Length; i++)
-				aliveSystem &= Systems[i].IsAlive();
+				aliveSystem |= Systems[i].IsAlive();
 			
 			if (!aliveSystem)
 				PoolService.Destroy(this.gameObject);
