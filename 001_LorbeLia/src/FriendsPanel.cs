@@ -33,16 +33,22 @@ public class FriendsPanel : MonoBehaviour
 		UpdateLayout();
 	}
 
+	public void OnDestroy()
+	{
+		UserService.UsersUpdated -= OnUsersUpdated;
+		UserService.UserUpdated -= OnUserUpdated;
+	}
+
 	private void OnUserUpdated(User user)
 	{
-		// A single user update refreshes its existing row, or adds a row if the user is new,
-		// without rebuilding the list.
+		// A single user update refreshes its existing row, or adds a row if the user is new
+		// and not the local player, without rebuilding the list.
 		UserListEntry existingEntry = listEntries.Find(entry => entry.User == user);
 		if (existingEntry != null)
 		{
 			existingEntry.UpdateLayout();
 		}
-		else
+		else if (!user.IsMe)
 		{
 			CreateUser(user);
 		}
