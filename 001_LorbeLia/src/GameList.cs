@@ -82,7 +82,7 @@ public class GameList : Singleton<GameList>
 		// Shown until OnMatchesUpdated hides it, so it stays visible if no update ever comes back.
 		refreshLabel.gameObject.SetActive(true);
 		
-		if (Singleton<MultiplayerServer>.HasInstance())
+		if (Singleton<MultiplayerService>.HasInstance())
 		{
 			Singleton<MultiplayerService>.Instance.RefreshChallenges();
 			Singleton<MultiplayerService>.Instance.RefreshGames();
