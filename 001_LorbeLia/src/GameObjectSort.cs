@@ -9,8 +9,7 @@ public class GameObjectSort : MonoBehaviour
 {
     public virtual void Sort(List<GameObject> list)
     {
-        // The default uses Comparer for GameObject, which does not implement IComparable, so lists
-        // of two or more items throw.
-        list.Sort();
+        // The default orders items by name, since GameObject does not implement IComparable.
+        list.Sort((a, b) => string.CompareOrdinal(a.name, b.name));
     }
 }
