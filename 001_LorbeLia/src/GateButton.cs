@@ -31,9 +31,9 @@ public class GateButton : MonoBehaviour
 
 	private void OnStageUnlocked(StageDesc unlockedStageDesc)
 	{
-		// Assumes gateDesc and its Rewards are set; UpdateLayout handles a null gateDesc but this
-		// handler does not.
-		if (gateDesc.Rewards.DefaultStage != unlockedStageDesc)
+		// Assumes the Rewards of an assigned gateDesc are set; a button with no gateDesc ignores
+		// stage unlocks.
+		if (gateDesc == null || gateDesc.Rewards.DefaultStage != unlockedStageDesc)
 			return;
 
 		UpdateLayout();
