@@ -87,7 +87,7 @@ public class GateRegistry : Singleton<GateRegistry>
         if (names == null || names.Length == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     /// <summary>
@@ -99,7 +99,7 @@ public class GateRegistry : Singleton<GateRegistry>
         if (names == null || names.Count == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     #endregion
