@@ -63,8 +63,8 @@ public class GridClick : Singleton<GridClick>
 
 	private void OnPress(bool isDown)
 	{
-		// Remember drag status
-		pressing = isDown;
+		// Clear drag status; only an accepted press on the board starts a drag
+		pressing = false;
 		
 		// Check conditions
 		if (!GameObject.activeInHierarchy ||
@@ -80,6 +80,7 @@ public class GridClick : Singleton<GridClick>
 			// If pressed, fix a starting point for the drag.
 			if (isDown)
 			{
+				pressing = true;
 				lastDrag = grid;
 
 				if (GridPressed != null)
