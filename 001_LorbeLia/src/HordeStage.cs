@@ -76,9 +76,12 @@ public class HordeStage : ServiceSingleton<HordeStage> {
 			var ambushCost = (int)room.AmbushUnit.ProgressiveCost;
 			var ambushCount = (int)((totalFund * ambushPercent) / ambushCost);
 			for (int i = 0; i < ambushCount; i++) {
-				// FindEndlessBlock may return null when no trickle or wave block exists, which
-				// would throw here.
+				// FindEndlessBlock may return null when no trickle or wave block exists; the
+				// remaining ambushes are then skipped.
 				var block = FindEndlessBlock (spawnableBlocks, 0, spawnableBlocks.Count, ambushCost);
+				if (block == null) {
+					break;
+				}
 				++block.EndlessAmbushCount;
 				block.EndlessFund -= ambushCost;
 			}
@@ -121,8 +124,10 @@ public class HordeStage : ServiceSingleton<HordeStage> {
 				var unitIndex = Random.Range(0, spawnUnits.Count);
 				var unit = spawnUnits[unitIndex];
 				var wallBlock = FindEndlessBlock (spawnableBlocks, firstBlocIndex, wallTag + 1, unit.Cost);
-				wallBlock.AddEndlessSpawn(unit, 1);
-				spawnUnits.RemoveAt(unitIndex);
+				if (wallBlock != null) {
+					wallBlock.AddEndlessSpawn(unit, 1);
+					spawnUnits.RemoveAt(unitIndex);
+				}
 			}
 			lastType = block.SpawnType;
 			wallTag = i;
