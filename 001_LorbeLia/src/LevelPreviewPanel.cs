@@ -43,10 +43,16 @@ public class LevelPreviewPanel : Singleton<LevelPreviewPanel>
 		{
 			Stage.Instance.Difficulty = 0;
 		}
-		GameProgress.HordeRoundChangedEvent += delegate(EndlessLevelDesc desc, int i)
-		{
-			this.UpdateLayout();
-		};
+		GameProgress.HordeRoundChangedEvent += this.OnHordeRoundChanged;
+	}
+	private void OnHordeRoundChanged(EndlessLevelDesc desc, int i)
+	{
+		this.UpdateLayout();
+	}
+	protected override void Shutdown()
+	{
+		base.Shutdown();
+		GameProgress.HordeRoundChangedEvent -= this.OnHordeRoundChanged;
 	}
 	public IEnumerator Start()
 	{
