@@ -20,6 +20,7 @@ public class LoadTextureWhileEnabled : MonoBehaviour
     private UITexture uiTexture;
 	bool initialized;
 	Material material;
+	bool counted;
 
 	/// <summary>
 	/// Counts live users per resource path, shared by all instances, so a texture shared by several
@@ -87,6 +88,7 @@ public class LoadTextureWhileEnabled : MonoBehaviour
 
 		// The count is keyed by the base path whichever variant loaded, and is raised even when
 		// nothing was found so that OnDisable stays balanced.
+		this.counted = true;
 		if (resourcesLoaded.ContainsKey(resourcePath))
 		{
 			resourcesLoaded[resourcePath]++;
@@ -133,8 +135,9 @@ public class LoadTextureWhileEnabled : MonoBehaviour
 
 	void UnloadTexture()
 	{
-		if (resourcesLoaded.ContainsKey(resourcePath))
+		if (this.counted && resourcesLoaded.ContainsKey(resourcePath))
 		{
+			this.counted = false;
 			resourcesLoaded[resourcePath]--;
 
 			// Only the last user unloads; earlier users keep the texture assigned.
