@@ -168,6 +168,11 @@ namespace LorbeLia.CardPreview
             GameProgress.CardViewedChanged += GameProgressOnCardViewedChanged;
         }
 
+        private void OnDestroy()
+        {
+            GameProgress.CardViewedChanged -= GameProgressOnCardViewedChanged;
+        }
+
         public void OnLocalize()
         {
             if (Current != null)
