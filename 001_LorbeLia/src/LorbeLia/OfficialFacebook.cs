@@ -65,10 +65,14 @@ namespace LorbeLia
 
         private void OnLoginComplete(FBResult result, Action onConnect = null, Action onConnectFailed = null)
         {
-            // A null result returns before the state machine is reset, so the GUI stays in its
-            // login state.
+            // A null result resets the state machine and goes to the failure path with empty
+            // error text.
             if (result == null)
+            {
+                Singleton<MainGUIFSM>.Instance.Go("OfficialFacebookFSM", "Off");
+                Singleton<FacebookService>.Instance.OnLoginFailed(string.Empty, onConnectFailed);
                 return;
+            }
 
             FacebookLoginResponse loginResponse = JsonConvert.DeserializeObject<FacebookLoginResponse>(result.Text);
 
