@@ -67,6 +67,17 @@ public class MainGuiConnect : PausableSingleton<MainGuiConnect>
         Stage.LevelEndedEvent += StageOnLevelEndedEvent;
     }
 
+    void OnDestroy()
+    {
+        GridClick.GridHover -= OnGridHover;
+        GridClick.GridPressed -= OnGridPressed;
+        GridClick.GridReleased -= OnGridReleased;
+        GridClick.GridDragged -= OnGridDragged;
+        GridClick.BackgroundPressed -= OnBackgroundPressed;
+        GridClick.BackgroundReleased -= OnBackgroundReleased;
+        Stage.LevelEndedEvent -= StageOnLevelEndedEvent;
+    }
+
 
     void StageOnLevelEndedEvent(LevelDesc levelDesc, LevelEndType levelEndType)
     {
@@ -243,7 +254,7 @@ public class MainGuiConnect : PausableSingleton<MainGuiConnect>
         {
             // Releasing on the selected troll itself cancels aiming unless the ability may target
             // its own caster.
-            if (troll == SelectedTroll && !SelectedTroll.AI.SpecialAbilityCanFireOnSelf)
+            if (troll != null && troll == SelectedTroll && !SelectedTroll.AI.SpecialAbilityCanFireOnSelf)
             {
                 SelectTroll(null, true);
                 this.gridFSM.Go("Normal");
