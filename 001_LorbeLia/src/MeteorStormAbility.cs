@@ -34,9 +34,13 @@ public class MeteorStormAbility : Ability
         else
         {
             // Fallback when no target is in range: an unreserved grid no further right than
-            // GridMax.x. This indexing assumes at least one such grid exists.
+            // GridMax.x. No meteor is dropped when no such grid exists.
             var grids = Stage.Instance.Registry.GetUnreservedGrids();
             grids.RemoveAll(e => e.x > Desc.GridMax.x);
+            if (grids.Count == 0)
+            {
+                return;
+            }
             grid = grids[UnityEngine.Random.Range(0, grids.Count)];
         }
         var destination = Stage.Instance.Field.ToWorld(grid);
