@@ -43,6 +43,8 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 
 	private readonly List<GameLogUpdate> gameLogs = new List<GameLogUpdate>();
 
+	private int sentGameLogCount;
+
 	public List<MultiplayerGame> Games { get; private set; }
 
 	public List<MultiplayerChallenge> Challenges { get; private set; }
@@ -260,8 +262,9 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 	private void OnPlayerLoaded(ServerPlayer player, PlayerUpdateRequest playerUpdateRequest)
 	{
 		ServerPlayer = player;
-		// A returned player counts as the reply to the upload, so the queued logs are dropped.
-		gameLogs.Clear();
+		// A returned player counts as the reply to the upload, so the logs it carried are dropped.
+		gameLogs.RemoveRange(0, Math.Min(sentGameLogCount, gameLogs.Count));
+		sentGameLogCount = 0;
 		if (PlayerUpdatedEvent != null)
 		{
 			PlayerUpdatedEvent(ServerPlayer);
@@ -505,7 +508,8 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 			if (refreshPlayer)
 			{
 				refreshPlayer = false;
-				yield return StartCoroutine(Singleton<MultiplayerServer>.Instance.UpdatePlayer(gameLogs));
+				sentGameLogCount = gameLogs.Count;
+				yield return StartCoroutine(Singleton<MultiplayerServer>.Instance.UpdatePlayer(new List<GameLogUpdate>(gameLogs)));
 				yield return WaitForSeconds(30f);
 			}
 			yield return WaitForSeconds(0.1f);
