@@ -355,7 +355,9 @@ public class OdinAI : AI {
 			yield return null;
 		}
 		RemoveAbility(summonEinherjars0);
-		State = AIState.PrePhase1;
+		if (State != AIState.Fail) {
+			State = AIState.PrePhase1;
+		}
 	}
 
 	private IEnumerator TransitionToPhase2() {
@@ -374,7 +376,9 @@ public class OdinAI : AI {
 		}
 		Hat.enabled = false;
 		Unit.UnLock();
-		State = AIState.PrePhase2;
+		if (State != AIState.Fail) {
+			State = AIState.PrePhase2;
+		}
 	}
 
 	private IEnumerator TransitionToPhase3() {
@@ -397,7 +401,9 @@ public class OdinAI : AI {
 			ragnarok.Clear();
 		}
 		Unit.UnLock();
-		State = AIState.PrePhase3;
+		if (State != AIState.Fail) {
+			State = AIState.PrePhase3;
+		}
 	}
 
 	/// <summary>
