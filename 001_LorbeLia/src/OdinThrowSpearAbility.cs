@@ -102,5 +102,7 @@ public class OdinThrowSpearAbility : Ability
             // left alone.
             tile.DoHit(Desc.TileDamage, TileProperty.Lava);
         }
+
+        OnFinishedAction();
     }
 }
