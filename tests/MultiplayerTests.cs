@@ -9,11 +9,17 @@ public class MultiplayerTests : GameOnAFreshSave
 	private const string Lobby = "UI Root/Camera/MultiplayerStats/MultiplayerStats";
 	private const string View = "UI Root/Camera/MultiplayerLevel/MultiplayerLevel";
 
-	/// <summary>A new player queues, then I queue from the lobby, which pairs us in a game; returns the player's id.</summary>
-	private string StartAGameAgainstANewPlayer(string name)
+	/// <summary>A new player logs in and queues; returns the player's id.</summary>
+	private static string QueueANewPlayer(string name)
 	{
 		string id = RestTools.JsonToObject<ServerPlayer>(PostToServer("Login", "{\"PlayerName\":\"" + name + "\"}"))._id;
 		PostToServer("Enqueue", "{\"PlayerId\":\"" + id + "\"}");
+		return id;
+	}
+
+	/// <summary>I start the game and queue from the lobby.</summary>
+	private void QueueFromTheLobby()
+	{
 		TestGame.Start(save);
 		RunUntil(() => SceneService.IsAllScenesLoaded && MultiplayerService.HasInstance() && MultiplayerService.Instance.ServerPlayer != null);
 		Click("UI Root/Camera/MainMenu/MainMenuPanel/Play");
@@ -21,8 +27,24 @@ public class MultiplayerTests : GameOnAFreshSave
 		Click("UI Root/Camera/Map/Map/Menu/Multiplayer");
 		RunUntil(() => GameObject.Find(Lobby + "/Play") != null);
 		Click(Lobby + "/Play");
+	}
+
+	/// <summary>A new player queues, then I queue from the lobby, which pairs us in a game; returns the player's id.</summary>
+	private string StartAGameAgainstANewPlayer(string name)
+	{
+		string id = QueueANewPlayer(name);
+		QueueFromTheLobby();
 		RunUntil(() => MultiplayerService.Instance.Games.Count == 1);
 		return id;
+	}
+
+	[Fact]
+	public void QueuedAloneIKeepPollingUntilAPlayerWhoQueuesLaterIsPairedWithMe()
+	{
+		QueueFromTheLobby();
+		Wait(12);
+		QueueANewPlayer("Cy");
+		RunUntil(() => MultiplayerService.Instance.Games.Count == 1);
 	}
 
 	[Fact]

@@ -68,9 +68,12 @@ public class PlayMultiplayerButton : MonoBehaviour
       return;
     }
 
-    // A games update ends the wait, and resetting the time to -1 stops further polls.
+    // A games update ends the wait; when not queued, resetting the time to -1 stops further polls.
     isWaitingForGame = false;
-    lastPollingTime = -1;
+    if (!isQueued)
+    {
+      lastPollingTime = -1;
+    }
   }
 
   public void OnClick()
