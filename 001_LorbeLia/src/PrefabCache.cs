@@ -35,11 +35,8 @@ public class PrefabCache : ServiceSingleton<PrefabCache>
 
 	public void ClearAll()
 	{
-		foreach (var pair in cache)
-		{
-			Resources.UnloadAsset(pair.Value);
-		}
 		cache.Clear();
+		Resources.UnloadUnusedAssets();
 	}
 
 	public GameObject GetPrefab(string prefabName)
@@ -59,13 +56,13 @@ public class PrefabCache : ServiceSingleton<PrefabCache>
 
     public IEnumerator LoadPrefabAsyncIntoCache(string prefabName)
     {
-        // The key is checked only before the wait, so two loads of the same name started together
-        // would both reach Add and the second would throw.
+        // The key is checked only before the wait, so an entry stored for the same name meanwhile
+        // is replaced by the loaded asset.
         if (cache.ContainsKey(prefabName) == false)
         {
             ResourceRequest request = Resources.LoadAsync(Dir + prefabName);
             yield return request;
-            cache.Add(prefabName, request.asset as GameObject);
+            cache[prefabName] = request.asset as GameObject;
         }
     }
 }
