@@ -191,6 +191,12 @@ public class Projectile : Entity
 		}
 		else
 		{
+			// The landing frame was hit-tested on the previous update; the shot ends now.
+			if (time > MoveTime)
+			{
+				Kill();
+				return;
+			}
 			float t = time / MoveTime;
 			// Parabola 4h(t - t²) is 0 at both ends and peaks at h when t = 0.5.
 			height = 4f * MaxHeight * (t - t * t);
@@ -204,11 +210,6 @@ public class Projectile : Entity
 			hitTestEnabled = height < 0.5f;
 			
 			time += Time.deltaTime;
-
-			if (time > MoveTime)
-			{
-				Stage.Instance.DestroyProjectile(this);
-			}
 		}
 		
 		if(!hitTestEnabled && !firstTimeHitTest)
@@ -323,6 +324,10 @@ public class Projectile : Entity
 
 	private void OnEndAchieved()
 	{
+		if (endAchieved)
+		{
+			return;
+		}
 		endAchieved = true;
 
 		if (!AbilityDesc.Return)
