@@ -181,10 +181,14 @@ public class PushService : ServiceSingleton<PushService>
     }
 
     /// <summary>
-    /// Expects a non-null notification, since its properties are read directly.
+    /// A null notification (unsupported or missing payload) is ignored.
     /// </summary>
     private void ProcessNotification(PushNotification pushNotification)
     {
+        if (pushNotification == null)
+        {
+            return;
+        }
         // Analytics is logged with flags and type as strings before any listener runs.
         Analytics.LogEvent("PushReceived",
             "AtLaunch", pushNotification.ReceivedAtLaunch.ToString(),
