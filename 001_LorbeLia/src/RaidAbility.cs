@@ -209,6 +209,7 @@ public class RaidAbility : Ability
                         }
 
                         kills++;
+                        Args.State = (int)State.FindTarget;
                     }
                     else
                     {
