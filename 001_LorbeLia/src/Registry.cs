@@ -161,14 +161,14 @@ public class Registry
   public bool Remove(Entity entity)
   {
     var result = entities.Remove(entity);
-    if (entity is Unit)
+    if (result && entity is Unit)
     {
       corpses.Add(entity.GameObject);
       units.Remove(entity as Unit);
     }
-    if (entity is Projectile)
+    if (result && entity is Projectile)
       PoolService.Put(entity.Desc.Prefab, entity.GameObject);
-    if (entity is Pickable)
+    if (result && entity is Pickable)
       PoolService.Put(entity.Desc.Prefab, entity.GameObject);
     // Shadows and auras are destroyed only if the entity was really in the list, so a second
     // Remove does not destroy them twice.
@@ -513,8 +513,9 @@ public class Registry
       result = sign * a.Position.x.CompareTo(b.Position.x);
       if (result == 0)
       {
-        if ((a.CounterDirection & damageDirection) > 0) result = -1;
-        else if ((b.CounterDirection & damageDirection) > 0) result = 1;
+        bool aCounter = (a.CounterDirection & damageDirection) > 0;
+        bool bCounter = (b.CounterDirection & damageDirection) > 0;
+        if (aCounter != bCounter) result = aCounter ? -1 : 1;
       }
       return result;
     };
@@ -668,8 +669,10 @@ public class Registry
     deltaRange = new Range();
     deltaRange.Start = range.Start;
     deltaRange.End = range.End;
-    for (var x = 0; x < field.Size.x; ++x)
-      for (var y = 0; y < field.Size.y; ++y)
+    var min = field.Min;
+    var max = field.Max;
+    for (var x = min.x; x <= max.x; ++x)
+      for (var y = min.y; y <= max.y; ++y)
         if (tiles[x, y].Property == TileProperty.Boulder && !tiles[x, y].Bounds.Contains(deltaRange.Start))
         {
           Vector2 point;
