@@ -52,7 +52,7 @@ public class ReincarnateAbility : Ability
 
         if (reborn.StartingHealthPercent < float.Epsilon)
         {
-            reborn.Kill(Death.Regular, this.Unit.Desc, this.Desc);
+            reborn.Kill(Death.Regular, this.Unit ? this.Unit.Desc : null, this.Desc);
         }
     }
 
