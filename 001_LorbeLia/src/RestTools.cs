@@ -224,9 +224,33 @@ public class RestTools
             yield break;
         }
 
-        // A parse failure yields default(TResponseType) with a null error, so callers see success
-        // with an empty result.
-        var result = JsonToObject<TResponseType>(text);
+        // A parse failure is reported to the callback as an error and counted as a failed response.
+        var result = default(TResponseType);
+        string parseError = null;
+        try
+        {
+            result = JsonConvert.DeserializeObject<TResponseType>(text, SerializerSettings);
+        }
+        catch (Exception e)
+        {
+            Log.Error("Net", ErrorCode.JsonFailed, e + ": " + text);
+            parseError = "Invalid data in response";
+        }
+
+        if (parseError != null)
+        {
+            if (callback != null)
+            {
+                callback(parseError, default(TResponseType));
+            }
+
+            if (ServerResponseEvent != null)
+            {
+                ServerResponseEvent(requestId, false);
+            }
+
+            yield break;
+        }
 
         if (callback != null)
             callback(null, result);
