@@ -14,6 +14,8 @@ public abstract class ScriptedLevel : PausableBehaviour
     [SerializeField] private GUIElementId[] hiddenGUIElementIds = null; 
     [SerializeField] protected bool viewOnce = false;
 
+    private bool isScriptActive;
+
     protected abstract void OnLevelSetup();
     protected abstract void OnLevelStarted();
     protected abstract IEnumerator DoTutorial();
@@ -44,13 +46,21 @@ public abstract class ScriptedLevel : PausableBehaviour
 
     protected virtual void Start()
     {
-        // Handlers are added here and never removed in this class.
+        // Handlers are added here and removed in OnDestroy.
         Stage.LevelStartedEvent += OnLevelStartedEvent;
         Stage.LevelGameplayEndedEvent += OnLevelGameplayEndedEvent;
         Stage.LevelSetupEvent += OnLevelSetupEvent;
         // Gameplay end and level end share one handler, so teardown may run twice. It has to stay
         // harmless when repeated.
         Stage.LevelEndedEvent += OnLevelGameplayEndedEvent;
+    }
+
+    protected virtual void OnDestroy()
+    {
+        Stage.LevelStartedEvent -= OnLevelStartedEvent;
+        Stage.LevelGameplayEndedEvent -= OnLevelGameplayEndedEvent;
+        Stage.LevelSetupEvent -= OnLevelSetupEvent;
+        Stage.LevelEndedEvent -= OnLevelGameplayEndedEvent;
     }
 
     private void OnLevelSetupEvent(LevelDesc levelDesc)
@@ -64,8 +74,8 @@ public abstract class ScriptedLevel : PausableBehaviour
     }
 
     /// <summary>
-    /// Every event goes through this filter, so setup, start and teardown all agree on whether this
-    /// script is active. With viewOnce set, the script is skipped once it has been marked
+    /// Setup and start go through this filter; teardown runs for a script that was set up or
+    /// started. With viewOnce set, the script is skipped once it has been marked
     /// completed.
     /// </summary>
     protected virtual bool ShouldPlayThisScriptedLevel(LevelDesc levelDesc)
@@ -85,6 +95,7 @@ public abstract class ScriptedLevel : PausableBehaviour
 
     private void SetupLevel()
     {
+        isScriptActive = true;
         // hiddenGUIElementIds must be assigned; a null array throws here.
         for (int i = 0; i < hiddenGUIElementIds.Length; ++i)
         {
@@ -107,6 +118,7 @@ public abstract class ScriptedLevel : PausableBehaviour
 
     private void StartLevel()
     {
+        isScriptActive = true;
         OnLevelStarted();
 
         StartCoroutine(RunTutorial());
@@ -362,12 +374,13 @@ public abstract class ScriptedLevel : PausableBehaviour
 
     protected virtual void OnLevelGameplayEndedEvent(LevelDesc levelDesc, LevelEndType levelEndType)
     {
-        if (!ShouldPlayThisScriptedLevel(levelDesc))
+        if (!isScriptActive)
         {
             return;
         }
 
         EndScriptedLevel();
+        isScriptActive = false;
     }
 
     /// <summary>
