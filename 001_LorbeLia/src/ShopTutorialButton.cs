@@ -38,6 +38,12 @@ public class ShopTutorialButton : MapTutorialButton<ShopTutorialButton>
 		}
 	}
 
+	protected override void OnDestroy()
+	{
+		Deck.CardAdded -= OnCardAdded;
+		base.OnDestroy();
+	}
+
 	private void OnCardAdded(Card card)
 	{
 		if (card.Desc == CardRegistry.CardDummy_MagicStarterKit)
