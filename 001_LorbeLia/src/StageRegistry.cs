@@ -315,8 +315,8 @@ public static StageDesc Tutorial_3 {
 		
 		// Entries come back in list order, not in the order of names. A name repeated in names
 		// still yields its entry once, while duplicate entries in the list each come back. There
-		// is no null check on desc here, so an empty slot in items throws, unlike FindByName.
-		return StageRegistry.Items.FindAll( desc => names.Contains( desc.Name ) );
+		// is a null check on desc here, so an empty slot in items is skipped, as in FindByName.
+		return StageRegistry.Items.FindAll( desc => ( desc != null ) && names.Contains( desc.Name ) );
 	}
 	
 	/// <summary>
@@ -332,6 +332,6 @@ public static StageDesc Tutorial_3 {
 		
 		// Each entry costs one linear Contains scan over names, so the whole call is O(items ×
 		// names).
-		return StageRegistry.Items.FindAll( desc => names.Contains( desc.Name ) );
+		return StageRegistry.Items.FindAll( desc => ( desc != null ) && names.Contains( desc.Name ) );
 	}
 }
