@@ -318,13 +318,13 @@ public class Stretch : MonoBehaviour
 				{
 					pr.width = v2.x - borderPadding.x;
 					// The camera viewport is centered on the screen.
-					pr.xMin = (Screen.width - pr.width) / 2f;
+					pr.x = (Screen.width - pr.width) / 2f;
 				}
 
 				if (style != Style.Horizontal)
 				{
 					pr.height = v2.y - borderPadding.y;
-					pr.yMin = (Screen.height - pr.height) / 2f;
+					pr.y = (Screen.height - pr.height) / 2f;
 				}
 				mCamera.pixelRect = pr;
 				v2 = Vector3.one;
