@@ -157,7 +157,9 @@ public class StretchGridLayout : UILayout
 			if(hideInactive && NGUITools.GetActive(go) == false) continue;
 			
 			float z = go.transform.localPosition.z;
-			var currentPosition = startingPosition + new Vector3(CurrentCellSize.x * column, -CurrentCellSize.y * row, z);
+			var currentPosition = arrangement == Arrangement.Horizontal
+				? startingPosition + new Vector3(CurrentCellSize.x * column, -CurrentCellSize.y * row, z)
+				: startingPosition + new Vector3(CurrentCellSize.x * row, -CurrentCellSize.y * column, z);
 			// Springs only in play mode and only when the move is at least 0.01 units; otherwise
 			// the item snaps.
 			if(animateSmoothly && Application.isPlaying && Vector3.SqrMagnitude(go.transform.localPosition - currentPosition) >= 0.0001f){
