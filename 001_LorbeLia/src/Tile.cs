@@ -67,6 +67,7 @@ public class Tile
             hitPoints = MaxHitPoints;
 
             PoolService.Destroy(tileObject);
+            tileObject = null;
 
             Object prefab = null;
             switch (property)
@@ -203,9 +204,12 @@ public class Tile
                         unit.AI.Cast(ability, new AbilityArgs { Position = pos });
                     }
 
-                    // Assumes a spring tile has a scene object; an invisible spring tile leaves it
+                    // A spring tile may lack a scene object; an invisible spring tile leaves it
                     // null.
-                    tileObject.SendMessage("OnSpring");
+                    if (tileObject)
+                    {
+                        tileObject.SendMessage("OnSpring");
+                    }
                 }
                 break;
             default:
