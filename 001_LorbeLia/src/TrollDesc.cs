@@ -33,9 +33,9 @@ public class TrollDesc : UnitDesc
     {
         get
         {
-            // Reads the Stage instance before the HasInstance check below, so this throws when no
-            // stage exists.
-            if (PausableSingleton<Stage>.Instance.Level.InfiniteFood)
+            // Reads the Stage instance only when one exists; with no stage this falls through to
+            // return false.
+            if (PausableSingleton<Stage>.HasInstance() && PausableSingleton<Stage>.Instance.Level.InfiniteFood)
             {
                 return true;
             }
