@@ -19,10 +19,11 @@ public class UnitPreview:MonoBehaviour
 		}
         set 
 		{ 
-			// Setting desc first is undone by the object setter, which clears desc; the preview
-			// then scales without desc.PreviewScale.
+			// The object setter clears desc, so desc is set after it and the layout is
+			// refreshed to apply desc.PreviewScale.
+			UnitPreviewGameObject = AssetHelper.InstantiateUnscripted(value, Facing.Right, Vector2.zero, null);
 			desc = value;
-			UnitPreviewGameObject = AssetHelper.InstantiateUnscripted(desc, Facing.Right, Vector2.zero, null);
+			UpdateLayout();
 		}
     }
 
