@@ -48,4 +48,9 @@ public class UpgradePanel : MonoBehaviour
     {
         UpdateList();
     }
+
+    private void OnDestroy()
+    {
+        UpgradeService.UpgradesChanged -= OnUpgradesChanged;
+    }
 }
