@@ -12,9 +12,14 @@ public class UserCount : MonoBehaviour
 
     public void Start()
     {
-        // The handler is added in Start and never removed, so this component stays subscribed
-        // after it is disabled or destroyed.
+        // The handler is added in Start and removed in OnDestroy, so this component stays subscribed
+        // while it is disabled.
         UserService.UsersUpdated += Updated;
+    }
+
+    public void OnDestroy()
+    {
+        UserService.UsersUpdated -= Updated;
     }
 
     private void Updated(List<User> obj)
