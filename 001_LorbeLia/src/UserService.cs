@@ -138,7 +138,7 @@ public class UserService : ServiceSingleton<UserService>
 
 	public User FindUserByMegaId(string id)
 	{
-		return users.FindFirstOrDefault(user => user.MegaUser.Id == id);
+		return users.FindFirstOrDefault(user => user.MegaUser != null && user.MegaUser.Id == id);
 	}
 
 	private void OnBrimedorMeUpdated(LocalGameUser gameUser)
