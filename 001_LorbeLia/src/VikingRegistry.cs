@@ -17,8 +17,8 @@ public class VikingRegistry  : Singleton<VikingRegistry>
 	public const int Length = 41;
 	
 	/// <summary>
-	/// Full roster used by the lookups. Entries may be null, which FindByName tolerates but
-	/// FindByNames does not.
+	/// Full roster used by the lookups. Entries may be null, which FindByName and FindByNames
+	/// tolerate.
 	/// </summary>
 	[SerializeField]
 	private List<VikingDesc> items;
@@ -495,8 +495,8 @@ public class VikingRegistry  : Singleton<VikingRegistry>
 	        return null;
 	    }
 
-	    // A null entry in items would throw here, because desc.Name is read without a null check.
-	    return Items.FindAll(desc => names.Contains(desc.Name));
+	    // Null entries in items are skipped before desc.Name is read.
+	    return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
 	}
 
 	/// <summary>
@@ -510,6 +510,6 @@ public class VikingRegistry  : Singleton<VikingRegistry>
             return null;
 	    }
 
-	    return Items.FindAll(desc => names.Contains(desc.Name));
+	    return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
 	}
 }
