@@ -52,7 +52,7 @@ public class VikingStiltsFallVisual : ActionVisual
 	void LateUpdate()
 	{
 		// Applied in LateUpdate, after animation has placed the body each frame.
-		if (Mathf.Abs(offset) > 0)
+		if (Body != null && Mathf.Abs(offset) > 0)
 		{
 			var p = Body.position;
 			p.x += offset;
