@@ -88,6 +88,7 @@ public class WaveProgressbarState : ProgressbarState
 			WaveMarker waveMarker = this.waveMarkers[i];
 			if (waveMarker != null)
 			{
+				Stage.WaveEnded -= waveMarker.Ended;
 				PoolService.Put(this.waveMarkerPrefab, waveMarker.gameObject);
 			}
 		}
@@ -107,7 +108,8 @@ public class WaveProgressbarState : ProgressbarState
 					waveMarker2.StartTime = num;
 					waveMarker2.EndTime = num + spawnBlockDesc.TotalDuration;
 					this.waveMarkers.Add(waveMarker2);
-					// This handler is added on every rebuild and never removed here.
+					// This handler is added on every rebuild and removed when the marker is pooled again.
+					Stage.WaveEnded -= waveMarker2.Ended;
 					Stage.WaveEnded += waveMarker2.Ended;
 					flag = true;
 				}
