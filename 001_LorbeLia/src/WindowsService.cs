@@ -73,11 +73,13 @@ public class WindowsService : SocialService<WindowsService, SocialUser>
 	
 	protected override void Login(Action onConnected = null, Action onConnectFail = null)
 	{
-		RoamingSettings.GetWindowsUser((user, ex) => OnUserReceived(user, ex, onConnected));
+		RoamingSettings.GetWindowsUser((user, ex) =>
+		{
+			OnUserReceived(user, ex, onConnected);
 
-		// Runs straight after the user is requested, without waiting for OnUserReceived.
-		if(onConnected != null)
-			onConnected();
+			if((user == null || ex != null) && onConnectFail != null)
+				onConnectFail();
+		});
 	}
 
 	/// <summary>
