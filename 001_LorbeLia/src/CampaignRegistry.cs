@@ -84,11 +84,11 @@ public class CampaignRegistry : Singleton<CampaignRegistry>
 	/// Returns null for a null or empty names array, but an empty list when nothing matches.
 	/// Results keep items order, and names that are not found are dropped silently.
 	/// </summary>
-	public static List<CampaignDesc> FindByNames(params string[] names) { return names == null || names.Length == 0 ? null : Items.FindAll(desc => names.Contains(desc.Name)); }
+	public static List<CampaignDesc> FindByNames(params string[] names) { return names == null || names.Length == 0 ? null : Items.FindAll(desc => desc != null && names.Contains(desc.Name)); }
 
 	/// <summary>
 	/// Same rules as the array overload: null for a null or empty list, results in items order.
 	/// </summary>
-	public static List<CampaignDesc> FindByNames(List<string> names) { return names == null || names.Count == 0 ? null : Items.FindAll(desc => names.Contains(desc.Name)); }
+	public static List<CampaignDesc> FindByNames(List<string> names) { return names == null || names.Count == 0 ? null : Items.FindAll(desc => desc != null && names.Contains(desc.Name)); }
 
 }

@@ -391,13 +391,13 @@ public class CardRegistry : Singleton<CardRegistry>
 	/// once, and an unknown name is dropped silently. For example, names ("x", "a") over items [a,
 	/// b] gives [a].
 	/// </summary>
-	public static List<CardDesc> FindByNames(params string[] names) { return names == null || names.Length == 0 ? null : Items.FindAll(desc => names.Contains(desc.Name)); }
+	public static List<CardDesc> FindByNames(params string[] names) { return names == null || names.Length == 0 ? null : Items.FindAll(desc => desc != null && names.Contains(desc.Name)); }
 
 	/// <summary>
 	/// List overload with the same rules as the array one: null for a null or empty list, otherwise
 	/// matching cards in items order. Each card is tested against the whole names list, so long
 	/// name lists over the full set of cards cost items times names comparisons.
 	/// </summary>
-	public static List<CardDesc> FindByNames(List<string> names) { return names == null || names.Count == 0 ? null : Items.FindAll(desc => names.Contains(desc.Name)); }
+	public static List<CardDesc> FindByNames(List<string> names) { return names == null || names.Count == 0 ? null : Items.FindAll(desc => desc != null && names.Contains(desc.Name)); }
 
 }

@@ -93,7 +93,7 @@ public class CutsceneRegistry : Singleton<CutsceneRegistry>
 
         // The result keeps the order of items, not the order of names, and a name given twice
         // still yields its entry once.
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     public static List<CutsceneDesc> FindByNames(List<string> names)
@@ -101,6 +101,6 @@ public class CutsceneRegistry : Singleton<CutsceneRegistry>
         if (names == null || names.Count == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 }

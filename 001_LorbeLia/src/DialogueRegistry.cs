@@ -277,7 +277,7 @@ public class DialogueRegistry : Singleton<DialogueRegistry>
 
         // FindAll builds a new list in the order of items. If two entries share a name, both are
         // returned. Repeating a name in names does not repeat the result.
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     /// <summary>
@@ -291,6 +291,6 @@ public class DialogueRegistry : Singleton<DialogueRegistry>
 
         // Membership is tested with List.Contains, so each entry costs a scan of names. For 38
         // entries this stays small.
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 }

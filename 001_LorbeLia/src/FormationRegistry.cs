@@ -323,7 +323,7 @@ public class FormationRegistry : Singleton<FormationRegistry>
         // Returns a new list in items order. For example, asking for "TrellStream4" then
         // "ArcherWall2" yields ArcherWall2 first if it comes first in items. Duplicate names in
         // the request add nothing.
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     /// <summary>
@@ -337,6 +337,6 @@ public class FormationRegistry : Singleton<FormationRegistry>
 
         // Each entry is checked with List.Contains against names, costing items times names
         // comparisons. At 45 entries that stays modest.
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 }

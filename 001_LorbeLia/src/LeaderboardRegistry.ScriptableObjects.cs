@@ -101,7 +101,7 @@ public class LeaderboardRegistry : Singleton<LeaderboardRegistry>
         if (names == null || names.Length == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     /// <summary>
@@ -112,7 +112,7 @@ public class LeaderboardRegistry : Singleton<LeaderboardRegistry>
         if (names == null || names.Count == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     #endregion

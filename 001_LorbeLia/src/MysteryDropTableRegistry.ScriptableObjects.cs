@@ -138,7 +138,7 @@ public class MysteryDropTableRegistry : Singleton<MysteryDropTableRegistry>
         if (names == null || names.Length == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     /// <summary>
@@ -150,7 +150,7 @@ public class MysteryDropTableRegistry : Singleton<MysteryDropTableRegistry>
         if (names == null || names.Count == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     #endregion

@@ -183,7 +183,7 @@ public class ObjectiveRegistry : Singleton<ObjectiveRegistry>
         if (names == null || names.Length == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     /// <summary>
@@ -194,7 +194,7 @@ public class ObjectiveRegistry : Singleton<ObjectiveRegistry>
         if (names == null || names.Count == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     #endregion

@@ -171,7 +171,7 @@ public class ProjectileRegistry : Singleton<ProjectileRegistry>
         if (names == null || names.Length == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     /// <summary>
@@ -183,7 +183,7 @@ public class ProjectileRegistry : Singleton<ProjectileRegistry>
         if (names == null || names.Count == 0)
             return null;
 
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     #endregion

@@ -38,11 +38,11 @@ public class QuestRegistry : Singleton<QuestRegistry> {
 
     public static List<QuestDesc> FindByNames(params string[] names) {
         if (names == null || names.Length == 0) { return null; }
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     public static List<QuestDesc> FindByNames(List<string> names) {
         if (names == null || names.Count == 0) { return null; }
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 }

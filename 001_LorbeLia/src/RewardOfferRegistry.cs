@@ -17,11 +17,11 @@ public class RewardOfferRegistry : Singleton<RewardOfferRegistry> {
 
     public static List<RewardOfferDesc> FindByNames(params string[] names) {
         if (names == null || names.Length == 0) { return null; }
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     public static List<RewardOfferDesc> FindByNames(List<string> names) {
         if (names == null || names.Count == 0) { return null; }
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 }

@@ -74,11 +74,11 @@ public class ShopItemRegistry : Singleton<ShopItemRegistry> {
 
     public static List<ShopItemDesc> FindByNames(params string[] names) {
         if (names == null || names.Length == 0) { return null; }
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     public static List<ShopItemDesc> FindByNames(List<string> names) {
         if (names == null || names.Count == 0) { return null; }
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 }

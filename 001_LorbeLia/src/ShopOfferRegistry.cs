@@ -18,11 +18,11 @@ public class ShopOfferRegistry : Singleton<ShopOfferRegistry> {
 
     public static List<ShopOfferDesc> FindByNames(params string[] names) {
         if (names == null || names.Length == 0) { return null; }
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     public static List<ShopOfferDesc> FindByNames(List<string> names) {
         if (names == null || names.Count == 0) { return null; }
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 }

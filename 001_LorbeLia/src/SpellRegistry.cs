@@ -30,11 +30,11 @@ public class SpellRegistry : Singleton<SpellRegistry> {
 
     public static List<AbilityDesc> FindByNames(params string[] names) {
         if (names == null || names.Length == 0) { return null; }
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 
     public static List<AbilityDesc> FindByNames(List<string> names) {
         if (names == null || names.Count == 0) { return null; }
-        return Items.FindAll(desc => names.Contains(desc.Name));
+        return Items.FindAll(desc => desc != null && names.Contains(desc.Name));
     }
 }

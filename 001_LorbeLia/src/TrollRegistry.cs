@@ -135,9 +135,9 @@ public static TrollDesc TrollStoner {
 			return null;
 		}
 		
-		// Results keep list order, and duplicates in names do not repeat results. Unlike
-		// FindByName this does not skip null entries, so an empty slot throws.
-		return TrollRegistry.Items.FindAll( desc => names.Contains( desc.Name ) );
+		// Results keep list order, and duplicates in names do not repeat results. As in
+		// FindByName, null entries are skipped.
+		return TrollRegistry.Items.FindAll( desc => ( desc != null ) && names.Contains( desc.Name ) );
 	}
 	
 	/// <summary>
@@ -150,6 +150,6 @@ public static TrollDesc TrollStoner {
 			return null;
 		}
 		
-		return TrollRegistry.Items.FindAll( desc => names.Contains( desc.Name ) );
+		return TrollRegistry.Items.FindAll( desc => ( desc != null ) && names.Contains( desc.Name ) );
 	}
 }
