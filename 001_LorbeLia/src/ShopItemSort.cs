@@ -15,10 +15,10 @@ public class ShopItemSort : GameObjectSort {
         if(a == null) { return 1; }
         
         var itemA = a.GetComponent<ShopItem>();
-        if(itemA == null) { return -1; }
+        if(itemA == null) { return 1; }
 
         var itemB = b.GetComponent<ShopItem>();
-        if(itemB == null) { return 1; }
+        if(itemB == null) { return -1; }
 
         var descA = itemA.Desc;
         var descB = itemB.Desc;
