@@ -58,10 +58,10 @@ public class FacebookThatWorks : Singleton<FacebookThatWorks>
         }
         if (string.IsNullOrEmpty(result.Error))
         {
-            // The JSON is parsed only when there is no error. On an error the handler gets a
-            // default result.
+            // The JSON is parsed only when there is no error. On an error, or a response that does
+            // not parse, the handler gets a default result.
             var data = RestTools.JsonToObject<TResponseType>(result.Text);
-            completionHandler(result.Error, data);
+            completionHandler(data == null ? "Invalid data in response" : result.Error, data);
         }
         else
         {
