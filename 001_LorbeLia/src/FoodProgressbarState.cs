@@ -19,6 +19,7 @@ public class FoodProgressbarState : ProgressbarState
 	public override void Start()
 	{
 		base.Start();
+		LevelStats.CollectedFoodChanged -= this.OnFoodChanged;
 		LevelStats.CollectedFoodChanged += this.OnFoodChanged;
 	}
 
@@ -33,6 +34,11 @@ public class FoodProgressbarState : ProgressbarState
 	/// </summary>
 	private void OnFoodChanged(int collectedFood)
 	{
+		if (this.foodLabel == null)
+		{
+			LevelStats.CollectedFoodChanged -= this.OnFoodChanged;
+			return;
+		}
 		if (base.IsContentActive)
 		{
 			int num = Mathf.Min(PausableSingleton<Stage>.Instance.Level.WinResourcesAmount, collectedFood);

@@ -19,6 +19,11 @@ public class RoundProgressbarState : ProgressbarState
 	/// </summary>
 	private void OnRoundChanged(EndlessLevelDesc endless, int round)
 	{
+		if (this.level == null)
+		{
+			GameProgress.HordeRoundChangedEvent -= this.OnRoundChanged;
+			return;
+		}
 		if (base.IsContentActive)
 		{
 			this.UpdateLayout();
