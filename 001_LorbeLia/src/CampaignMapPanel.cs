@@ -80,6 +80,14 @@ public class CampaignMapPanel : MapTutorialButton<CampaignMapPanel>
 		UpdateLayout();
 	}
 
+	protected override void Shutdown()
+	{
+		base.Shutdown();
+		Campaign.StageUnlocked -= OnStageUnlocked;
+		Campaign.StageUnlocked -= UpdateStage;
+		Stage.LevelEndedEvent -= OnLevelEnded;
+	}
+
 	private void OnLevelEnded(LevelDesc desc, LevelEndType end)
 	{
 		switch (end)

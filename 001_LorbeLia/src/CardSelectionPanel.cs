@@ -40,6 +40,11 @@ public class CardSelectionPanel : Singleton<CardSelectionPanel>
 
     public event Action<CardDesc, CardDesc>CardChanged;
 
+    protected override void Shutdown()
+    {
+        Deck.CardAdded -= UpdateTabs;
+    }
+
     public void Start()
     {
         Deck.CardAdded -= UpdateTabs;

@@ -19,6 +19,11 @@ public class GUIElementToggle : MonoBehaviour
 		TutorialPanel.GUIElementVisibilityChangedEvent += OnGUIElementVisibilityChanged;
 	}
 
+	public void OnDestroy()
+	{
+		TutorialPanel.GUIElementVisibilityChangedEvent -= OnGUIElementVisibilityChanged;
+	}
+
 	public void OnEnable()
 	{
 		UpdateLayout();

@@ -21,6 +21,12 @@ public class GateButton : MonoBehaviour
 		Campaign.StageUnlocked += OnStageUnlocked;
 	}
 
+	public void OnDestroy()
+	{
+		GameProgress.GateUnlockedEvent -= OnGateUnlocked;
+		Campaign.StageUnlocked -= OnStageUnlocked;
+	}
+
 	private void OnGateUnlocked(GateDesc unlockedGateDesc)
 	{
 		if (gateDesc != unlockedGateDesc)

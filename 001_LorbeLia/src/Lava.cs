@@ -82,6 +82,12 @@ public class Lava : Singleton<Lava>
 		Stage.LevelEndedEvent += StageOnLevelEndedEvent;
 	}
 
+	protected override void Shutdown()
+	{
+		Stage.LevelStartedEvent -= StageOnLevelStartedEvent;
+		Stage.LevelEndedEvent -= StageOnLevelEndedEvent;
+	}
+
 	private void StageOnLevelEndedEvent(LevelDesc levelDesc, LevelEndType type)
 	{
 		// keep lava for retry

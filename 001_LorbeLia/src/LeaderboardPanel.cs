@@ -97,6 +97,10 @@ public class LeaderboardPanel : ServiceSingleton<LeaderboardPanel>
 		UserService.UsersUpdated += new Action<List<User>>(this.InstanceOnUsersUpdated);
 		Singleton<FacebookService>.Instance.AddStateChangedListener(new Action<SocialServiceState>(this.InstanceOnStateChanged));
 	}
+	protected override void Shutdown()
+	{
+		UserService.UsersUpdated -= new Action<List<User>>(this.InstanceOnUsersUpdated);
+	}
 	private void InstanceOnStateChanged(SocialServiceState state)
 	{
 		Debug.Log("InstanceOnStateChanged: " + state);

@@ -32,9 +32,18 @@ public class MapStarLabel : MonoBehaviour
       yield return null;
     }
 
-    // The handler is a lambda, so it cannot be removed later; each run of Start adds another
-    // subscription that outlives this object.
-    Stage.LevelEndedEvent += (desc, type) => UpdateLayout();
+    // The handler is removed in OnDestroy.
+    Stage.LevelEndedEvent += OnLevelEnded;
+  }
+
+  private void OnLevelEnded(LevelDesc desc, LevelEndType type)
+  {
+    UpdateLayout();
+  }
+
+  public void OnDestroy()
+  {
+    Stage.LevelEndedEvent -= OnLevelEnded;
   }
 
   public void OnEnable()

@@ -72,6 +72,12 @@ public class MultiplayerLevel : PausableSingleton<MultiplayerLevel>
 		};
 	}
 
+	private void OnDestroy()
+	{
+		Stage.LevelEndedEvent -= OnLevelEnded;
+		Stage.LevelStartedEvent -= OnLevelStarted;
+	}
+
 	private void OnLevelStarted(LevelDesc levelDesc)
 	{
 		if (game != null)

@@ -172,6 +172,13 @@ public class GridSwipe : MonoBehaviour
 		GridClick.BackgroundReleased += new Action(this.OnBackgroundReleased);
 	}
 
+	protected void OnDestroy()
+	{
+		GridClick.GridPressed -= new Action<Grid, int>(this.OnGridPressed);
+		GridClick.GridReleased -= new Action<Grid, int>(this.OnGridReleased);
+		GridClick.BackgroundReleased -= new Action(this.OnBackgroundReleased);
+	}
+
 	private void OnBackgroundReleased()
 	{
 		if (this.swiping)

@@ -103,6 +103,13 @@ public class Progressbar : PausableSingleton<Progressbar>
 	/// <summary>
 	/// Any tutorial visibility change marks the anchors dirty, even for other elements.
 	/// </summary>
+	private void OnDestroy()
+	{
+		Stage.LevelEndedEvent -= this.InstanceOnLevelEndedEvent;
+		Stage.LevelStartedEvent -= this.OnLevelStarted;
+		TutorialPanel.GUIElementVisibilityChangedEvent -= this.OnGUIElementVisibilityChanged;
+	}
+
 	private void OnGUIElementVisibilityChanged(GUIElementId elementId, GUIElementVisibility visibility)
 	{
 		if (elementId == GUIElementId.ProgressBar)

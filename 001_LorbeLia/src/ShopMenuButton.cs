@@ -55,6 +55,15 @@ public class ShopMenuButton : MonoBehaviour {
         }
     }
 
+    public void OnDestroy() {
+        ShopInventory.ShopItemAdded -= OnShopItemAdded;
+        ShopInventory.Unlocked -= InstanceOnUnlocked;
+        ShopInventory.ShopItemsViewed -= InstanceOnShopItemsViewed;
+        OfferService.OfferEnded -= OfferChanged;
+        OfferService.OfferStarted -= OfferChanged;
+        GameProgress.Reset -= OnSettingsLoaded;
+    }
+
     private void OfferChanged(OfferDesc offerDesc) {
         UpdateLayout();
     }

@@ -5,8 +5,14 @@ public class StatusPanel : MonoBehaviour
 {
 	void Start()
 	{
-        // Layout resizes reach this panel only through the event; nothing here unsubscribes.
+        // Layout resizes reach this panel only through the event; OnDestroy unsubscribes.
         Singleton<Layout>.Instance.LayoutChanged += UpdateLayout;
+	}
+
+	void OnDestroy()
+	{
+		if (Singleton<Layout>.HasInstance())
+			Singleton<Layout>.Instance.LayoutChanged -= UpdateLayout;
 	}
 
     void UpdateLayout()

@@ -23,6 +23,13 @@ public class TrollopediaMenuButton : MonoBehaviour
 		navButton = GetComponent<NavButton>();
 	}
 	
+	public void OnDestroy()
+	{
+		Deck.CardAdded -= OnCardAdded;
+		GameProgress.Reset -= OnSettingsLoaded;
+		GameProgress.CardViewedChanged -= GameProgressOnCardViewedChanged;
+	}
+
 	public void Start()
 	{	
 		// Defaults to the miner card until an unviewed card is added.

@@ -24,12 +24,27 @@ public class ValhallaMenuButton : MonoBehaviour
         {
             yield return null;
         }
-        // Anonymous lambdas cannot be unsubscribed later, so these handlers live as long as the
-        // static events do.
-        Campaign.StageUnlocked += ( stage ) => UpdateLayout();
-        GameProgress.HordeRoundChangedEvent += ( desc, i ) => UpdateLayout();
+        // The handlers are removed in OnDestroy.
+        Campaign.StageUnlocked += OnStageUnlocked;
+        GameProgress.HordeRoundChangedEvent += OnHordeRoundChanged;
         started = true;
         UpdateLayout();
+    }
+
+    private void OnStageUnlocked( StageDesc stage )
+    {
+        UpdateLayout();
+    }
+
+    private void OnHordeRoundChanged( EndlessLevelDesc desc, int i )
+    {
+        UpdateLayout();
+    }
+
+    public void OnDestroy()
+    {
+        Campaign.StageUnlocked -= OnStageUnlocked;
+        GameProgress.HordeRoundChangedEvent -= OnHordeRoundChanged;
     }
 
     public void OnEnable()

@@ -97,6 +97,12 @@ public class VerticalSlide : MonoBehaviour
         }
     }
 		
+    private void OnDestroy()
+    {
+        if (Singleton<Layout>.HasInstance())
+            Singleton<Layout>.Instance.LayoutChanged -= UpdateLayout;
+    }
+
     protected virtual void Scale()
     {
     }
