@@ -21,6 +21,12 @@ public class GateButton : MonoBehaviour
 		Campaign.StageUnlocked += OnStageUnlocked;
 	}
 
+	public void OnDestroy()
+	{
+		GameProgress.GateUnlockedEvent -= OnGateUnlocked;
+		Campaign.StageUnlocked -= OnStageUnlocked;
+	}
+
 	private void OnGateUnlocked(GateDesc unlockedGateDesc)
 	{
 		if (gateDesc != unlockedGateDesc)
@@ -31,9 +37,9 @@ public class GateButton : MonoBehaviour
 
 	private void OnStageUnlocked(StageDesc unlockedStageDesc)
 	{
-		// Assumes gateDesc and its Rewards are set; UpdateLayout handles a null gateDesc but this
-		// handler does not.
-		if (gateDesc.Rewards.DefaultStage != unlockedStageDesc)
+		// Assumes the Rewards of an assigned gateDesc are set; a button with no gateDesc ignores
+		// stage unlocks.
+		if (gateDesc == null || gateDesc.Rewards.DefaultStage != unlockedStageDesc)
 			return;
 
 		UpdateLayout();
