@@ -93,43 +93,43 @@ public class WaveProgressbarState : ProgressbarState
 			}
 		}
 		this.waveMarkers.Clear();
-		float num = 0f;
+		float blockStartTime = 0f;
 		// True while inside a run of wave blocks, so only the first block of a run gets a marker.
-		bool flag = false;
+		bool inWaveRun = false;
 		for (int j = 0; j < spawnLevel.SpawnBlocks.Length; j++)
 		{
 			SpawnBlockDesc spawnBlockDesc = spawnLevel.SpawnBlocks[j];
 			if (spawnBlockDesc.SpawnType == SpawnBlockType.Wave)
 			{
-				if (!flag)
+				if (!inWaveRun)
 				{
-					WaveMarker waveMarker2 = PoolService.Get<WaveMarker>(this.waveMarkerPrefab, this.background.transform);
-					waveMarker2.DisableStartedSprite();
-					waveMarker2.StartTime = num;
-					waveMarker2.EndTime = num + spawnBlockDesc.TotalDuration;
-					this.waveMarkers.Add(waveMarker2);
+					WaveMarker waveMarker = PoolService.Get<WaveMarker>(this.waveMarkerPrefab, this.background.transform);
+					waveMarker.DisableStartedSprite();
+					waveMarker.StartTime = blockStartTime;
+					waveMarker.EndTime = blockStartTime + spawnBlockDesc.TotalDuration;
+					this.waveMarkers.Add(waveMarker);
 					// This handler is added on every rebuild and removed when the marker is pooled again.
-					Stage.WaveEnded -= waveMarker2.Ended;
-					Stage.WaveEnded += waveMarker2.Ended;
-					flag = true;
+					Stage.WaveEnded -= waveMarker.Ended;
+					Stage.WaveEnded += waveMarker.Ended;
+					inWaveRun = true;
 				}
 			}
 			else
 			{
-				flag = false;
+				inWaveRun = false;
 			}
-			num += spawnBlockDesc.TotalDuration;
+			blockStartTime += spawnBlockDesc.TotalDuration;
 		}
-		float num2 = num;
+		float totalDuration = blockStartTime;
 		for (int k = 0; k < this.waveMarkers.Count; k++)
 		{
-			WaveMarker waveMarker3 = this.waveMarkers[k];
+			WaveMarker waveMarker = this.waveMarkers[k];
 			UIWidget foregroundWidget = this.progressBar.foregroundWidget;
-			Vector2 vector = new Vector2((float)foregroundWidget.width, (float)foregroundWidget.height);
+			Vector2 barSize = new Vector2((float)foregroundWidget.width, (float)foregroundWidget.height);
 			// Pixels per second. Example: a 400-wide bar over 100 s total gives 4, so a wave at 25
 			// s sits at 200 - 100 = 100 plus the offset.
-			float num3 = vector.x / num2;
-			waveMarker3.transform.localPosition = new Vector3((float)Mathf.RoundToInt(this.waveMarkerOffset.x + vector.x * 0.5f - waveMarker3.StartTime * num3), (float)Mathf.RoundToInt(this.waveMarkerOffset.y), 0f);
+			float pixelsPerSecond = barSize.x / totalDuration;
+			waveMarker.transform.localPosition = new Vector3((float)Mathf.RoundToInt(this.waveMarkerOffset.x + barSize.x * 0.5f - waveMarker.StartTime * pixelsPerSecond), (float)Mathf.RoundToInt(this.waveMarkerOffset.y), 0f);
 		}
 	}
 }
