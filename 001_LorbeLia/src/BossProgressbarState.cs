@@ -81,9 +81,9 @@ public class BossProgressbarState : ProgressbarState
 	{
 		if (this.BossViking != null)
 		{
-			float num = (float)this.BossViking.MaxHitPoints;
-			float num2 = (float)this.BossViking.HitPoints;
-			this.progressBar.value = num2 / num;
+			float maxHitPoints = (float)this.BossViking.MaxHitPoints;
+			float hitPoints = (float)this.BossViking.HitPoints;
+			this.progressBar.value = hitPoints / maxHitPoints;
 		}
 		else
 		{

@@ -41,22 +41,22 @@ public class FoodProgressbarState : ProgressbarState
 		}
 		if (base.IsContentActive)
 		{
-			int num = Mathf.Min(PausableSingleton<Stage>.Instance.Level.WinResourcesAmount, collectedFood);
+			int shownFood = Mathf.Min(PausableSingleton<Stage>.Instance.Level.WinResourcesAmount, collectedFood);
 			int winResourcesAmount = PausableSingleton<Stage>.Instance.Level.WinResourcesAmount;
-			object[] arg = new object[]
+			object[] formatValues = new object[]
 			{
 				this.firstFoodColor.ToNGUIHex(),
-				num,
+				shownFood,
 				this.secondFoodColor.ToNGUIHex(),
 				winResourcesAmount
 			};
-			if (num == winResourcesAmount)
+			if (shownFood == winResourcesAmount)
 			{
-				string arg2 = this.completedColor.ToNGUIHex();
-				arg[0] = arg2;
-				arg[2] = arg2;
+				string completedColorHex = this.completedColor.ToNGUIHex();
+				formatValues[0] = completedColorHex;
+				formatValues[2] = completedColorHex;
 			}
-			this.foodLabel.Value = arg;
+			this.foodLabel.Value = formatValues;
 			this.foodLabel.UpdateLayout();
 		}
 	}

@@ -22,11 +22,11 @@ public class HealProgressbarState : ProgressbarState
 		{
 			return;
 		}
-		int num = PausableSingleton<Stage>.Instance.Level.ProtectedUnitCount;
-		if (num > 0)
+		int protectedUnitCount = PausableSingleton<Stage>.Instance.Level.ProtectedUnitCount;
+		if (protectedUnitCount > 0)
 		{
-			float num2 = PausableSingleton<Stage>.Instance.ProtectedUnitTotalHealthPercent;
-			this.progressBar.value = num2 / (float)num;
+			float totalHealthPercent = PausableSingleton<Stage>.Instance.ProtectedUnitTotalHealthPercent;
+			this.progressBar.value = totalHealthPercent / (float)protectedUnitCount;
 		}
 		else
 		{

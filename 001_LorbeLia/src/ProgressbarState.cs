@@ -67,10 +67,10 @@ public abstract class ProgressbarState
 	/// <summary>
 	/// Any state other than "On", or a null state, hides the content.
 	/// </summary>
-	private void ProgressbarFSMOnStateChanged(State arg1, State arg2)
+	private void ProgressbarFSMOnStateChanged(State fromState, State toState)
 	{
-		bool flag = arg2 != null && arg2.Name == "On";
-		this.SetActive(flag);
+		bool isOn = toState != null && toState.Name == "On";
+		this.SetActive(isOn);
 	}
 
 	/// <summary>
