@@ -104,19 +104,19 @@ public class HordeLevelPanel : MonoBehaviour
 	}
 	private void PlayWinAnimation(int oldRound, int currentRound)
 	{
-		int num = HordeStage.Level(oldRound);
-		int num2 = HordeStage.Level(currentRound);
-		int num3 = HordeStage.GemCount(oldRound);
-		int num4 = HordeStage.GemCount(currentRound);
+		int oldLevel = HordeStage.Level(oldRound);
+		int currentLevel = HordeStage.Level(currentRound);
+		int oldGems = HordeStage.GemCount(oldRound);
+		int currentGems = HordeStage.GemCount(currentRound);
 		// A level-up with zero gems plays the full level-up animation; more gems at the same level
 		// lights only the newest gem, at index count - 1. Any other change plays nothing.
-		if (num2 > num && num4 == 0)
+		if (currentLevel > oldLevel && currentGems == 0)
 		{
 			base.StartCoroutine(this.PlayLevelUpAnimation(currentRound));
 		}
-		else if (num2 == num && num4 > num3)
+		else if (currentLevel == oldLevel && currentGems > oldGems)
 		{
-			base.StartCoroutine(this.PlayGemGained(num4 - 1));
+			base.StartCoroutine(this.PlayGemGained(currentGems - 1));
 		}
 	}
 	private IEnumerator PlayGemGained(int index)
@@ -166,11 +166,11 @@ public class HordeLevelPanel : MonoBehaviour
 		{
 			Log.ErrorNullRef("GUI.Horde", "level", this);
 		}
-		int num = HordeStage.GemCount(round);
+		int gemCount = HordeStage.GemCount(round);
 		for (int i = 0; i < this.levelGems.Count; i++)
 		{
 			ValhallaGem valhallaGem = this.levelGems[i];
-			valhallaGem.SetActive(num > i);
+			valhallaGem.SetActive(gemCount > i);
 		}
 		if (this.resetButton != null)
 		{
