@@ -68,15 +68,15 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 	{
 		get
 		{
-			int num = 0;
+			int readyCount = 0;
 			foreach (MultiplayerGame game in Games)
 			{
 				if (game.Status == MultiplayerGame.MultiplayerGameStatus.Ready)
 				{
-					num++;
+					readyCount++;
 				}
 			}
-			return num;
+			return readyCount;
 		}
 	}
 
@@ -228,12 +228,12 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 	{
 		// Sorting a copy leaves SelectedCardNames untouched, and the same set of cards always
 		// gives the same order.
-		List<string> list = new List<string>(Singleton<LevelCards>.Instance.SelectedCardNames);
-		list.Sort();
-		List<GameLogUpdate.GameLogCardUses> list2 = new List<GameLogUpdate.GameLogCardUses>();
+		List<string> selectedCardNames = new List<string>(Singleton<LevelCards>.Instance.SelectedCardNames);
+		selectedCardNames.Sort();
+		List<GameLogUpdate.GameLogCardUses> cardUses = new List<GameLogUpdate.GameLogCardUses>();
 		foreach (KeyValuePair<CardDesc, LevelStats.CardUse> cardUse in Singleton<LevelStats>.Instance.CardUses)
 		{
-			list2.Add(new GameLogUpdate.GameLogCardUses
+			cardUses.Add(new GameLogUpdate.GameLogCardUses
 			{
 				CardName = cardUse.Key.Name,
 				Charges = cardUse.Value.UsedChargesCount,
@@ -245,8 +245,8 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 			LevelName = levelDesc.Name,
 			Score = Singleton<LevelStats>.Instance.Score,
 			GoldGained = Singleton<LevelStats>.Instance.TotalGoldGained,
-			SelectedCardNames = list,
-			CardUses = list2,
+			SelectedCardNames = selectedCardNames,
+			CardUses = cardUses,
 			PlayerId = Singleton<BrimedorUserService>.Instance.MyId,
 			Status = levelEndType.ToString(),
 			KillTime = Mathf.FloorToInt(Stage.Instance.KillTime),
@@ -375,10 +375,10 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 		}
 		// Games are matched by _id. A known game is replaced in place, a new one is appended, and
 		// the caller's Sort fixes the order.
-		int num = Games.FindIndex((MultiplayerGame gameInList) => game._id == gameInList._id);
-		if (num >= 0)
+		int index = Games.FindIndex((MultiplayerGame gameInList) => game._id == gameInList._id);
+		if (index >= 0)
 		{
-			Games[num] = game;
+			Games[index] = game;
 		}
 		else
 		{
@@ -418,12 +418,12 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 	{
 		// Walking backwards keeps RemoveAt from skipping entries. Every entry with the id is
 		// removed, with one event per removal.
-		for (int num = Challenges.Count - 1; num >= 0; num--)
+		for (int i = Challenges.Count - 1; i >= 0; i--)
 		{
-			MultiplayerChallenge multiplayerChallenge = Challenges[num];
+			MultiplayerChallenge multiplayerChallenge = Challenges[i];
 			if (multiplayerChallenge._id == challengeId)
 			{
-				Challenges.RemoveAt(num);
+				Challenges.RemoveAt(i);
 				if (ChallengeRemovedEvent != null)
 				{
 					ChallengeRemovedEvent(multiplayerChallenge);
@@ -439,10 +439,10 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 			Log.ErrorNullRef("GameServer", "challenge", this);
 			return;
 		}
-		int num = Challenges.FindIndex((MultiplayerChallenge challengeInList) => challenge._id == challengeInList._id);
-		if (num >= 0)
+		int index = Challenges.FindIndex((MultiplayerChallenge challengeInList) => challenge._id == challengeInList._id);
+		if (index >= 0)
 		{
-			Challenges[num] = challenge;
+			Challenges[index] = challenge;
 		}
 		else
 		{
