@@ -177,13 +177,13 @@ public class LeaderboardPanel : ServiceSingleton<LeaderboardPanel>
 	{
 		// If currentDesc is not in the list, IndexOf gives -1, so the left click wraps to the last
 		// board and the right click goes to the first.
-		int num = this.leaderboards.IndexOf(this.currentDesc);
-		num--;
-		if (num < 0)
+		int index = this.leaderboards.IndexOf(this.currentDesc);
+		index--;
+		if (index < 0)
 		{
-			num = this.leaderboards.Count - 1;
+			index = this.leaderboards.Count - 1;
 		}
-		LeaderboardDesc leaderboardDesc = this.leaderboards[num];
+		LeaderboardDesc leaderboardDesc = this.leaderboards[index];
 		this.UpdateLayout(new LeaderboardId
 		{
 			LeaderboardName = leaderboardDesc.Name
@@ -191,13 +191,13 @@ public class LeaderboardPanel : ServiceSingleton<LeaderboardPanel>
 	}
 	public void OnRightClick()
 	{
-		int num = this.leaderboards.IndexOf(this.currentDesc);
-		num++;
-		if (num > this.leaderboards.Count - 1)
+		int index = this.leaderboards.IndexOf(this.currentDesc);
+		index++;
+		if (index > this.leaderboards.Count - 1)
 		{
-			num = 0;
+			index = 0;
 		}
-		LeaderboardDesc updated = this.leaderboards[num];
+		LeaderboardDesc updated = this.leaderboards[index];
 		this.SelectLeaderboard(updated);
 	}
 	public void SelectLeaderboard(LeaderboardDesc updated)
