@@ -86,23 +86,23 @@ public class AchievementService : ServiceSingleton<AchievementService>
             return false;
         }
         float achievementProgress = Singleton<GameProgress>.Instance.GetAchievementProgress(name);
-        int num = achievement.Count;
+        int target = achievement.Count;
         // The all-stars achievement takes its target from the current stars total instead of its
         // own Count.
         if (achievement == AchievementRegistry.AllStarsReceived)
         {
-            num = GameProgress.StarsTotal;
+            target = GameProgress.StarsTotal;
         }
 
         // A zero target would divide by zero, so it is treated as one; any positive count then
         // completes the achievement.
-        if (num == 0)
+        if (target == 0)
         {
-            num = 1;
+            target = 1;
         }
         // Example: count 3 of target 10 gives 0.3; if stored progress is already 0.3 or more,
         // nothing is reported.
-        var percentComplete = (float)count / (float)num;
+        var percentComplete = (float)count / (float)target;
         if (percentComplete <= achievementProgress)
         {
             return false;

@@ -14,13 +14,13 @@ public class Linebreak : MonoBehaviour
 		StringBuilder stringBuilder = new StringBuilder();
 		while (s.Length > width)
 		{
-			int num = s.LastIndexOf(' ', width);
-			if (num < 0)
+			int spaceIndex = s.LastIndexOf(' ', width);
+			if (spaceIndex < 0)
 			{
 				break;
 			}
-			stringBuilder.Append(s.Substring(0, num) + "\n");
-			s = s.Substring(num + 1, s.Length - (num + 1));
+			stringBuilder.Append(s.Substring(0, spaceIndex) + "\n");
+			s = s.Substring(spaceIndex + 1, s.Length - (spaceIndex + 1));
 		}
 		stringBuilder.Append(s);
 		return stringBuilder.ToString();

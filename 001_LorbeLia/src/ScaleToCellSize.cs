@@ -11,8 +11,8 @@ public class ScaleToCellSize : MonoBehaviour
 		if (Singleton<Layout>.HasInstance())
 		{
 			float iconSize = Singleton<Layout>.Instance.IconSize;
-			float num = iconSize / 100f;
-			base.transform.localScale = new Vector3(num, num, 1f);
+			float scale = iconSize / 100f;
+			base.transform.localScale = new Vector3(scale, scale, 1f);
 		}
 	}
 }

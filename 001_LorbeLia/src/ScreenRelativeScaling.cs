@@ -39,16 +39,16 @@ public class ScreenRelativeScaling : MonoBehaviour
 	{
 		if (base.gameObject.activeInHierarchy)
 		{
-			float num = (float)Screen.height * this.relativeHeight;
-			float num2 = (float)Screen.width * this.relativeWidth;
+			float availableHeight = (float)Screen.height * this.relativeHeight;
+			float availableWidth = (float)Screen.width * this.relativeWidth;
 			Vector3 extents = NGUIMath.CalculateRelativeWidgetBounds(base.gameObject.transform).extents;
 			if (extents != this.lastExtent && extents.x != 0f && extents.y != 0f)
 			{
 				this.lastExtent = extents;
 				if (extents.x != 0f && extents.y != 0f)
 				{
-					float num3 = Mathf.Min(num2 / (extents.x * 2f), num / (extents.y * 2f));
-					base.gameObject.transform.localScale = new Vector3(num3, num3, 1f);
+					float scale = Mathf.Min(availableWidth / (extents.x * 2f), availableHeight / (extents.y * 2f));
+					base.gameObject.transform.localScale = new Vector3(scale, scale, 1f);
 				}
 			}
 		}
