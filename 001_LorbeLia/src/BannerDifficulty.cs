@@ -37,12 +37,12 @@ public class BannerDifficulty : ContentPanel
 		for (int i = 0; i < this.stars.Count; i++)
 		{
 			BannerStar bannerStar = this.stars[i];
-			bool flag = maxStarsPossible - 1 == i;
+			bool isShown = maxStarsPossible - 1 == i;
 			// Groups with no content are not touched.
 			if (bannerStar.HasContent)
 			{
-				bannerStar.SetActive(flag);
-				if (flag)
+				bannerStar.SetActive(isShown);
+				if (isShown)
 				{
 					bannerStar.UpdateLayout(difficultyCompleted);
 				}

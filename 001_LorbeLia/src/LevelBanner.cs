@@ -18,9 +18,9 @@ public class LevelBanner : ContentPanel
 		for (int i = 0; i < this.difficulties.Count; i++)
 		{
 			BannerDifficulty bannerDifficulty = this.difficulties[i];
-			bool flag = i == currentDifficulty && !isHorde;
-			bannerDifficulty.SetActive(flag);
-			if (flag)
+			bool isShown = i == currentDifficulty && !isHorde;
+			bannerDifficulty.SetActive(isShown);
+			if (isShown)
 			{
 				bannerDifficulty.UpdateLayout(title, i, difficultyCompleted, maxStarsPossible);
 			}

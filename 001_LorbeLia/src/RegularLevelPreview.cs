@@ -50,13 +50,13 @@ public class RegularLevelPreview
 		{
 			return;
 		}
-		bool flag = Stage.Instance.MaxDifficultyToPlay > 0;
+		bool canPlayHard = Stage.Instance.MaxDifficultyToPlay > 0;
 		this.normalDifficulty.Toggle(true);
 		this.normalDifficulty.Value = true;
-		this.hardDifficulty.Toggle(flag);
+		this.hardDifficulty.Toggle(canPlayHard);
 		this.hardDifficulty.Value = false;
 		this.UpdateDifficulty(false);
-		NGUITools.SetActive(this.difficultyContent, flag);
+		NGUITools.SetActive(this.difficultyContent, canPlayHard);
 	}
 	public void UpdateDifficulty(bool isHardActive)
 	{
