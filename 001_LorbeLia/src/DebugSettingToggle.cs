@@ -37,8 +37,8 @@ public class DebugSettingToggle : MonoBehaviour
             Log.ErrorNullRef("Debug", "propertyInfo", this);
             return;
         }
-        bool flag = this.toggle.value;
-        this.propertyInfo.SetValue(Singleton<DebugSettings>.Instance, flag, null);
+        bool isOn = this.toggle.value;
+        this.propertyInfo.SetValue(Singleton<DebugSettings>.Instance, isOn, null);
     }
 
     private void Initialize()

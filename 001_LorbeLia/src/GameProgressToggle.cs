@@ -35,8 +35,8 @@ public class GameProgressToggle : MonoBehaviour
             Log.ErrorNullRef("Debug", "propertyInfo", this);
             return;
         }
-        bool flag = this.toggle.value;
-        this.propertyInfo.SetValue(Singleton<GameProgress>.Instance, flag, null);
+        bool isOn = this.toggle.value;
+        this.propertyInfo.SetValue(Singleton<GameProgress>.Instance, isOn, null);
     }
 
     private void Initialize()
