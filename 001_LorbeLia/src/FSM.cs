@@ -33,18 +33,18 @@ public class FSM : BehaviourExt
             var child = gameObject.transform.GetChild(i).gameObject;
             var childState = child.GetComponent<State>();
 
-            int childCount2 = child.transform.childCount;
+            int grandchildCount = child.transform.childCount;
             // Assumes every grandchild has an FSM component. A null entry here would break flag
             // and path queries later.
-            if (childCount2 > 0)
+            if (grandchildCount > 0)
             {
-                FSM[] children = new FSM[childCount2];
+                FSM[] children = new FSM[grandchildCount];
                 stateChildren[childState] = children;
 
-                for (int j = 0; j < childCount2; ++j)
+                for (int j = 0; j < grandchildCount; ++j)
                 {
-                    var child2 = child.transform.GetChild(j).gameObject;
-                    children[j] = child2.GetComponent<FSM>();
+                    var grandchild = child.transform.GetChild(j).gameObject;
+                    children[j] = grandchild.GetComponent<FSM>();
                 }
             }
         }

@@ -479,14 +479,14 @@ public abstract class ScriptedLevel : PausableBehaviour
     /// Pauses the viking once, when its column reaches gridX or less. The ref flag stops the pause
     /// from repeating and tells the caller a pause happened.
     /// </summary>
-    protected void PauseVikingIfAtColumn(Viking viking2, int gridX, ref bool vikingPaused)
+    protected void PauseVikingIfAtColumn(Viking viking, int gridX, ref bool vikingPaused)
     {
-        if (viking2.Grid.x > gridX || vikingPaused)
+        if (viking.Grid.x > gridX || vikingPaused)
         {
             return;
         }
 
-        PauseUnit(viking2);
+        PauseUnit(viking);
         vikingPaused = true;
     }
 
