@@ -216,10 +216,10 @@ public class CardSlotButton : BehaviourExt
         Stage.LevelChangedEvent -= OnLevelChanged;
     }
 
-    private void PlayFSMOnStateChanged(State state, State state1)
+    private void PlayFSMOnStateChanged(State fromState, State toState)
     {
-        PrePlay = state1.Name == "PrePlay";
-        Ending = state1.Name == "Ending";
+        PrePlay = toState.Name == "PrePlay";
+        Ending = toState.Name == "Ending";
     }
 
     private void QuestServiceOnQuestUpdated(QuestDesc questDesc)

@@ -28,9 +28,9 @@ public class SellButton : MonoBehaviour
 	/// <summary>
 	/// Shows the selection mark only while the grid state machine is in "SellTroll".
 	/// </summary>
-	private void GridFSMOnStateChanged(State state, State state1)
+	private void GridFSMOnStateChanged(State fromState, State toState)
 	{
-		NGUITools.SetActive(this.selected, state1.Name == "SellTroll");
+		NGUITools.SetActive(this.selected, toState.Name == "SellTroll");
 	}
 
 	public void OnEnable()

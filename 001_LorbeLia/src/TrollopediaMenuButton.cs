@@ -59,11 +59,11 @@ public class TrollopediaMenuButton : MonoBehaviour
 		UpdateLayout();
 	}
 
-	private void MainFSMOnStateChanged(State state, State state1)
+	private void MainFSMOnStateChanged(State fromState, State toState)
 	{
 		// Badge updates stay off until the Map state is first entered, as earlier state may not be
 		// ready.
-		if (state1.Name == "Map")
+		if (toState.Name == "Map")
 		{
 			started = true;
 			UpdateLayout();
