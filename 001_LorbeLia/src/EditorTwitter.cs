@@ -93,14 +93,14 @@ public class EditorTwitter : ITwitter
 	/// <summary>
 	/// Ons the session opened.
 	/// </summary>
-	/// <param name="obj">Object.</param>
-	private void OnSessionOpened(TwitterUser obj, System.Action connectAction)
+	/// <param name="user">Object.</param>
+	private void OnSessionOpened(TwitterUser user, System.Action connectAction)
 	{
 		// This must be set before notifying the service: OnLoginSucceeded loads the profile and
 		// friends, and those requests are skipped unless IsConnected is already true.
 		IsConnected = true;
-		Log.Info("Twitter", "Logged in as " + obj.screen_name);
-		Singleton<TwitterService>.Instance.OnLoginSucceeded(obj.id_str, obj.screen_name, connectAction);
+		Log.Info("Twitter", "Logged in as " + user.screen_name);
+		Singleton<TwitterService>.Instance.OnLoginSucceeded(user.id_str, user.screen_name, connectAction);
 	}
 
 	/// <summary>

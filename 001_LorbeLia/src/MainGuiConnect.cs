@@ -87,9 +87,9 @@ public class MainGuiConnect : PausableSingleton<MainGuiConnect>
     /// <summary>
     /// Hover is handled exactly like a drag.
     /// </summary>
-    void OnGridHover(Grid obj)
+    void OnGridHover(Grid grid)
     {
-        OnGridDragged(obj);
+        OnGridDragged(grid);
     }
 
     bool IsTrollSelectable(Troll troll)

@@ -70,12 +70,12 @@ public class TrollopediaMenuButton : MonoBehaviour
 		}
 	}
 
-	private void OnCardAdded(Card obj)
+	private void OnCardAdded(Card card)
 	{
-		if (!GameProgress.Instance.IsCardViewed(obj.Desc, true))
+		if (!GameProgress.Instance.IsCardViewed(card.Desc, true))
 		{
 			// The latest unviewed card added becomes the scroll target.
-			cardToScrollTo = obj.Desc;
+			cardToScrollTo = card.Desc;
 		}
 		
 		UpdateLayout();

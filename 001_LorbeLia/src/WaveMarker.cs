@@ -49,10 +49,10 @@ public class WaveMarker : MonoBehaviour
 		NGUITools.SetActive(startedSprite, false);
 	}
 
-	public void Ended(WaveMarker obj)
+	public void Ended(WaveMarker endedMarker)
 	{
 		// Broadcast to every marker; only the marker that ended returns itself to the pool.
-		if (obj == this)
+		if (endedMarker == this)
 		{
 			PoolService.Put(waveMarkerPrefab, gameObject);
 		}
