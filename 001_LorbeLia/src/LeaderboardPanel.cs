@@ -81,25 +81,25 @@ public class LeaderboardPanel : ServiceSingleton<LeaderboardPanel>
 			// shown cannot redraw this panel.
 			if (this.leaderboard != null)
 			{
-				this.leaderboard.UpdatedEvent -= new Action(this.LeaderboardUpdatedEvent);
+				this.leaderboard.UpdatedEvent -= this.LeaderboardUpdatedEvent;
 			}
 			// Assigning Current swaps the loaded leaderboard and its update subscription, so it
 			// should only be set when the id actually changes.
 			this.leaderboard = LeaderboardService.Get(this.current, true);
 			this.leaderboard.TryToLoad();
-			this.leaderboard.UpdatedEvent += new Action(this.LeaderboardUpdatedEvent);
+			this.leaderboard.UpdatedEvent += this.LeaderboardUpdatedEvent;
 		}
 	}
 	protected override void Initialize()
 	{
 		// Removing before adding keeps a single subscription if Initialize runs more than once.
-		UserService.UsersUpdated -= new Action<List<User>>(this.InstanceOnUsersUpdated);
-		UserService.UsersUpdated += new Action<List<User>>(this.InstanceOnUsersUpdated);
-		Singleton<FacebookService>.Instance.AddStateChangedListener(new Action<SocialServiceState>(this.InstanceOnStateChanged));
+		UserService.UsersUpdated -= this.InstanceOnUsersUpdated;
+		UserService.UsersUpdated += this.InstanceOnUsersUpdated;
+		Singleton<FacebookService>.Instance.AddStateChangedListener(this.InstanceOnStateChanged);
 	}
 	protected override void Shutdown()
 	{
-		UserService.UsersUpdated -= new Action<List<User>>(this.InstanceOnUsersUpdated);
+		UserService.UsersUpdated -= this.InstanceOnUsersUpdated;
 	}
 	private void InstanceOnStateChanged(SocialServiceState state)
 	{
@@ -149,7 +149,7 @@ public class LeaderboardPanel : ServiceSingleton<LeaderboardPanel>
 		// so it survives, and added back after the entries so it always comes last.
 		this.Grid.RemoveItem(this.facebookLogin.Content);
 		this.Grid.DestroyItems();
-		entries.Sort(new Comparison<Leaderboard.UserScore>(this.CompareEntries));
+		entries.Sort(this.CompareEntries);
 		for (int i = 0; i < entries.Count; i++)
 		{
 			Leaderboard.UserScore userScore = entries[i];

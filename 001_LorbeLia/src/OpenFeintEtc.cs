@@ -110,13 +110,13 @@ public class GridMultiTap : MonoBehaviour
 	{
 		// Removing first keeps a repeated Start from registering the handler twice, which would
 		// count every press twice.
-		GridClick.GridPressed -= new Action<Grid, int>(this.OnGridPressed);
-		GridClick.GridPressed += new Action<Grid, int>(this.OnGridPressed);
+		GridClick.GridPressed -= this.OnGridPressed;
+		GridClick.GridPressed += this.OnGridPressed;
 	}
 
 	protected void OnDestroy()
 	{
-		GridClick.GridPressed -= new Action<Grid, int>(this.OnGridPressed);
+		GridClick.GridPressed -= this.OnGridPressed;
 	}
 
 	private void OnGridPressed(Grid grid, int id)
@@ -167,16 +167,16 @@ public class GridSwipe : MonoBehaviour
 
 	protected void Start()
 	{
-		GridClick.GridPressed += new Action<Grid, int>(this.OnGridPressed);
-		GridClick.GridReleased += new Action<Grid, int>(this.OnGridReleased);
-		GridClick.BackgroundReleased += new Action(this.OnBackgroundReleased);
+		GridClick.GridPressed += this.OnGridPressed;
+		GridClick.GridReleased += this.OnGridReleased;
+		GridClick.BackgroundReleased += this.OnBackgroundReleased;
 	}
 
 	protected void OnDestroy()
 	{
-		GridClick.GridPressed -= new Action<Grid, int>(this.OnGridPressed);
-		GridClick.GridReleased -= new Action<Grid, int>(this.OnGridReleased);
-		GridClick.BackgroundReleased -= new Action(this.OnBackgroundReleased);
+		GridClick.GridPressed -= this.OnGridPressed;
+		GridClick.GridReleased -= this.OnGridReleased;
+		GridClick.BackgroundReleased -= this.OnBackgroundReleased;
 	}
 
 	private void OnBackgroundReleased()
@@ -289,8 +289,8 @@ public class HighscoreEntry : MonoBehaviour
 		{
 			this.defaultTexture = this.pictureTexture.mainTexture;
 		}
-		Singleton<MultiplayerService>.Instance.ChallengeUpdatedEvent += new Action<MultiplayerChallenge>(this.ChallengeUpdatedEvent);
-		Singleton<MultiplayerService>.Instance.ChallengeRemovedEvent += new Action<MultiplayerChallenge>(this.ChallengeUpdatedEvent);
+		Singleton<MultiplayerService>.Instance.ChallengeUpdatedEvent += this.ChallengeUpdatedEvent;
+		Singleton<MultiplayerService>.Instance.ChallengeRemovedEvent += this.ChallengeUpdatedEvent;
 	}
 
 	public void OnDisable()
@@ -298,8 +298,8 @@ public class HighscoreEntry : MonoBehaviour
 		// The service may already be gone during teardown.
 		if (Singleton<MultiplayerService>.HasInstance())
 		{
-			Singleton<MultiplayerService>.Instance.ChallengeUpdatedEvent -= new Action<MultiplayerChallenge>(this.ChallengeUpdatedEvent);
-			Singleton<MultiplayerService>.Instance.ChallengeRemovedEvent -= new Action<MultiplayerChallenge>(this.ChallengeUpdatedEvent);
+			Singleton<MultiplayerService>.Instance.ChallengeUpdatedEvent -= this.ChallengeUpdatedEvent;
+			Singleton<MultiplayerService>.Instance.ChallengeRemovedEvent -= this.ChallengeUpdatedEvent;
 		}
 	}
 
