@@ -84,11 +84,11 @@ public class RangedAttackAbility : AttackAbility
 		if (Desc.Lobbing)
 		{
 			Unit frontUnitMatchLine = GetFrontUnitMatchLine(Desc.Range, angle, offset);
-			if ((bool)frontUnitMatchLine)
+			if (frontUnitMatchLine)
 			{
-				Vector2 vector = PausableSingleton<Stage>.Instance.Field.ToWorld(Unit.Grid);
+				Vector2 shooterPosition = PausableSingleton<Stage>.Instance.Field.ToWorld(Unit.Grid);
 				// Lands at the first enemy's x, but stays on the shooter's own row.
-				projectile.To = new Vector2(frontUnitMatchLine.Position.x, vector.y);
+				projectile.To = new Vector2(frontUnitMatchLine.Position.x, shooterPosition.y);
 			}
 			else
 			{
