@@ -87,7 +87,7 @@ public class Console : MonoBehaviour
 		GUI.contentColor = oldColor;
 
 		// text field
-		GUILayout.BeginArea(new Rect(0, Screen.height - TextFieldHeight, left, 25));
+		GUILayout.BeginArea(new Rect(0, Screen.height - TextFieldHeight, left, TextFieldHeight));
 		GUILayout.BeginHorizontal();
 		message = GUILayout.TextField(message);
 		if (GUILayout.Button("Submit", GUILayout.Width(100), GUILayout.Height(15)))

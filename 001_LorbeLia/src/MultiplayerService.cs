@@ -469,9 +469,9 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 			{
 				refreshGames = false;
 				yield return StartCoroutine(Singleton<MultiplayerServer>.Instance.FindGames());
-				yield return WaitForSeconds(10f);
+				yield return WaitForSeconds(DelayAfterDatabaseCheck);
 			}
-			yield return WaitForSeconds(0.1f);
+			yield return WaitForSeconds(DelayAfterRefreshCheck);
 		}
 	}
 
@@ -487,9 +487,9 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 			{
 				refreshChallenges = false;
 				yield return StartCoroutine(Singleton<MultiplayerServer>.Instance.FindChallenges());
-				yield return WaitForSeconds(10f);
+				yield return WaitForSeconds(DelayAfterDatabaseCheck);
 			}
-			yield return WaitForSeconds(0.1f);
+			yield return WaitForSeconds(DelayAfterRefreshCheck);
 		}
 	}
 
@@ -501,7 +501,7 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 	{
 		while (!ReadyToRefresh())
 		{
-			yield return WaitForSeconds(2f);
+			yield return WaitForSeconds(DelayBeforePlayerUpdateCheck);
 		}
 		while (true)
 		{
@@ -510,9 +510,9 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 				refreshPlayer = false;
 				sentGameLogCount = gameLogs.Count;
 				yield return StartCoroutine(Singleton<MultiplayerServer>.Instance.UpdatePlayer(new List<GameLogUpdate>(gameLogs)));
-				yield return WaitForSeconds(30f);
+				yield return WaitForSeconds(DelayAfterPlayerUpdateCheck);
 			}
-			yield return WaitForSeconds(0.1f);
+			yield return WaitForSeconds(DelayAfterRefreshCheck);
 		}
 	}
 

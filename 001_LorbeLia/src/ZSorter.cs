@@ -29,12 +29,12 @@ public class ZSorter {
     }
 
     public static float GetFrontLayerZ(int gridY) {
-        return GetZ(gridY, 0, 0);
+        return GetZ(gridY, FrontLayer, 0);
     }
 
     public static float GetBackLayerZ(int gridY) {
         // Layer 5 at slot 19 is the last slot of the back layer.
-        return GetZ(gridY, 5, 19);
+        return GetZ(gridY, BackLayer, 19);
     }
 
     public static float GetFrontZ() {
