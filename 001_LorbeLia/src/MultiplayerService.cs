@@ -509,7 +509,7 @@ public class MultiplayerService : ServiceSingleton<MultiplayerService>
 			{
 				refreshPlayer = false;
 				sentGameLogCount = gameLogs.Count;
-				yield return StartCoroutine(Singleton<MultiplayerServer>.Instance.UpdatePlayer(new List<GameLogUpdate>(gameLogs)));
+				yield return StartCoroutine(Singleton<MultiplayerServer>.Instance.UpdatePlayer(gameLogs));
 				yield return WaitForSeconds(DelayAfterPlayerUpdateCheck);
 			}
 			yield return WaitForSeconds(DelayAfterRefreshCheck);
