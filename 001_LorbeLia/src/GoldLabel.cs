@@ -5,7 +5,6 @@ public class GoldLabel : MonoBehaviour
 {
 	[SerializeField] private LabelCounter labelCounter;
 	[SerializeField] private GUIElementId element;
-	private bool subscribedToGold;
 
 	public void Start()
 	{
@@ -15,16 +14,14 @@ public class GoldLabel : MonoBehaviour
 			// Set initial value
 			labelCounter.JumpToValue(Singleton<GameProgress>.Instance.Gold.Apparent);
 			Singleton<GameProgress>.Instance.Gold.ApparentChanged += GoldChangedEvent;
-			subscribedToGold = true;
 		}
 	}
 
 	public void OnDestroy()
 	{
-		if (subscribedToGold && Singleton<GameProgress>.HasInstance())
+		if (Singleton<GameProgress>.HasInstance())
 		{
 			Singleton<GameProgress>.Instance.Gold.ApparentChanged -= GoldChangedEvent;
-			subscribedToGold = false;
 		}
 	}
 
