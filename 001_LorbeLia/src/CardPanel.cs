@@ -20,8 +20,6 @@ public class CardPanel : Singleton<CardPanel>
 
     public CardDesc Current { get; private set; }
 
-    private bool showShopItem;
-
     protected override void Initialize()
     {
         // Removing first keeps a single subscription if Initialize runs again.
@@ -91,15 +89,14 @@ public class CardPanel : Singleton<CardPanel>
     public void UpdateLayout(CardDesc desc, bool isUnlocked, bool canBeBought)
     {
         Current = desc;
-        showShopItem = canBeBought && !isUnlocked;
         cardPreview.UpdateLayout(desc, isUnlocked, canBeBought);
         shopItem.UpdateLayout(desc);
         // Runs after both children are updated so the one left active already shows this card.
-        ActivateCorrectPreview();
+        ActivateCorrectPreview(canBeBought && !isUnlocked);
         cardDetail.UpdateLayout(desc);
     }
 
-    private void ActivateCorrectPreview()
+    private void ActivateCorrectPreview(bool showShopItem)
     {
         if (Current == null)
         {
