@@ -52,9 +52,7 @@ public class HealParticle : BehaviourExt
 
     public void LateUpdate()
     {
-        // timer is serialized and grows every frame without reset, so each reuse runs shorter than
-        // the last.
-        this.timer += Time.deltaTime;
+        // timer is the serialized play time; the effect goes back to the pool once it has passed.
         if (Time.time >= playTime + this.timer)
         {
             Done();
