@@ -10,14 +10,14 @@ public class NoParent : MonoBehaviour
 
     public void Awake()
     {
-        // Detaches only when no transform was assigned in the inspector.
+        // Detaches the transform assigned in the inspector, or this object's own.
         if (trans == null)
         {
             trans = GetComponent<Transform>();
-            if (trans.parent != null)
-            {
-                trans.parent = null;
-            }
+        }
+        if (trans.parent != null)
+        {
+            trans.parent = null;
         }
     }
 }
