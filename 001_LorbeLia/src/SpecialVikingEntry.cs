@@ -25,10 +25,10 @@ public class SpecialVikingEntry : MysteryEntry
 	public override void PerformAction(Pickable mystery, Stage stage)
 	{
 		base.PerformAction(mystery, stage);
-		// The shared list is pruned in place, so units over budget stay removed for later calls.
+		// Units over budget are left out of a new list, so the shared list keeps them for later calls.
 		List<EndlessSpecialUnitDesc.UnitEntry> specialUnits = HordeStage.SpecialUnits;
 		if (specialUnits != null) {
-			specialUnits.RemoveAll(special => special.Cost > Budget);
+			specialUnits = specialUnits.FindAll(special => special.Cost <= Budget);
 			// When every unit is over budget, the filler unit is spawned instead.
 			if (specialUnits == null || specialUnits.Count <= 0)
 			{
