@@ -557,6 +557,7 @@ public class Stage : PausableSingleton<Stage>
 		{
 			spell.Desc = spellDesc;
 			spell.Clear();
+			spells[spellDesc] = spell;
 
 			GameObject visualPrefab = spellDesc.VisualPrefab;
 			if (visualPrefab != null)
@@ -567,10 +568,6 @@ public class Stage : PausableSingleton<Stage>
 					visualObj.name = visualPrefab.name;
 					visualObj.transform.parent = Transform;
 					spell.Visual = visualObj.GetComponentInChildren<Visual>();
-					// A spell is only registered when its visual was created. Without a visual
-					// prefab the ability is returned but never tracked, so a later call creates it
-					// again.
-					spells[spellDesc] = spell;
 				}
 			}
 		}
