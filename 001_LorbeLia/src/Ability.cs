@@ -169,8 +169,8 @@ public abstract class Ability : PausableCoroutineBehaviour
             cooldown = float.MaxValue;
         }
         // Jitter scales the cooldown by a random factor in [1-r, 1+r]. Taking the max means a
-        // shorter cooldown never cuts a longer pending one, so ClearCooldown(0) keeps the current
-        // value. Example: 10 s with r 0.2 gives 8 to 12 s.
+        // shorter cooldown never cuts a longer pending one. Example: 10 s with r 0.2 gives 8 to
+        // 12 s.
         currentCooldown = Mathf.Max(cooldown * (1 + UnityEngine.Random.Range(-Desc.CooldownRandomness, Desc.CooldownRandomness)), currentCooldown);
         // maxCooldown follows the new value so that progress starts from 0%.
         maxCooldown = currentCooldown;
@@ -178,7 +178,7 @@ public abstract class Ability : PausableCoroutineBehaviour
 
     public void ClearCooldown()
     {
-        SetCooldown(0);
+        OverrideCurrentCooldown(0);
     }
 
     /// <summary>
