@@ -96,6 +96,17 @@ public class SellCastPickTests : GameOnAFreshSave
 	}
 
 	[Fact]
+	public void TheStageKeepsItsSpellWithoutAVisualAndClearingCooldownsReadiesIt()
+	{
+		Stage stage = PlayFromTheMap(StageRegistry.Tutorial_2, "Stage2", "Play");
+		Ability lightning = stage.GetSpell(SpellRegistry.Items.Find(spell => spell is LightningAbilityDesc));
+		lightning.SetCooldown(lightning.Desc.Cooldown);
+
+		stage.ClearCooldown();
+		Assert.True(lightning.CooldownProgress.Done);
+	}
+
+	[Fact]
 	public void ThePlayerPicksTwoCardsStartsTheFightAndPlacesAPickedTroll()
 	{
 		Deck.Instance.AddCard(CardRegistry.CardTroll_Miner);
