@@ -8,10 +8,7 @@ namespace TrollsModel
         [ProtoMember(1)]
         public int HitPoints;
         
-        /// <summary>
-        /// Has no ProtoMember tag, so protobuf-net never serializes Damage; it stays zero after
-        /// deserializing.
-        /// </summary>
+        [ProtoMember(2)]
         public int Damage;
     }
 }
