@@ -55,6 +55,14 @@ public class FacebookInviteButton : MonoBehaviour
 		Singleton<FacebookService>.Instance.AddStateChangedListener(StateChanged);
 	}
 
+	public void OnDestroy()
+	{
+		if (Singleton<FacebookService>.HasInstance())
+		{
+			Singleton<FacebookService>.Instance.StateChanged -= StateChanged;
+		}
+	}
+
 	protected bool HasConnectReward()
 	{
 		return true;

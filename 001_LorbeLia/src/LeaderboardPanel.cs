@@ -100,6 +100,10 @@ public class LeaderboardPanel : ServiceSingleton<LeaderboardPanel>
 	protected override void Shutdown()
 	{
 		UserService.UsersUpdated -= this.InstanceOnUsersUpdated;
+		if (Singleton<FacebookService>.HasInstance())
+		{
+			Singleton<FacebookService>.Instance.StateChanged -= this.InstanceOnStateChanged;
+		}
 	}
 	private void InstanceOnStateChanged(SocialServiceState state)
 	{
