@@ -164,18 +164,10 @@ public class SceneService : Singleton<SceneService> {
             }
         }
 
-        // Names not marked for startup are found but skipped, so they are not loaded here.
-        var loadCount = 0;
-        foreach (var gameScene in gameScenes)
-        {
-            if (gameScene.LoadOnStartup)
-            {
-                loadCount++;
-            }
-        }
+        // Every named screen is loaded, whether or not it is marked for startup.
+        var loadCount = gameScenes.Count;
 
-        var scenesToLoad = CreateGameSceneEnumerable(gameScenes);
-        var loadScenes = LoadScenes(scenesToLoad, loadCount);
+        var loadScenes = LoadScenes(gameScenes, loadCount);
         while (loadScenes.MoveNext())
         {
             yield return loadScenes.Current;
