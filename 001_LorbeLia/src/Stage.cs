@@ -1626,9 +1626,10 @@ public class Stage : PausableSingleton<Stage>
 								}
 							}
 							--leftCount;
-							if (blockDesc.Randomization == RandomizationType.Interval)
+							if (blockDesc.Randomization != RandomizationType.Block)
 							{
-								// Interval mode adds the base interval plus jitter in the range
+								// Without block randomization each spawn adds the base interval,
+								// as TotalDuration counts it, plus jitter in the range
 								// plus or minus half of SpawnRandomness × SpawnInterval. With an
 								// interval of 2 and randomness 0.5, each gap is between 1.5 and
 								// 2.5 seconds.
