@@ -152,6 +152,20 @@ public class PlayFromTheMapTests : GameOnAFreshSave
 	}
 
 	[Fact]
+	public void TheSecondStagesTwoVikingsComeItsSpawnIntervalApart()
+	{
+		Campaign.Instance.UnlockStage(StageRegistry.Tutorial_2);
+		PlayTheStageFromTheMap("Campaign/Stages/Stage2");
+		RunUntil(() => Stage.Instance.Registry != null && Stage.Instance.Registry.GetEntities<Viking>().Count > 0);
+
+		// Its one trickle block, without randomization, spawns a viking every 2 s.
+		Wait(1.5f);
+		Assert.Single(Stage.Instance.Registry.GetEntities<Viking>());
+		Wait(1);
+		Assert.Equal(2, Stage.Instance.Registry.GetEntities<Viking>().Count);
+	}
+
+	[Fact]
 	public void OnceTheFirstAdStagesAreOpenAnInterstitialIsAskedAfterALevelAndAVideoForcedBeforeOne()
 	{
 		Campaign.Instance.UnlockStage(StageRegistry.Tutorial_2);
