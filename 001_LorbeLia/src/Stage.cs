@@ -1637,7 +1637,7 @@ public class Stage : PausableSingleton<Stage>
 									-randomInterval * 0.5f,
 									randomInterval * 0.5f);
 							}
-							else if (blockDesc.Randomization == RandomizationType.Block && leftCount > 0)
+							else if (leftCount > 0)
 							{
 								// Block mode only reads the next sorted time while spawns remain.
 								// Once leftCount reaches zero, the index would equal totalCount
